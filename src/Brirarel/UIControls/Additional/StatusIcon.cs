@@ -1,0 +1,46 @@
+#if ANDROID
+
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+
+namespace Brirarel.UIControls.Additional
+{
+    public sealed class StatusIcon : ImageView
+    {
+        private readonly bool _bigIcon;
+
+        public StatusIcon(Context context, StatusIconType icon, bool miniGrid) : base(context)
+        {
+            _bigIcon = Resources.DisplayMetrics.WidthPixels + Resources.DisplayMetrics.HeightPixels > 1500 && miniGrid;
+            LayoutParameters = new FrameLayout.LayoutParams(-2, -2, GravityFlags.Bottom | GravityFlags.Left);
+
+            int icoImageResource = GetIconImageResource(icon);
+            SetImageResource(icoImageResource);
+        }
+
+        public void UpdateStatusIcon(StatusIconType icon)
+        {
+            int icoImageResource = GetIconImageResource(icon);
+            SetImageResource(icoImageResource);
+        }
+
+        private int GetIconImageResource(StatusIconType icon)
+        {
+            int res = 0;
+            switch (icon)
+            {
+                case StatusIconType.None:
+                    return 0;
+                case StatusIconType.SoundOn:
+                    res = _bigIcon ? Resource.Drawable.volumeon : Resource.Drawable.volumeon_small;
+                    break;
+                case StatusIconType.SoundOff:
+                    res = _bigIcon ? Resource.Drawable.volumeoff : Resource.Drawable.volumeoff_small;
+                    break;
+            }
+            return res;
+        }   
+    }
+}
+#endif

@@ -1,0 +1,12 @@
+namespace Brirarel.Views
+{
+	/// <summary>
+	/// Holds no state or behaviour beyond an empty constructor.
+	/// </summary>
+	class FullScreenView
+	{
+		public FullScreenView()
+		{
+		}
+	}
+}

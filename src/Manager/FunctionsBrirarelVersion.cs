@@ -1,0 +1,15 @@
+using System;
+
+namespace Manager
+{
+    /// <summary>
+    /// Lowest server versions that enable each feature, compared against the server's reported
+    /// version.
+    /// </summary>
+    public static class FunctionsBrirarelVersion
+    {
+        public static Version ArchiveSupport = new Version("1.6.0");
+        public static Version PtzSupport = new Version("1.9.0");
+        public static Version HlsSupport = new Version("1.12.0");
+    }
+}

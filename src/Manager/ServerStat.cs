@@ -1,0 +1,20 @@
+using Brirarel.UIControls.Additional;
+
+namespace Manager
+{
+	/// <summary>
+	/// Server switched off or on.
+	/// </summary>
+	public enum ServerStat
+	{
+		/// <summary>
+		/// Выкл
+		/// </summary>
+		Off = 0,
+
+		/// <summary>
+		/// Вкл
+		/// </summary>
+		On = 1
+	}
+}
