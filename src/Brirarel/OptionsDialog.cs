@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Android.App;
-using Brirarel.Localization;
+using Localization;
 using Brirarel.UIControls.Additional;
 using Brirarel.UIControls.Adapters;
 

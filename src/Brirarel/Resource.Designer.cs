@@ -80,6 +80,12 @@ namespace Brirarel {
             // aapt resource value: 0x7f02000d
             public const int add = 2130837517;
             
+            // aapt resource value: 0x7f0200bc
+            public const int add_server = 2130837692;
+            
+            // aapt resource value: 0x7f0200bd
+            public const int add_view = 2130837693;
+            
             // aapt resource value: 0x7f02000e
             public const int addserv = 2130837518;
             
@@ -88,6 +94,15 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f020010
             public const int archive = 2130837520;
+            
+            // aapt resource value: 0x7f0200be
+            public const int archive_icon = 2130837694;
+            
+            // aapt resource value: 0x7f0200bf
+            public const int arrow_down_drk = 2130837695;
+            
+            // aapt resource value: 0x7f0200c0
+            public const int available_icon = 2130837696;
             
             // aapt resource value: 0x7f020011
             public const int back = 2130837521;
@@ -100,6 +115,12 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f020014
             public const int btn_on = 2130837524;
+            
+            // aapt resource value: 0x7f0200c1
+            public const int btnBack = 2130837697;
+            
+            // aapt resource value: 0x7f0200c2
+            public const int btnpanel = 2130837698;
             
             // aapt resource value: 0x7f020015
             public const int buffer = 2130837525;
@@ -119,11 +140,20 @@ namespace Brirarel {
             // aapt resource value: 0x7f02001a
             public const int collections_view_as_grid_grey = 2130837530;
             
+            // aapt resource value: 0x7f0200c3
+            public const int color_base = 2130837699;
+            
             // aapt resource value: 0x7f02001b
             public const int connect = 2130837531;
             
             // aapt resource value: 0x7f02001c
             public const int connect_no = 2130837532;
+            
+            // aapt resource value: 0x7f0200c4
+            public const int control_active_ptz = 2130837700;
+            
+            // aapt resource value: 0x7f0200c5
+            public const int control_no_active_ptz = 2130837701;
             
             // aapt resource value: 0x7f02001d
             public const int day = 2130837533;
@@ -137,8 +167,29 @@ namespace Brirarel {
             // aapt resource value: 0x7f020020
             public const int device_grey = 2130837536;
             
+            // aapt resource value: 0x7f0200c6
+            public const int dialog_error_ico = 2130837702;
+            
+            // aapt resource value: 0x7f0200c7
+            public const int dialog_title_background = 2130837703;
+            
             // aapt resource value: 0x7f020021
             public const int div = 2130837537;
+            
+            // aapt resource value: 0x7f0200c8
+            public const int eight1 = 2130837704;
+            
+            // aapt resource value: 0x7f0200c9
+            public const int eight2 = 2130837705;
+            
+            // aapt resource value: 0x7f0200ca
+            public const int eight_custom = 2130837706;
+            
+            // aapt resource value: 0x7f0200cb
+            public const int eightbigsmall1 = 2130837707;
+            
+            // aapt resource value: 0x7f0200cc
+            public const int eightbigsmall2 = 2130837708;
             
             // aapt resource value: 0x7f020022
             public const int eigth = 2130837538;
@@ -158,8 +209,20 @@ namespace Brirarel {
             // aapt resource value: 0x7f020027
             public const int ePanelSel = 2130837543;
             
+            // aapt resource value: 0x7f0200cd
+            public const int err = 2130837709;
+            
+            // aapt resource value: 0x7f0200ce
+            public const int exit = 2130837710;
+            
             // aapt resource value: 0x7f020028
             public const int fif = 2130837544;
+            
+            // aapt resource value: 0x7f0200cf
+            public const int fif1 = 2130837711;
+            
+            // aapt resource value: 0x7f0200d0
+            public const int fif2 = 2130837712;
             
             // aapt resource value: 0x7f020029
             public const int fif_g = 2130837545;
@@ -185,6 +248,12 @@ namespace Brirarel {
             // aapt resource value: 0x7f020030
             public const int four = 2130837552;
             
+            // aapt resource value: 0x7f0200d1
+            public const int four1 = 2130837713;
+            
+            // aapt resource value: 0x7f0200d2
+            public const int four2 = 2130837714;
+            
             // aapt resource value: 0x7f020031
             public const int four_g = 2130837553;
             
@@ -203,14 +272,44 @@ namespace Brirarel {
             // aapt resource value: 0x7f020036
             public const int gradient2 = 2130837558;
             
+            // aapt resource value: 0x7f0200d3
+            public const int grid_15 = 2130837715;
+            
+            // aapt resource value: 0x7f0200d4
+            public const int grid_2 = 2130837716;
+            
+            // aapt resource value: 0x7f0200d5
+            public const int grid_4 = 2130837717;
+            
+            // aapt resource value: 0x7f0200d6
+            public const int grid_6_v1 = 2130837718;
+            
+            // aapt resource value: 0x7f0200d7
+            public const int grid_6_v2 = 2130837719;
+            
+            // aapt resource value: 0x7f0200d8
+            public const int grid_8 = 2130837720;
+            
+            // aapt resource value: 0x7f0200d9
+            public const int grid_8_v1 = 2130837721;
+            
             // aapt resource value: 0x7f020037
             public const int home = 2130837559;
             
             // aapt resource value: 0x7f020038
             public const int homeDisable = 2130837560;
             
+            // aapt resource value: 0x7f0200da
+            public const int ic_action_compose = 2130837722;
+            
+            // aapt resource value: 0x7f0200db
+            public const int ic_action_globe = 2130837723;
+            
             // aapt resource value: 0x7f020039
             public const int ic_dialog_alert = 2130837561;
+            
+            // aapt resource value: 0x7f0200dc
+            public const int ic_launcher = 2130837724;
             
             // aapt resource value: 0x7f02003a
             public const int ic_media_play = 2130837562;
@@ -248,6 +347,9 @@ namespace Brirarel {
             // aapt resource value: 0x7f020045
             public const int ic_menu_save = 2130837573;
             
+            // aapt resource value: 0x7f0200dd
+            public const int ic_menu_screanshot = 2130837725;
+            
             // aapt resource value: 0x7f020046
             public const int ic_menu_search_holo_dark = 2130837574;
             
@@ -266,14 +368,74 @@ namespace Brirarel {
             // aapt resource value: 0x7f02004b
             public const int ic_tab_views = 2130837579;
             
+            // aapt resource value: 0x7f0200de
+            public const int ICManualPtzFocusAutoGreen = 2130837726;
+            
+            // aapt resource value: 0x7f0200df
+            public const int ICManualPtzFocusAutoRed = 2130837727;
+            
+            // aapt resource value: 0x7f0200e0
+            public const int ICManualPtzFocusMinGreen = 2130837728;
+            
+            // aapt resource value: 0x7f0200e1
+            public const int ICManualPtzFocusMinRed = 2130837729;
+            
+            // aapt resource value: 0x7f0200e2
+            public const int ICManualPtzFocusPlusGreen = 2130837730;
+            
+            // aapt resource value: 0x7f0200e3
+            public const int ICManualPtzFocusPlusRed = 2130837731;
+            
+            // aapt resource value: 0x7f0200e4
+            public const int ICManualPtzHome = 2130837732;
+            
+            // aapt resource value: 0x7f0200e5
+            public const int ICManualPtzHomeRed = 2130837733;
+            
+            // aapt resource value: 0x7f0200e6
+            public const int ICManualPtzPresetGreen = 2130837734;
+            
+            // aapt resource value: 0x7f0200e7
+            public const int ICManualPtzPresetRed = 2130837735;
+            
+            // aapt resource value: 0x7f0200e8
+            public const int ICManualPtzStreamGreen = 2130837736;
+            
+            // aapt resource value: 0x7f0200e9
+            public const int ICMoveToMode = 2130837737;
+            
+            // aapt resource value: 0x7f0200ea
+            public const int ICMoveToModeRed = 2130837738;
+            
+            // aapt resource value: 0x7f0200eb
+            public const int ICMoveToModeSelected = 2130837739;
+            
             // aapt resource value: 0x7f02004c
             public const int Icon = 2130837580;
+            
+            // aapt resource value: 0x7f0200ec
+            public const int icon = 2130837740;
+            
+            // aapt resource value: 0x7f0200ed
+            public const int icon_mute = 2130837741;
+            
+            // aapt resource value: 0x7f0200ee
+            public const int icon_screenshot = 2130837742;
             
             // aapt resource value: 0x7f02004d
             public const int image = 2130837581;
             
+            // aapt resource value: 0x7f0200ef
+            public const int image1 = 2130837743;
+            
             // aapt resource value: 0x7f02004e
             public const int imagebutton_selector = 2130837582;
+            
+            // aapt resource value: 0x7f0200f0
+            public const int info = 2130837744;
+            
+            // aapt resource value: 0x7f0200f1
+            public const int info_icon = 2130837745;
             
             // aapt resource value: 0x7f02004f
             public const int joystickBackground = 2130837583;
@@ -341,6 +503,15 @@ namespace Brirarel {
             // aapt resource value: 0x7f020064
             public const int Brirarel = 2130837604;
             
+            // aapt resource value: 0x7f0200f2
+            public const int logo = 2130837746;
+            
+            // aapt resource value: 0x7f0200f3
+            public const int logo_callevel = 2130837747;
+            
+            // aapt resource value: 0x7f0200f4
+            public const int LOUPE = 2130837748;
+            
             // aapt resource value: 0x7f020065
             public const int mail = 2130837605;
             
@@ -349,6 +520,9 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f020067
             public const int mc = 2130837607;
+            
+            // aapt resource value: 0x7f0200f5
+            public const int menu_debuginfo = 2130837749;
             
             // aapt resource value: 0x7f020068
             public const int menu_more = 2130837608;
@@ -364,6 +538,21 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f02006c
             public const int myadd = 2130837612;
+            
+            // aapt resource value: 0x7f0200f6
+            public const int NoSoundButton = 2130837750;
+            
+            // aapt resource value: 0x7f0200f7
+            public const int one_eigth = 2130837751;
+            
+            // aapt resource value: 0x7f0200f8
+            public const int one_four = 2130837752;
+            
+            // aapt resource value: 0x7f0200f9
+            public const int one_six = 2130837753;
+            
+            // aapt resource value: 0x7f0200fa
+            public const int one_two = 2130837754;
             
             // aapt resource value: 0x7f02006d
             public const int options = 2130837613;
@@ -410,14 +599,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f02007b
             public const int panelTr = 2130837627;
             
+            // aapt resource value: 0x7f0200fb
+            public const int PhotoIcon = 2130837755;
+            
             // aapt resource value: 0x7f02007c
             public const int play = 2130837628;
+            
+            // aapt resource value: 0x7f0200fc
+            public const int play_c = 2130837756;
+            
+            // aapt resource value: 0x7f0200fd
+            public const int PresetItem = 2130837757;
             
             // aapt resource value: 0x7f02007d
             public const int presets = 2130837629;
             
             // aapt resource value: 0x7f02007e
             public const int presetsDisable = 2130837630;
+            
+            // aapt resource value: 0x7f0200fe
+            public const int proba = 2130837758;
             
             // aapt resource value: 0x7f02007f
             public const int ptz = 2130837631;
@@ -443,8 +644,14 @@ namespace Brirarel {
             // aapt resource value: 0x7f020086
             public const int screenShot1 = 2130837638;
             
+            // aapt resource value: 0x7f0200ff
+            public const int screenshot_icon = 2130837759;
+            
             // aapt resource value: 0x7f020087
             public const int screenShotDisable = 2130837639;
+            
+            // aapt resource value: 0x7f020100
+            public const int screenshotnoactive_icon = 2130837760;
             
             // aapt resource value: 0x7f020088
             public const int selectbut15 = 2130837640;
@@ -464,11 +671,29 @@ namespace Brirarel {
             // aapt resource value: 0x7f02008d
             public const int server = 2130837645;
             
+            // aapt resource value: 0x7f020101
+            public const int server1 = 2130837761;
+            
+            // aapt resource value: 0x7f020102
+            public const int server_lock = 2130837762;
+            
+            // aapt resource value: 0x7f020103
+            public const int server_on = 2130837763;
+            
             // aapt resource value: 0x7f02008e
             public const int serverOn = 2130837646;
             
+            // aapt resource value: 0x7f020104
+            public const int sett1 = 2130837764;
+            
             // aapt resource value: 0x7f02008f
             public const int six = 2130837647;
+            
+            // aapt resource value: 0x7f020105
+            public const int six1 = 2130837765;
+            
+            // aapt resource value: 0x7f020106
+            public const int six2 = 2130837766;
             
             // aapt resource value: 0x7f020090
             public const int six_custom = 2130837648;
@@ -478,6 +703,12 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f020092
             public const int six_g = 2130837650;
+            
+            // aapt resource value: 0x7f020107
+            public const int sixbigbig2 = 2130837767;
+            
+            // aapt resource value: 0x7f020108
+            public const int sixbigsmall = 2130837768;
             
             // aapt resource value: 0x7f020093
             public const int size = 2130837651;
@@ -496,6 +727,12 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f020098
             public const int soundDisable = 2130837656;
+            
+            // aapt resource value: 0x7f020109
+            public const int SoundOff = 2130837769;
+            
+            // aapt resource value: 0x7f02010a
+            public const int SoundOn = 2130837770;
             
             // aapt resource value: 0x7f020099
             public const int soundW = 2130837657;
@@ -542,6 +779,30 @@ namespace Brirarel {
             // aapt resource value: 0x7f0200a7
             public const int speed = 2130837671;
             
+            // aapt resource value: 0x7f02010b
+            public const int speed_01 = 2130837771;
+            
+            // aapt resource value: 0x7f02010c
+            public const int speed_02 = 2130837772;
+            
+            // aapt resource value: 0x7f02010d
+            public const int speed_05 = 2130837773;
+            
+            // aapt resource value: 0x7f02010e
+            public const int speed_1 = 2130837774;
+            
+            // aapt resource value: 0x7f02010f
+            public const int speed_10 = 2130837775;
+            
+            // aapt resource value: 0x7f020110
+            public const int speed_2 = 2130837776;
+            
+            // aapt resource value: 0x7f020111
+            public const int speed_20 = 2130837777;
+            
+            // aapt resource value: 0x7f020112
+            public const int speed_5 = 2130837778;
+            
             // aapt resource value: 0x7f0200a8
             public const int Splash = 2130837672;
             
@@ -554,8 +815,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f0200ab
             public const int stop = 2130837675;
             
+            // aapt resource value: 0x7f020113
+            public const int stream = 2130837779;
+            
             // aapt resource value: 0x7f0200ac
             public const int sym_action_add = 2130837676;
+            
+            // aapt resource value: 0x7f020114
+            public const int tab_divider = 2130837780;
+            
+            // aapt resource value: 0x7f020115
+            public const int tabon = 2130837781;
+            
+            // aapt resource value: 0x7f020116
+            public const int tabselect = 2130837782;
+            
+            // aapt resource value: 0x7f020117
+            public const int ten_five = 2130837783;
+            
+            // aapt resource value: 0x7f020118
+            public const int test = 2130837784;
             
             // aapt resource value: 0x7f0200ad
             public const int time = 2130837677;
@@ -566,8 +845,14 @@ namespace Brirarel {
             // aapt resource value: 0x7f0200af
             public const int timeMenu = 2130837679;
             
+            // aapt resource value: 0x7f020119
+            public const int title_channel = 2130837785;
+            
             // aapt resource value: 0x7f0200b0
             public const int touch = 2130837680;
+            
+            // aapt resource value: 0x7f02011a
+            public const int Touch = 2130837786;
             
             // aapt resource value: 0x7f0200b1
             public const int trackPoint = 2130837681;
@@ -575,8 +860,47 @@ namespace Brirarel {
             // aapt resource value: 0x7f0200b2
             public const int two = 2130837682;
             
+            // aapt resource value: 0x7f02011b
+            public const int two1 = 2130837787;
+            
+            // aapt resource value: 0x7f02011c
+            public const int two2 = 2130837788;
+            
             // aapt resource value: 0x7f0200b3
             public const int two_g = 2130837683;
+            
+            // aapt resource value: 0x7f02011d
+            public const int view_15 = 2130837789;
+            
+            // aapt resource value: 0x7f02011e
+            public const int view_2 = 2130837790;
+            
+            // aapt resource value: 0x7f02011f
+            public const int view_4 = 2130837791;
+            
+            // aapt resource value: 0x7f020120
+            public const int view_6 = 2130837792;
+            
+            // aapt resource value: 0x7f020121
+            public const int view_6_v2 = 2130837793;
+            
+            // aapt resource value: 0x7f020122
+            public const int view_8 = 2130837794;
+            
+            // aapt resource value: 0x7f020123
+            public const int view_8_pic1 = 2130837795;
+            
+            // aapt resource value: 0x7f020124
+            public const int volumeoff = 2130837796;
+            
+            // aapt resource value: 0x7f020125
+            public const int volumeoff_small = 2130837797;
+            
+            // aapt resource value: 0x7f020126
+            public const int volumeon = 2130837798;
+            
+            // aapt resource value: 0x7f020127
+            public const int volumeon_small = 2130837799;
             
             // aapt resource value: 0x7f0200b4
             public const int world = 2130837684;
@@ -584,8 +908,20 @@ namespace Brirarel {
             // aapt resource value: 0x7f0200b5
             public const int zoom = 2130837685;
             
+            // aapt resource value: 0x7f020128
+            public const int zoom_ic = 2130837800;
+            
+            // aapt resource value: 0x7f020129
+            public const int zoom_icon = 2130837801;
+            
+            // aapt resource value: 0x7f02012a
+            public const int zoom_item_icon = 2130837802;
+            
             // aapt resource value: 0x7f0200b6
             public const int zoomIn = 2130837686;
+            
+            // aapt resource value: 0x7f02012b
+            public const int ZoomIn = 2130837803;
             
             // aapt resource value: 0x7f0200b7
             public const int zoomInBtnImage = 2130837687;
@@ -595,6 +931,9 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f0200b9
             public const int zoomOut = 2130837689;
+            
+            // aapt resource value: 0x7f02012c
+            public const int ZoomOut = 2130837804;
             
             // aapt resource value: 0x7f0200ba
             public const int zoomOutBtnImage = 2130837690;
@@ -612,11 +951,56 @@ namespace Brirarel {
         
         public partial class Id {
             
+            // aapt resource value: 0x7f070039
+            public const int BackBtn = 2131165241;
+            
+            // aapt resource value: 0x7f07003a
+            public const int ButtonAutoFocus = 2131165242;
+            
+            // aapt resource value: 0x7f07003b
+            public const int ButtonFocusFar = 2131165243;
+            
+            // aapt resource value: 0x7f07003c
+            public const int ButtonFocusNear = 2131165244;
+            
+            // aapt resource value: 0x7f07003d
+            public const int ButtonHome = 2131165245;
+            
+            // aapt resource value: 0x7f07003e
+            public const int ButtonMoveToMode = 2131165246;
+            
+            // aapt resource value: 0x7f07003f
+            public const int ButtonPresets = 2131165247;
+            
+            // aapt resource value: 0x7f070040
+            public const int CameraName = 2131165248;
+            
+            // aapt resource value: 0x7f070041
+            public const int CheckablelistView1 = 2131165249;
+            
             // aapt resource value: 0x7f07002c
             public const int ImView1 = 2131165228;
             
+            // aapt resource value: 0x7f070042
+            public const int OptionsBtn = 2131165250;
+            
+            // aapt resource value: 0x7f070043
+            public const int PtzVideoViewContainer = 2131165251;
+            
+            // aapt resource value: 0x7f070044
+            public const int TextToast = 2131165252;
+            
+            // aapt resource value: 0x7f070045
+            public const int TextViewTitle = 2131165253;
+            
             // aapt resource value: 0x7f070027
             public const int archive = 2131165223;
+            
+            // aapt resource value: 0x7f070046
+            public const int archiveButton = 2131165254;
+            
+            // aapt resource value: 0x7f070047
+            public const int archiveCamControlsLayout = 2131165255;
             
             // aapt resource value: 0x7f070011
             public const int archiveLabel = 2131165201;
@@ -627,11 +1011,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f070015
             public const int backArchive = 2131165205;
             
+            // aapt resource value: 0x7f070048
+            public const int backButton = 2131165256;
+            
             // aapt resource value: 0x7f070013
             public const int bottomPanel = 2131165203;
             
             // aapt resource value: 0x7f07000a
             public const int button1 = 2131165194;
+            
+            // aapt resource value: 0x7f070049
+            public const int buttonArchiveStop = 2131165257;
+            
+            // aapt resource value: 0x7f07004a
+            public const int buttonLimit = 2131165258;
+            
+            // aapt resource value: 0x7f07004b
+            public const int buttonOptions = 2131165259;
+            
+            // aapt resource value: 0x7f07004c
+            public const int calendarButton = 2131165260;
             
             // aapt resource value: 0x7f070038
             public const int custombutton = 2131165240;
@@ -651,6 +1050,9 @@ namespace Brirarel {
             // aapt resource value: 0x7f070009
             public const int editText4 = 2131165193;
             
+            // aapt resource value: 0x7f07004d
+            public const int etNewViewName = 2131165261;
+            
             // aapt resource value: 0x7f070031
             public const int focusAuto = 2131165233;
             
@@ -663,11 +1065,17 @@ namespace Brirarel {
             // aapt resource value: 0x7f070034
             public const int frame = 2131165236;
             
+            // aapt resource value: 0x7f07004e
+            public const int frameLayout = 2131165262;
+            
             // aapt resource value: 0x7f070012
             public const int frameLayout1 = 2131165202;
             
             // aapt resource value: 0x7f07000d
             public const int frameLayoutMain = 2131165197;
+            
+            // aapt resource value: 0x7f07004f
+            public const int frame_container_fs = 2131165263;
             
             // aapt resource value: 0x7f07002f
             public const int goHome = 2131165231;
@@ -681,14 +1089,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f070000
             public const int imageView1 = 2131165184;
             
+            // aapt resource value: 0x7f070050
+            public const int imgLogo = 2131165264;
+            
+            // aapt resource value: 0x7f070051
+            public const int itemName = 2131165265;
+            
             // aapt resource value: 0x7f070036
             public const int layout = 2131165238;
+            
+            // aapt resource value: 0x7f070052
+            public const int linear2 = 2131165266;
             
             // aapt resource value: 0x7f070003
             public const int linearLayout1 = 2131165187;
             
             // aapt resource value: 0x7f070007
             public const int linearLayout2 = 2131165191;
+            
+            // aapt resource value: 0x7f070053
+            public const int linearLayoutTop = 2131165267;
             
             // aapt resource value: 0x7f070022
             public const int linearText = 2131165218;
@@ -702,8 +1122,23 @@ namespace Brirarel {
             // aapt resource value: 0x7f07000c
             public const int listView1 = 2131165196;
             
+            // aapt resource value: 0x7f070054
+            public const int list_frame = 2131165268;
+            
+            // aapt resource value: 0x7f070055
+            public const int llToast = 2131165269;
+            
+            // aapt resource value: 0x7f070056
+            public const int lstView = 2131165270;
+            
+            // aapt resource value: 0x7f070057
+            public const int lw_template = 2131165271;
+            
             // aapt resource value: 0x7f07002d
             public const int mainLayout = 2131165229;
+            
+            // aapt resource value: 0x7f070058
+            public const int main_image = 2131165272;
             
             // aapt resource value: 0x7f07002e
             public const int moveTo = 2131165230;
@@ -723,8 +1158,17 @@ namespace Brirarel {
             // aapt resource value: 0x7f070010
             public const int options = 2131165200;
             
+            // aapt resource value: 0x7f070059
+            public const int optionsButton = 2131165273;
+            
             // aapt resource value: 0x7f070017
             public const int play = 2131165207;
+            
+            // aapt resource value: 0x7f07005a
+            public const int play_backward = 2131165274;
+            
+            // aapt resource value: 0x7f07005b
+            public const int play_forward = 2131165275;
             
             // aapt resource value: 0x7f070030
             public const int presets = 2131165232;
@@ -732,17 +1176,32 @@ namespace Brirarel {
             // aapt resource value: 0x7f070026
             public const int ptz = 2131165222;
             
+            // aapt resource value: 0x7f07005c
+            public const int ptzButton = 2131165276;
+            
             // aapt resource value: 0x7f070024
             public const int screenShot = 2131165220;
             
+            // aapt resource value: 0x7f07005d
+            public const int screenShotButton = 2131165277;
+            
+            // aapt resource value: 0x7f07005e
+            public const int serverAddress = 2131165278;
+            
             // aapt resource value: 0x7f070025
             public const int sound = 2131165221;
+            
+            // aapt resource value: 0x7f07005f
+            public const int soundButton = 2131165279;
             
             // aapt resource value: 0x7f070014
             public const int speed = 2131165204;
             
             // aapt resource value: 0x7f07000b
             public const int spinner = 2131165195;
+            
+            // aapt resource value: 0x7f070060
+            public const int spinnerList = 2131165280;
             
             // aapt resource value: 0x7f070016
             public const int stop = 2131165206;
@@ -762,14 +1221,29 @@ namespace Brirarel {
             // aapt resource value: 0x7f070006
             public const int textView2 = 2131165190;
             
+            // aapt resource value: 0x7f070061
+            public const int textViewCameraName = 2131165281;
+            
             // aapt resource value: 0x7f070018
             public const int time = 2131165208;
             
             // aapt resource value: 0x7f07001f
             public const int title = 2131165215;
             
+            // aapt resource value: 0x7f070062
+            public const int title_control = 2131165282;
+            
             // aapt resource value: 0x7f07000e
             public const int topPanel = 2131165198;
+            
+            // aapt resource value: 0x7f070063
+            public const int tv_title_list = 2131165283;
+            
+            // aapt resource value: 0x7f070064
+            public const int txtBrirarelWeb = 2131165284;
+            
+            // aapt resource value: 0x7f070065
+            public const int txtVersion = 2131165285;
             
             // aapt resource value: 0x7f070021
             public const int widget28 = 2131165217;
@@ -782,6 +1256,9 @@ namespace Brirarel {
             
             // aapt resource value: 0x7f07001d
             public const int widget47 = 2131165213;
+            
+            // aapt resource value: 0x7f070066
+            public const int zoomControlsLayout = 2131165286;
             
             static Id() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -802,8 +1279,14 @@ namespace Brirarel {
             // aapt resource value: 0x7f030002
             public const int Archive = 2130903042;
             
+            // aapt resource value: 0x7f03001e
+            public const int archive = 2130903070;
+            
             // aapt resource value: 0x7f030003
             public const int BaseListItem = 2130903043;
+            
+            // aapt resource value: 0x7f03001f
+            public const int checkedtext = 2130903071;
             
             // aapt resource value: 0x7f030004
             public const int CustomDialog = 2130903044;
@@ -817,8 +1300,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f030007
             public const int FullScreen = 2130903047;
             
+            // aapt resource value: 0x7f030020
+            public const int fullscreen_layout = 2130903072;
+            
+            // aapt resource value: 0x7f030021
+            public const int Grider = 2130903073;
+            
+            // aapt resource value: 0x7f030022
+            public const int IconBack = 2130903074;
+            
+            // aapt resource value: 0x7f030023
+            public const int IconFoward = 2130903075;
+            
+            // aapt resource value: 0x7f030024
+            public const int listview = 2130903076;
+            
             // aapt resource value: 0x7f030008
             public const int Logo = 2130903048;
+            
+            // aapt resource value: 0x7f030025
+            public const int logo_view = 2130903077;
             
             // aapt resource value: 0x7f030009
             public const int LView = 2130903049;
@@ -862,6 +1363,9 @@ namespace Brirarel {
             // aapt resource value: 0x7f030016
             public const int pref_size_image = 2130903062;
             
+            // aapt resource value: 0x7f030026
+            public const int ptz = 2130903078;
+            
             // aapt resource value: 0x7f030017
             public const int PtzView = 2130903063;
             
@@ -871,11 +1375,26 @@ namespace Brirarel {
             // aapt resource value: 0x7f030019
             public const int ServerList = 2130903065;
             
+            // aapt resource value: 0x7f030027
+            public const int ServersListItem = 2130903079;
+            
+            // aapt resource value: 0x7f030028
+            public const int spinner_list = 2130903080;
+            
             // aapt resource value: 0x7f03001a
             public const int SpinnerListItem = 2130903066;
             
             // aapt resource value: 0x7f03001b
             public const int TabLayout = 2130903067;
+            
+            // aapt resource value: 0x7f030029
+            public const int TabWidget = 2130903081;
+            
+            // aapt resource value: 0x7f03002a
+            public const int time_picker = 2130903082;
+            
+            // aapt resource value: 0x7f03002b
+            public const int TitledListViewTemplate = 2130903083;
             
             // aapt resource value: 0x7f03001c
             public const int toast = 2130903068;
@@ -914,6 +1433,9 @@ namespace Brirarel {
         }
         
         public partial class Xml {
+            
+            // aapt resource value: 0x7f050001
+            public const int ChannelOption = 2131034113;
             
             // aapt resource value: 0x7f050000
             public const int settings = 2131034112;

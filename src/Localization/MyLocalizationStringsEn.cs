@@ -95,6 +95,8 @@ namespace Localization
         public override string GoodMorning { get { return "Dear technical support,"; } }
         public override string HelpToSolveProblem { get { return "I ask you to help me solve a problem ..."; } }
         public override string AppropriateSuggestion { get { return "I would also like to offer an appropriate suggestion ..."; } }
+        public override string SoundOn { get { return "Sound on"; } }
+        public override string SoundOff { get { return "Sound off"; } }
         public override string MultiPicture { get { return "Multiple cameras View"; } }
         public override string Perm { get { return "Perm"; } }
         public override string Novosibirsk { get { return "Novosibirsk"; } }

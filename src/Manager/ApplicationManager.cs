@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
-using Android.Media;
 using Common.Helpers;
 using Common.PTZ;
 using Common.Sound;
@@ -252,7 +251,7 @@ namespace Manager
             VideoStreamFormat videoFormat = cam.GetVideoStreamFormat(streamType);
 
             bool soundSupport = mode != VideoMode.RealTimeMiniature && cam.IsSoundOn;
-            int fps = (mode == VideoMode.FullScreenRT) ? FpsMulti : Fps;
+            int fps = (mode == VideoMode.MultiPictureRT) ? FpsMulti : Fps;
             fps = mode == VideoMode.RealTimeMiniature ? 2 : fps;
 
             var ccp = GetConnectionParamsForChannel(camId);

@@ -14,16 +14,24 @@ namespace Manager
         
         Two = 2,
 
+        Three = 3,
+
         Four = 4,
+
+        Five = 5,
 
 		Six = 6,
 
 		SixCustom = 106,
 
+		Seven = 7,
+
 		Eight = 8,
 
 		EightCustom = 108,
 
-        Fifteen = 15
+        Fifteen = 15,
+
+        Custom = 100
     }
 }

@@ -93,7 +93,7 @@ namespace Manager
 		}
 
 		/// <summary>
-		/// Rebuilds three views: phones get 1, 4 and 2 cells, other devices 6, 8 and 16, each
+		/// Rebuilds three views: phones get 1, 4 and 2 cells, other devices 6, 8 and 15, each
 		/// filled with the first active cameras in order.
 		/// </summary>
 		public void CreateDefaultViews(bool isPhone)
@@ -116,7 +116,7 @@ namespace Manager
 						name = MyLocalization.Strings.View2;
 						break;
 					case 2:
-						greed = isPhone ? Greed.Two : Greed.Sixteen;
+						greed = isPhone ? Greed.Two : Greed.Fifteen;
 						name = MyLocalization.Strings.View3;
 						break;
 				}

@@ -1,4 +1,3 @@
-using Brirarel.UIControls.Additional;
 
 namespace Manager
 {

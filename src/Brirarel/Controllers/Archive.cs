@@ -445,7 +445,11 @@ namespace Brirarel.Controllers
             // The start time is passed as a string in "dd.MM.yyyy H:mm:ss" format, built from
             // arcTime exactly as given (UTC in all callers here).
             ActiveCamera camera = ApplicationManager.StartArchiveCamera(ApplicationManager.GetCameraFullscreenId(), arcTime.ToString("dd.MM.yyyy H:mm:ss"), isForward, ArchiveHelper.SpeedValue(spd), GetFrameSize(), streamType);
-            if (_streamSelector.GetSelectedStreamFormat() == VideoStreamFormat.H264) _videoView.SetRawFrameDataSource(camera);
+            if (_streamSelector.GetSelectedStreamFormat() == VideoStreamFormat.H264)
+            {
+                camera.ArchiveEnded += EndArchive;
+                _videoView.SetRawFrameDataSource(camera);
+            }
             else
             {
                 // The previous drawing thread is stopped through its own status object. Each
@@ -642,7 +646,7 @@ namespace Brirarel.Controllers
                 if (cam == null) return;
                 TimeSpan difference = DateTime.UtcNow.Subtract(cam.LastDrawnFrameTime);
                 if (difference.TotalSeconds < ApplicationManager.WaitConnectionTimeout) return;
-                WaitingVideoComponentStat newStat = difference.TotalSeconds < ApplicationManager.LostConnectionTimeout ? WaitingVideoComponentStat.LoadIndicator : WaitingVideoComponentStat.ErrorLabel;
+                WaitingVideoComponentStat newStat = difference.TotalSeconds < ApplicationManager.LostConnectionTimeout ? WaitingVideoComponentStat.LoadIndicator : WaitingVideoComponentStat.NoConnectLabel;
                 _videoView.ChangeNoVideoComponentState(newStat);
             }
             catch (Exception exception)

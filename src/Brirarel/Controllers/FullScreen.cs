@@ -315,10 +315,15 @@ namespace Brirarel.Controllers
       var screenShotAvailable = _streamSelector.GetSelectedStreamFormat() != VideoStreamFormat.H264;
       screenshotBtn.Enabled = screenShotAvailable;
       screenshotBtn.SetImageResource(screenShotAvailable ? Resource.Drawable.screenshot_icon : Resource.Drawable.screenshotnoactive_icon);
-      // A new Click handler is attached every time frames start, so after several stream switches
-      // one tap runs several screenshot handlers.
+      // The handler is detached first, so frames starting again never attach a second one.
+      screenshotBtn.Click -= ScreenshotButtonClick;
       if (screenShotAvailable)
-        screenshotBtn.Click += (sender, args) => GuiUtil.MakeScreenShot(this, VideoView);
+        screenshotBtn.Click += ScreenshotButtonClick;
+    }
+
+    private void ScreenshotButtonClick(object sender, EventArgs args)
+    {
+      GuiUtil.MakeScreenShot(this, VideoView);
     }
 
     /// <summary>

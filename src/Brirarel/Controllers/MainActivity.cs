@@ -11,7 +11,6 @@ using Android.Graphics.Drawables;
 using Android.Media;
 using Android.Preferences;
 using Brirarel.UIControls.Adapters;
-using Manager.Exceptions;
 using Manager;
 using System.Threading;
 using Localization;

@@ -11,7 +11,6 @@ using Brirarel.Models;
 using Brirarel.Util;
 using Brirarel.Views;
 using Manager;
-using Communication.Entitys;
 using Brirarel.UIControls.Additional;
 
 namespace Brirarel.Controllers

@@ -6,8 +6,6 @@ using Android.Locations;
 using Android.OS;
 using Android.Preferences;
 using Android.Runtime;
-using Communication.Entitys;
-using Common.Logger;
 using Localization;
 using Brirarel.Sound;
 using Brirarel.Util;

@@ -65,6 +65,14 @@ namespace Brirarel.Util
 			return CurrentVersion.SupportHoloTheme;
 		}
 
+		/// <summary>
+		/// The client's OS as the configuration request names it, e.g. "Android 4.4.2 (Brand Model)".
+		/// </summary>
+		public string GetOsVersion()
+		{
+			return string.Format("Android {0} ({1} {2})", CurrentVersion.Version.GetVersionString(), Build.Brand, Build.Model);
+		}
+
 		private FirmwareVersion GetFirmwareVersion()
 		{
 			// A group that is empty or not a number ends up 0, because TryParse writes 0 to its

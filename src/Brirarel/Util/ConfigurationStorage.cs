@@ -30,9 +30,9 @@ namespace Brirarel.Util
                     editor.PutString("Address" + i, Manager.ApplicationManager.Servers[i].Address);
                     editor.PutString("User" + i, Manager.ApplicationManager.Servers[i].UserName);
                     editor.PutString("Password" + i, Manager.ApplicationManager.Servers[i].Password);
-                    editor.PutString("Guid" + i, ServersId[i].ToString());
+                    editor.PutString("Guid" + i, Manager.ApplicationManager.Servers[i].FindServ.ToString());
                     editor.PutBoolean("isDemo" + i, Manager.ApplicationManager.Servers[i].IsDemo);
-                    editor.PutBoolean("isCaldabexDemo" + i, Manager.ApplicationManager.Servers[i].IsCaldabexDemo);
+                    editor.PutBoolean("isCaldabexDemo" + i, Manager.ApplicationManager.Servers[i].IsVestaDemo);
                     editor.PutString("ServerName" + i, Manager.ApplicationManager.Servers[i].ServerName);
                 }
                 editor.Commit();
@@ -72,7 +72,7 @@ namespace Brirarel.Util
                                 Password = password,
                                 FindServ = g,
                                 IsDemo = isDemo,
-                                IsCaldabexDemo = isCaldabexDemo
+                                IsVestaDemo = isCaldabexDemo
                             });
                         }
                     }
@@ -96,7 +96,7 @@ namespace Brirarel.Util
                 {
                     var serv = Manager.ApplicationManager.Servers[servNum];
                     int countView = serv.Views.Count;
-                    editor.PutString("ServerId" + servNum, ServersId[servNum].ToString());
+                    editor.PutString("ServerId" + servNum, serv.FindServ.ToString());
                     editor.PutInt("CountViews" + servNum, countView);
                     for (int v = 0; v < countView; v++)
                     {

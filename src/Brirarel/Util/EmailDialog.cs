@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Net;
-using Brirarel.Localization;
-using Brirarel.Manager;
+using Localization;
+using Manager;
 using Environment = System.Environment;
 
 namespace Brirarel.Util

@@ -10,8 +10,8 @@ using Java.IO;
 using Brirarel.UIControls.Containers;
 using System;
 using System.IO;
-using Brirarel.Localization;
-using Brirarel.Manager;
+using Localization;
+using Manager;
 using File = Java.IO.File;
 using Uri = Android.Net.Uri;
 

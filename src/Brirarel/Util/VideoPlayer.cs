@@ -1,7 +1,7 @@
 using Android.App;
 using Android.Widget;
 using Common.Helpers;
-using Brirarel.Localization;
+using Localization;
 using Brirarel.UIControls.Additional;
 using Brirarel.UIControls.Containers;
 using Common.Util;

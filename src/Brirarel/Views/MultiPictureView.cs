@@ -124,7 +124,7 @@ namespace Brirarel.Views
                 var container = GetChannelContainer(key);
                 var state = showLoadIndicator
                     ? WaitingVideoComponentStat.LoadIndicator
-                    : WaitingVideoComponentStat.LoadNoConnectText;
+                    : WaitingVideoComponentStat.NoConnectLabel;
                 if (container != null)
                     container.ChangeNoVideoComponentState(state);
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common.Helpers;
-using Common.H264;
 
 namespace Common.Util
 {                                              

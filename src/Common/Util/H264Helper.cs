@@ -1,4 +1,3 @@
-using Android.Graphics;
 using System.Drawing;
 
 namespace Common.Util

@@ -1,7 +1,7 @@
 using System;
 using Android.App;
 using Android.Content;
-using Brirarel.Manager;
+using Manager;
 
 namespace Brirarel.UIControls.Additional
 {

@@ -4,7 +4,7 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Brirarel.Localization;
+using Localization;
 using System;
 using Manager;
 

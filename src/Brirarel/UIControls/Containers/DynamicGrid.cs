@@ -95,7 +95,7 @@ namespace Brirarel.UIControls.Containers
                         if (_dragging)
                         {
                             if (Moving != null)
-                                Moving(new PointF(e.RawX, e.RawY));
+                                Moving(new PointF(e.GetX(), e.GetY()));
                         }
                         else
                         {
@@ -117,7 +117,7 @@ namespace Brirarel.UIControls.Containers
                     if (_dragging)
                     {
                         if (StopMoving != null)
-                            StopMoving(new PointF(e.RawX, e.RawY));
+                            StopMoving(new PointF(e.GetX(), e.GetY()));
 
                         _dragging = false;
                     }

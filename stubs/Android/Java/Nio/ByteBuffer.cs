@@ -1,0 +1,96 @@
+// Stand-in of Java.Nio.Buffer and ByteBuffer (part of the Android stand-in, see README.md): a byte
+// array with position, limit and capacity, as the MediaCodec input buffers are used.
+using System;
+
+namespace Java.Nio
+{
+	public abstract partial class Buffer : Java.Lang.Object
+	{
+		protected int _position, _limit, _capacity;
+
+		public int Capacity() { return _capacity; }
+		public int Limit() { return _limit; }
+		public int Position() { return _position; }
+		public int Remaining() { return _limit - _position; }
+		public bool HasRemaining { get { return _position < _limit; } }
+
+		public Buffer Limit(int newLimit)
+		{
+			if (newLimit < 0 || newLimit > _capacity) throw new ArgumentException("newLimit");
+			_limit = newLimit;
+			if (_position > newLimit) _position = newLimit;
+			return this;
+		}
+
+		public Buffer Position(int newPosition)
+		{
+			if (newPosition < 0 || newPosition > _limit) throw new ArgumentException("newPosition");
+			_position = newPosition;
+			return this;
+		}
+
+		public Buffer Clear() { _position = 0; _limit = _capacity; return this; }
+		public Buffer Flip() { _limit = _position; _position = 0; return this; }
+		public Buffer Rewind() { _position = 0; return this; }
+	}
+
+	public partial class ByteBuffer : Buffer
+	{
+		readonly byte[] _array;
+		readonly int _offset;
+
+		ByteBuffer(byte[] array, int offset, int capacity)
+		{
+			_array = array;
+			_offset = offset;
+			_capacity = _limit = capacity;
+		}
+
+		public static ByteBuffer Allocate(int capacity) { return new ByteBuffer(new byte[capacity], 0, capacity); }
+		public static ByteBuffer AllocateDirect(int capacity) { return Allocate(capacity); }
+		public static ByteBuffer Wrap(byte[] array) { return new ByteBuffer(array, 0, array.Length); }
+
+		public static ByteBuffer Wrap(byte[] array, int start, int byteCount)
+		{
+			var b = new ByteBuffer(array, 0, array.Length);
+			b._position = start;
+			b._limit = start + byteCount;
+			return b;
+		}
+
+		public bool HasArray { get { return true; } }
+		public byte[] Array() { return _array; }
+		public int ArrayOffset() { return _offset; }
+
+		public ByteBuffer Put(byte[] src) { return Put(src, 0, src.Length); }
+
+		public ByteBuffer Put(byte[] src, int off, int len)
+		{
+			if (len > Remaining()) throw new BufferOverflowException();
+			System.Array.Copy(src, off, _array, _offset + _position, len);
+			_position += len;
+			return this;
+		}
+
+		public ByteBuffer Get(byte[] dst) { return Get(dst, 0, dst.Length); }
+
+		public ByteBuffer Get(byte[] dst, int off, int len)
+		{
+			if (len > Remaining()) throw new BufferUnderflowException();
+			System.Array.Copy(_array, _offset + _position, dst, off, len);
+			_position += len;
+			return this;
+		}
+
+		/// <summary>Bytes [start, start + count) of the buffer's content, whatever the position.</summary>
+		internal byte[] Slice(int start, int count)
+		{
+			var r = new byte[count];
+			System.Array.Copy(_array, _offset + start, r, 0, count);
+			return r;
+		}
+	}
+
+	public partial class BufferOverflowException : Exception { }
+	public partial class BufferUnderflowException : Exception { }
+}

@@ -1,0 +1,342 @@
+// Stand-in of Android.Views.View (part of the Android stand-in, see README.md): the view tree node
+// with id, parent, layout params, visibility, the measure/layout pass, clicks and touch dispatch.
+// Drawing (DrawingCache, OnDraw/Invalidate) lives in View.Drawing.cs.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+
+namespace Android.Views
+{
+	public partial interface IViewParent
+	{
+	}
+
+	public partial class View : Java.Lang.Object
+	{
+		public View(Context context)
+		{
+			Context = context;
+		}
+
+		public Context Context { get; private set; }
+		public Android.Content.Res.Resources Resources { get { return Context.Resources; } }
+		public virtual int Id { get; set; } = -1;
+		public Java.Lang.Object Tag { get; set; }
+		public IViewParent Parent { get; internal set; }
+		public View RootView { get { var v = this; while (v.Parent is View p) v = p; return v; } }
+
+		// ---- state -----------------------------------------------------------------------------
+		ViewStates _visibility = ViewStates.Visible;
+		public virtual ViewStates Visibility
+		{
+			get { return _visibility; }
+			set { if (_visibility != value) { _visibility = value; RequestLayout(); } }
+		}
+		public virtual bool Enabled { get; set; } = true;
+		public bool Clickable { get; set; }
+		public bool LongClickable { get; set; }
+		public bool Focusable { get; set; }
+		public bool FocusableInTouchMode { get; set; }
+		public virtual bool Selected { get; set; }
+		public bool Pressed { get; set; }
+		public float Alpha { get; set; } = 1f;
+		public bool KeepScreenOn { get; set; }
+		public bool SoundEffectsEnabled { get; set; } = true;
+		public string ContentDescription { get; set; }
+		public bool IsShown { get { for (View v = this; v != null; v = v.Parent as View) if (v.Visibility != ViewStates.Visible) return false; return true; } }
+		public bool RequestFocus() { return Focusable; }
+
+		/// <summary>The drawable resource last given as background (printed by the host).</summary>
+		public int BackgroundResourceId { get; private set; }
+		public Android.Graphics.Color? BackgroundColorValue { get; private set; }
+		Android.Graphics.Drawables.Drawable _background;
+		public Android.Graphics.Drawables.Drawable Background
+		{
+			get { if (_background == null && BackgroundResourceId != 0) try { _background = Resources.GetDrawable(BackgroundResourceId); } catch (Exception) { } return _background; }
+			set { SetBackgroundDrawable(value); }
+		}
+		public void SetBackgroundResource(int resId) { BackgroundResourceId = resId; _background = null; BackgroundColorValue = null; }
+		public void SetBackgroundColor(Android.Graphics.Color color) { BackgroundColorValue = color; BackgroundResourceId = 0; _background = null; }
+		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { _background = d; BackgroundResourceId = 0; BackgroundColorValue = null; }
+
+		// ---- padding, layout params, geometry --------------------------------------------------
+		public int PaddingLeft { get; private set; }
+		public int PaddingTop { get; private set; }
+		public int PaddingRight { get; private set; }
+		public int PaddingBottom { get; private set; }
+		public void SetPadding(int left, int top, int right, int bottom)
+		{
+			PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom;
+			RequestLayout();
+		}
+
+		ViewGroup.LayoutParams _layoutParams;
+		public virtual ViewGroup.LayoutParams LayoutParameters
+		{
+			get { return _layoutParams; }
+			set { _layoutParams = value; RequestLayout(); }
+		}
+
+		public int Left { get; private set; }
+		public int Top { get; private set; }
+		public int Right { get; private set; }
+		public int Bottom { get; private set; }
+		public int Width { get { return Right - Left; } }
+		public int Height { get { return Bottom - Top; } }
+		public float GetX() { return Left + TranslationX; }
+		public float GetY() { return Top + TranslationY; }
+		public float TranslationX { get; set; }
+		public float TranslationY { get; set; }
+		public float ScaleX { get; set; } = 1f;
+		public float ScaleY { get; set; } = 1f;
+		public int MeasuredWidth { get; private set; }
+		public int MeasuredHeight { get; private set; }
+		public int MinimumWidth { get; set; }
+		public int MinimumHeight { get; set; }
+		public void SetMinimumWidth(int w) { MinimumWidth = w; }
+		public void SetMinimumHeight(int h) { MinimumHeight = h; }
+
+		public static class MeasureSpec
+		{
+			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) { return (Math.Max(0, size) & 0x3fffffff) | (int)mode; }
+			public static int GetSize(int spec) { return spec & 0x3fffffff; }
+			public static MeasureSpecMode GetMode(int spec) { return (MeasureSpecMode)(spec & unchecked((int)0xc0000000)); }
+		}
+
+		public void Measure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+			OnMeasure(widthMeasureSpec, heightMeasureSpec);
+		}
+
+		protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+		{
+			MeasuredWidth = measuredWidth;
+			MeasuredHeight = measuredHeight;
+		}
+
+		/// <summary>Size of the content without padding: text or drawable size, 0 for a plain view.</summary>
+		internal virtual void MeasureContent(int widthSpec, int heightSpec, out int w, out int h)
+		{
+			w = 0; h = 0;
+		}
+
+		protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+			MeasureContent(widthMeasureSpec, heightMeasureSpec, out int w, out int h);
+			SetMeasuredDimension(Resolve(Math.Max(w + PaddingLeft + PaddingRight, MinimumWidth), widthMeasureSpec),
+				Resolve(Math.Max(h + PaddingTop + PaddingBottom, MinimumHeight), heightMeasureSpec));
+		}
+
+		/// <summary>The size a view wanting <paramref name="size"/> gets under a measure spec.</summary>
+		public static int ResolveSize(int size, int measureSpec) { return Resolve(size, measureSpec); }
+		internal static int Resolve(int size, int spec)
+		{
+			switch (MeasureSpec.GetMode(spec))
+			{
+				case MeasureSpecMode.Exactly: return MeasureSpec.GetSize(spec);
+				case MeasureSpecMode.AtMost: return Math.Min(size, MeasureSpec.GetSize(spec));
+				default: return size;
+			}
+		}
+
+		public void Layout(int l, int t, int r, int b)
+		{
+			bool changed = l != Left || t != Top || r != Right || b != Bottom;
+			bool sized = r - l != Width || b - t != Height;
+			int oldW = Width, oldH = Height;
+			Left = l; Top = t; Right = r; Bottom = b;
+			if (sized)
+			{
+				LayoutPass.SizeChanged = true;
+				OnSizeChanged(r - l, b - t, oldW, oldH);
+			}
+			OnLayout(changed, l, t, r, b);
+		}
+
+		protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
+		{
+		}
+
+		protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+		{
+		}
+
+		/// <summary>Asks for a layout pass of the window this view is in (run on the UI thread).</summary>
+		public virtual void RequestLayout()
+		{
+			LayoutPass.Request(this);
+		}
+
+		public bool IsLayoutRequested { get { return LayoutPass.IsPending(RootView); } }
+
+		public void GetLocationOnScreen(int[] location)
+		{
+			int x = 0, y = 0;
+			for (View v = this; v != null; v = v.Parent as View)
+			{
+				x += v.Left + (int)v.TranslationX - (v.Parent is View p ? p.ScrollX : 0);
+				y += v.Top + (int)v.TranslationY - (v.Parent is View q ? q.ScrollY : 0);
+			}
+			location[0] = x;
+			location[1] = y;
+		}
+
+		public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
+		public int ScrollX { get; set; }
+		public int ScrollY { get; set; }
+
+		ViewTreeObserver _observer;
+		public ViewTreeObserver ViewTreeObserver { get { return _observer ?? (_observer = new ViewTreeObserver()); } }
+		internal ViewTreeObserver ObserverIfAny { get { return _observer; } }
+
+		// ---- lookup ------------------------------------------------------------------------------
+		public View FindViewById(int id)
+		{
+			return FindViewTraversal(id);
+		}
+
+		public T FindViewById<T>(int id) where T : View
+		{
+			return (T)FindViewTraversal(id);
+		}
+
+		internal virtual View FindViewTraversal(int id)
+		{
+			return Id == id ? this : null;
+		}
+
+		public View FindViewWithTag(Java.Lang.Object tag)
+		{
+			if (Equals(Tag, tag)) return this;
+			if (this is ViewGroup g)
+				foreach (var c in g.Children)
+				{
+					var v = c.FindViewWithTag(tag);
+					if (v != null) return v;
+				}
+			return null;
+		}
+
+		// ---- posting -----------------------------------------------------------------------------
+		public Android.OS.Handler Handler { get { return new Android.OS.Handler(Android.OS.Looper.MainLooper); } }
+		public bool Post(Action action) { return Handler.Post(action); }
+		public bool PostDelayed(Action action, long delayMillis) { return Handler.PostDelayed(action, delayMillis); }
+		public bool RemoveCallbacks(Action action) { return true; }
+
+		// ---- clicks ------------------------------------------------------------------------------
+		public interface IOnClickListener { void OnClick(View v); }
+		public interface IOnLongClickListener { bool OnLongClick(View v); }
+		public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
+
+		public class LongClickEventArgs : EventArgs
+		{
+			public LongClickEventArgs(bool handled) { Handled = handled; }
+			public bool Handled { get; set; }
+		}
+
+		public class TouchEventArgs : EventArgs
+		{
+			public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; private set; }
+		}
+
+		EventHandler _click;
+		EventHandler<LongClickEventArgs> _longClick;
+		EventHandler<TouchEventArgs> _touch;
+		IOnClickListener _clickListener;
+		IOnLongClickListener _longClickListener;
+		IOnTouchListener _touchListener;
+
+		public event EventHandler Click { add { _click += value; Clickable = true; } remove { _click -= value; } }
+		public event EventHandler<LongClickEventArgs> LongClick { add { _longClick += value; LongClickable = true; } remove { _longClick -= value; } }
+		public event EventHandler<TouchEventArgs> Touch { add { _touch += value; } remove { _touch -= value; } }
+		public void SetOnClickListener(IOnClickListener l) { _clickListener = l; Clickable = true; }
+		public void SetOnLongClickListener(IOnLongClickListener l) { _longClickListener = l; LongClickable = true; }
+		public void SetOnTouchListener(IOnTouchListener l) { _touchListener = l; }
+		public bool HasOnClickListeners { get { return _click != null || _clickListener != null; } }
+
+		public virtual bool PerformClick()
+		{
+			if (_click == null && _clickListener == null)
+				return false;
+			_clickListener?.OnClick(this);
+			_click?.Invoke(this, EventArgs.Empty);
+			return true;
+		}
+
+		public virtual bool PerformLongClick()
+		{
+			bool handled = false;
+			if (_longClickListener != null)
+				handled = _longClickListener.OnLongClick(this);
+			if (!handled && _longClick != null)
+			{
+				var args = new LongClickEventArgs(true);
+				_longClick(this, args);
+				handled = args.Handled;
+			}
+			return handled;
+		}
+
+		// ---- touch -------------------------------------------------------------------------------
+		/// <summary>Touch listener, Touch event, then OnTouchEvent (a click on Up for clickable views).</summary>
+		public virtual bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (Enabled && _touchListener != null && _touchListener.OnTouch(this, e))
+				return true;
+			if (Enabled && _touch != null)
+			{
+				var args = new TouchEventArgs(true, e);
+				_touch(this, args);
+				if (args.Handled)
+					return true;
+			}
+			return OnTouchEvent(e);
+		}
+
+		public virtual bool OnTouchEvent(MotionEvent e)
+		{
+			bool clickable = Clickable || LongClickable;
+			if (!Enabled || !clickable)
+				return false;
+			switch (e.ActionMasked)
+			{
+				case MotionEventActions.Down: Pressed = true; break;
+				case MotionEventActions.Up:
+					if (Pressed)
+					{
+						Pressed = false;
+						if (e.EventTime - e.DownTime >= 500 && LongClickable && PerformLongClick()) break;
+						PerformClick();
+					}
+					break;
+				case MotionEventActions.Cancel: Pressed = false; break;
+			}
+			return true;
+		}
+
+		// ---- animation (held only) ----------------------------------------------------------------
+		public Android.Views.Animations.Animation Animation { get; set; }
+		public void StartAnimation(Android.Views.Animations.Animation animation) { Animation = animation; }
+		public void ClearAnimation() { Animation = null; }
+
+		public void BringToFront()
+		{
+			if (Parent is ViewGroup g) { g.Children.Remove(this); g.Children.Add(this); RequestLayout(); }
+		}
+
+		public override string ToString()
+		{
+			var name = Android.Host.ResourceIds.NameOf(Id);
+			return GetType().Name + (name != null ? " #" + name : "");
+		}
+	}
+
+	public enum MeasureSpecMode
+	{
+		Unspecified = 0,
+		Exactly = 1 << 30,
+		AtMost = unchecked((int)0x80000000),
+	}
+}

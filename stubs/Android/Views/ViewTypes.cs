@@ -1,0 +1,227 @@
+// Stand-in of Android.Views enums, MotionEvent, ViewTreeObserver, menus and ContextThemeWrapper
+// (part of the Android stand-in, see README.md).
+using System;
+using System.Collections.Generic;
+using Android.Content;
+
+namespace Android.Views
+{
+	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+
+	[Flags]
+	public enum GravityFlags
+	{
+		NoGravity = 0,
+		CenterHorizontal = 1,
+		Left = 3,
+		Right = 5,
+		FillHorizontal = 7,
+		CenterVertical = 16,
+		Top = 48,
+		Bottom = 80,
+		FillVertical = 112,
+		Center = 17,
+		Fill = 119,
+		Start = 8388611,
+		End = 8388613,
+		HorizontalGravityMask = 7,
+		VerticalGravityMask = 112,
+	}
+
+	[Flags]
+	public enum WindowManagerFlags
+	{
+		KeepScreenOn = 128,
+		Fullscreen = 1024,
+		ForceNotFullscreen = 2048,
+		NotFocusable = 8,
+		NotTouchModal = 32,
+		DimBehind = 2,
+	}
+
+	[Flags]
+	public enum SoftInput
+	{
+		StateUnspecified = 0,
+		StateHidden = 2,
+		StateAlwaysHidden = 3,
+		StateVisible = 4,
+		AdjustResize = 16,
+		AdjustPan = 32,
+	}
+
+	public enum WindowFeatures { NoTitle = 1, Progress = 2, IndeterminateProgress = 5 }
+
+	public enum MotionEventActions
+	{
+		Down = 0,
+		Up = 1,
+		Move = 2,
+		Cancel = 3,
+		Outside = 4,
+		PointerDown = 5,
+		PointerUp = 6,
+		Mask = 255,
+		PointerIndexMask = 65280,
+		PointerIndexShift = 8,
+		Pointer1Down = 5,
+		Pointer2Down = 261,
+		Pointer1Up = 6,
+		Pointer2Up = 262,
+	}
+
+	/// <summary>A touch event: pointer positions in the receiving view's coordinates (GetX/GetY)
+	/// and on the screen (RawX/RawY, first pointer).</summary>
+	public sealed partial class MotionEvent : Java.Lang.Object
+	{
+		float[] _x, _y;
+		float _rawDx, _rawDy;
+
+		MotionEvent() { }
+
+		public MotionEventActions Action { get; private set; }
+		public MotionEventActions ActionMasked { get { return Action & MotionEventActions.Mask; } }
+		public int ActionIndex { get { return ((int)Action & (int)MotionEventActions.PointerIndexMask) >> 8; } }
+		public long DownTime { get; private set; }
+		public long EventTime { get; private set; }
+		public int PointerCount { get { return _x.Length; } }
+		public float GetX() { return _x[0]; }
+		public float GetY() { return _y[0]; }
+		public float GetX(int pointerIndex) { return _x[pointerIndex]; }
+		public float GetY(int pointerIndex) { return _y[pointerIndex]; }
+		public float X { get { return _x[0]; } }
+		public float Y { get { return _y[0]; } }
+		public float RawX { get { return _x[0] + _rawDx; } }
+		public float RawY { get { return _y[0] + _rawDy; } }
+		public int GetPointerId(int pointerIndex) { return pointerIndex; }
+		public int FindPointerIndex(int pointerId) { return pointerId < PointerCount ? pointerId : -1; }
+		public float Pressure { get { return 1f; } }
+		public float Size { get { return 1f; } }
+		public MetaKeyStates MetaState { get { return 0; } }
+
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
+		{
+			return Obtain(downTime, eventTime, action, new[] { x }, new[] { y }, x, y);
+		}
+
+		public static MotionEvent Obtain(long downTime, long eventTime, int action, float x, float y, int metaState)
+		{
+			return Obtain(downTime, eventTime, (MotionEventActions)action, new[] { x }, new[] { y }, x, y);
+		}
+
+		public static MotionEvent Obtain(MotionEvent other)
+		{
+			return new MotionEvent { Action = other.Action, DownTime = other.DownTime, EventTime = other.EventTime, _x = (float[])other._x.Clone(), _y = (float[])other._y.Clone(), _rawDx = other._rawDx, _rawDy = other._rawDy };
+		}
+
+		/// <summary>An event with several pointers: xs/ys in the target's coordinates, rawX/rawY
+		/// the first pointer's screen position.</summary>
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float[] xs, float[] ys, float rawX, float rawY)
+		{
+			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, _x = xs, _y = ys, _rawDx = rawX - xs[0], _rawDy = rawY - ys[0] };
+		}
+
+		/// <summary>The same event in the coordinates of a view whose origin lies at (ox, oy).</summary>
+		internal MotionEvent Offset(View target, float ox, float oy)
+		{
+			var e = Obtain(this);
+			for (int i = 0; i < _x.Length; i++) { e._x[i] -= ox; e._y[i] -= oy; }
+			e._rawDx += ox;
+			e._rawDy += oy;
+			return e;
+		}
+
+		public void SetLocation(float x, float y)
+		{
+			float dx = x - _x[0], dy = y - _y[0];
+			for (int i = 0; i < _x.Length; i++) { _x[i] += dx; _y[i] += dy; }
+			_rawDx -= dx; _rawDy -= dy;
+		}
+
+		public void OffsetLocation(float deltaX, float deltaY) { SetLocation(_x[0] + deltaX, _y[0] + deltaY); }
+		public void Recycle() { }
+	}
+
+	[Flags]
+	public enum MetaKeyStates { None = 0 }
+
+	public sealed partial class ViewTreeObserver : Java.Lang.Object
+	{
+		public interface IOnGlobalLayoutListener { void OnGlobalLayout(); }
+
+		readonly List<IOnGlobalLayoutListener> _listeners = new List<IOnGlobalLayoutListener>();
+		public event EventHandler GlobalLayout;
+
+		public bool IsAlive { get { return true; } }
+		public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Add(listener); }
+		public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Remove(listener); }
+		public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Remove(listener); }
+
+		public void DispatchOnGlobalLayout()
+		{
+			foreach (var l in _listeners.ToArray())
+				l.OnGlobalLayout();
+			GlobalLayout?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	public partial interface IMenuItem
+	{
+		int ItemId { get; }
+		int GroupId { get; }
+		int Order { get; }
+		string TitleFormatted { get; }
+		bool IsVisible { get; }
+		bool IsEnabled { get; }
+		bool IsChecked { get; }
+		int IconResourceId { get; }
+		ISubMenu SubMenu { get; }
+		IMenuItem SetIcon(int iconRes);
+		IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon);
+		IMenuItem SetTitle(string title);
+		IMenuItem SetVisible(bool visible);
+		IMenuItem SetEnabled(bool enabled);
+		IMenuItem SetCheckable(bool checkable);
+		IMenuItem SetChecked(bool isChecked);
+		bool HasSubMenu { get; }
+	}
+
+	public partial interface IMenu
+	{
+		IMenuItem Add(string title);
+		IMenuItem Add(int groupId, int itemId, int order, string title);
+		ISubMenu AddSubMenu(string title);
+		ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
+		IMenuItem FindItem(int id);
+		IMenuItem GetItem(int index);
+		int Size();
+		void Clear();
+		void RemoveItem(int id);
+		bool HasVisibleItems { get; }
+	}
+
+	public partial interface ISubMenu : IMenu
+	{
+		IMenuItem Item { get; }
+		ISubMenu SetHeaderTitle(string title);
+		ISubMenu SetIcon(int iconRes);
+	}
+
+	/// <summary>A context with a theme: the theme id is kept, everything else is the base context's.</summary>
+	public partial class ContextThemeWrapper : ContextWrapper
+	{
+		protected ContextThemeWrapper() : base(null) { }
+		public ContextThemeWrapper(Context @base, int themeResId) : base(@base) { ThemeResId = themeResId; }
+		public int ThemeResId { get; private set; }
+	}
+}
+
+namespace Android.Views
+{
+	/// <summary>Stand-in of Android.Views.Menu's constants.</summary>
+	public static partial class Menu
+	{
+		public const int None = 0;
+		public const int First = 1;
+	}
+}

@@ -1,0 +1,342 @@
+// Stand-in of Android.Widget's layouts (part of the Android stand-in, see README.md): LinearLayout
+// (orientation, weights, gravity, margins), FrameLayout (stacking by layout gravity),
+// RelativeLayout (parent rules and margins, sibling rules), ScrollView.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Views;
+
+namespace Android.Widget
+{
+	public enum Orientation { Horizontal = 0, Vertical = 1 }
+
+	internal static class GravityMath
+	{
+		/// <summary>Offset of a box of size <paramref name="size"/> in <paramref name="room"/>: 0, centred or at the end.</summary>
+		internal static int Place(GravityFlags g, bool horizontal, int room, int size)
+		{
+			int axis = horizontal ? (int)g & 7 : (int)g & 112;
+			if (horizontal ? (axis & 1) != 0 && (axis & 6) == 0 : axis == 16) return (room - size) / 2;
+			if (horizontal ? axis == 5 || ((int)g & 8388613) == 8388613 : axis == 80) return room - size;
+			return 0;
+		}
+	}
+
+	public partial class LinearLayout : ViewGroup
+	{
+		public LinearLayout(Context context) : base(context) { }
+
+		public new partial class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+			{
+				if (source is LayoutParams l) { Weight = l.Weight; Gravity = l.Gravity; }
+				else if (source is FrameLayout.LayoutParams f) Gravity = f.Gravity;
+			}
+			public float Weight { get; set; }
+			public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+		}
+
+		Orientation _orientation = Orientation.Horizontal;
+		public Orientation Orientation { get { return _orientation; } set { _orientation = value; RequestLayout(); } }
+		public GravityFlags Gravity { get; private set; } = GravityFlags.Left | GravityFlags.Top;
+		public void SetGravity(GravityFlags gravity) { Gravity = gravity; RequestLayout(); }
+		public void SetHorizontalGravity(GravityFlags g) { SetGravity((Gravity & GravityFlags.VerticalGravityMask) | (g & GravityFlags.HorizontalGravityMask)); }
+		public void SetVerticalGravity(GravityFlags g) { SetGravity((Gravity & GravityFlags.HorizontalGravityMask) | (g & GravityFlags.VerticalGravityMask)); }
+		public float WeightSum { get; set; } = -1;
+		public bool BaselineAligned { get; set; }
+
+		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
+		{
+			return _orientation == Orientation.Horizontal ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
+				: new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+		}
+		protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+
+		static LayoutParams Lp(View c) { return c.LayoutParameters as LayoutParams ?? new LayoutParams(c.LayoutParameters ?? new ViewGroup.LayoutParams(-2, -2)); }
+
+		static int Main(bool vertical, int w, int h) { return vertical ? h : w; }
+
+		/// <summary>Lines the children up along the orientation; the room left after the children
+		/// without weight is shared by weight.</summary>
+		protected override void OnMeasure(int widthSpec, int heightSpec)
+		{
+			bool v = _orientation == Orientation.Vertical;
+			int mainSpec = v ? heightSpec : widthSpec, crossSpec = v ? widthSpec : heightSpec;
+			int mainPad = v ? PaddingTop + PaddingBottom : PaddingLeft + PaddingRight;
+			int crossPad = v ? PaddingLeft + PaddingRight : PaddingTop + PaddingBottom;
+			var kids = Children.Where(c => c.Visibility != ViewStates.Gone).ToList();
+			float totalWeight = kids.Sum(c => Lp(c).Weight);
+			int total = 0, cross = 0;
+			foreach (var c in kids)
+			{
+				var lp = Lp(c);
+				Margins(c, out int l, out int t, out int r, out int b);
+				int mainMargins = v ? t + b : l + r;
+				if (lp.Weight > 0 && Main(v, lp.Width, lp.Height) == 0 && View.MeasureSpec.GetMode(mainSpec) == MeasureSpecMode.Exactly)
+				{
+					total += mainMargins;
+					continue;
+				}
+				int used = totalWeight == 0 ? total : 0;
+				if (v) MeasureChildWithMargins(c, widthSpec, 0, heightSpec, used);
+				else MeasureChildWithMargins(c, widthSpec, used, heightSpec, 0);
+				total += Main(v, c.MeasuredWidth, c.MeasuredHeight) + mainMargins;
+			}
+			int mainSize = View.Resolve(total + mainPad, mainSpec);
+			if (totalWeight > 0)
+			{
+				float weightSum = WeightSum > 0 ? WeightSum : totalWeight;
+				int remaining = mainSize - mainPad - total;
+				total = 0;
+				foreach (var c in kids)
+				{
+					var lp = Lp(c);
+					Margins(c, out int l, out int t, out int r, out int b);
+					int mainMargins = v ? t + b : l + r;
+					if (lp.Weight > 0)
+					{
+						bool fresh = Main(v, lp.Width, lp.Height) == 0 && View.MeasureSpec.GetMode(mainSpec) == MeasureSpecMode.Exactly;
+						int share = (int)(remaining * lp.Weight / weightSum);
+						remaining -= share;
+						weightSum -= lp.Weight;
+						int size = Math.Max(0, (fresh ? 0 : Main(v, c.MeasuredWidth, c.MeasuredHeight)) + share);
+						int exact = View.MeasureSpec.MakeMeasureSpec(size, MeasureSpecMode.Exactly);
+						int crossChild = GetChildMeasureSpec(crossSpec, crossPad + (v ? l + r : t + b), v ? lp.Width : lp.Height);
+						if (v) c.Measure(crossChild, exact); else c.Measure(exact, crossChild);
+					}
+					total += Main(v, c.MeasuredWidth, c.MeasuredHeight) + mainMargins;
+				}
+				if (View.MeasureSpec.GetMode(mainSpec) != MeasureSpecMode.Exactly)
+					mainSize = View.Resolve(total + mainPad, mainSpec);
+			}
+			foreach (var c in kids)
+			{
+				Margins(c, out int l, out int t, out int r, out int b);
+				cross = Math.Max(cross, (v ? c.MeasuredWidth + l + r : c.MeasuredHeight + t + b));
+			}
+			int crossSize = View.Resolve(Math.Max(cross + crossPad, v ? MinimumWidth : MinimumHeight), crossSpec);
+			// children matching a cross size that was not known before get it now
+			if (View.MeasureSpec.GetMode(crossSpec) != MeasureSpecMode.Exactly)
+				foreach (var c in kids)
+				{
+					var lp = Lp(c);
+					if ((v ? lp.Width : lp.Height) != ViewGroup.LayoutParams.MatchParent) continue;
+					Margins(c, out int l, out int t, out int r, out int b);
+					int exact = View.MeasureSpec.MakeMeasureSpec(crossSize - crossPad - (v ? l + r : t + b), MeasureSpecMode.Exactly);
+					int m = View.MeasureSpec.MakeMeasureSpec(Main(v, c.MeasuredWidth, c.MeasuredHeight), MeasureSpecMode.Exactly);
+					if (v) c.Measure(exact, m); else c.Measure(m, exact);
+				}
+			SetMeasuredDimension(v ? crossSize : mainSize, v ? mainSize : crossSize);
+			_contentLength = total;
+		}
+
+		int _contentLength;
+
+		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+		{
+			bool v = _orientation == Orientation.Vertical;
+			int w = right - left, h = bottom - top;
+			int innerW = w - PaddingLeft - PaddingRight, innerH = h - PaddingTop - PaddingBottom;
+			int pos = v ? PaddingTop + GravityMath.Place(Gravity, false, innerH, _contentLength)
+				: PaddingLeft + GravityMath.Place(Gravity, true, innerW, _contentLength);
+			foreach (var c in Children)
+			{
+				if (c.Visibility == ViewStates.Gone) continue;
+				var lp = Lp(c);
+				Margins(c, out int l, out int t, out int r, out int b);
+				var g = (int)lp.Gravity == -1 ? Gravity : lp.Gravity;
+				int cw = c.MeasuredWidth, ch = c.MeasuredHeight;
+				if (v)
+				{
+					int x = PaddingLeft + l + GravityMath.Place(g, true, innerW - l - r, cw);
+					pos += t;
+					c.Layout(x, pos, x + cw, pos + ch);
+					pos += ch + b;
+				}
+				else
+				{
+					int y = PaddingTop + t + GravityMath.Place(g, false, innerH - t - b, ch);
+					pos += l;
+					c.Layout(pos, y, pos + cw, y + ch);
+					pos += cw + r;
+				}
+			}
+		}
+	}
+
+	public partial class FrameLayout : ViewGroup
+	{
+		public FrameLayout(Context context) : base(context) { }
+
+		public new partial class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+			{
+				if (source is LayoutParams f) Gravity = f.Gravity;
+				else if (source is LinearLayout.LayoutParams l && (int)l.Gravity != -1) Gravity = l.Gravity;
+			}
+			public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+		}
+
+		public bool MeasureAllChildren { get; set; }
+		public GravityFlags ForegroundGravity { get; set; }
+
+		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
+		protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+
+		protected override void OnMeasure(int widthSpec, int heightSpec)
+		{
+			base.OnMeasure(widthSpec, heightSpec);
+			// children matching a size that was not known before get it now
+			foreach (var c in Children)
+			{
+				if (c.Visibility == ViewStates.Gone) continue;
+				var lp = c.LayoutParameters;
+				bool mw = lp.Width == ViewGroup.LayoutParams.MatchParent && c.MeasuredWidth != MeasuredWidth - PaddingLeft - PaddingRight;
+				bool mh = lp.Height == ViewGroup.LayoutParams.MatchParent && c.MeasuredHeight != MeasuredHeight - PaddingTop - PaddingBottom;
+				if (!mw && !mh) continue;
+				var exactW = View.MeasureSpec.MakeMeasureSpec(MeasuredWidth, MeasureSpecMode.Exactly);
+				var exactH = View.MeasureSpec.MakeMeasureSpec(MeasuredHeight, MeasureSpecMode.Exactly);
+				MeasureChildWithMargins(c, exactW, 0, exactH, 0);
+			}
+		}
+
+		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+		{
+			int innerW = right - left - PaddingLeft - PaddingRight, innerH = bottom - top - PaddingTop - PaddingBottom;
+			foreach (var c in Children)
+			{
+				if (c.Visibility == ViewStates.Gone) continue;
+				Margins(c, out int l, out int t, out int r, out int b);
+				var g = (c.LayoutParameters as LayoutParams)?.Gravity ?? (GravityFlags)(-1);
+				if ((int)g == -1) g = GravityFlags.Top | GravityFlags.Left;
+				int x = PaddingLeft + l + GravityMath.Place(g, true, innerW - l - r, c.MeasuredWidth);
+				int y = PaddingTop + t + GravityMath.Place(g, false, innerH - t - b, c.MeasuredHeight);
+				c.Layout(x, y, x + c.MeasuredWidth, y + c.MeasuredHeight);
+			}
+		}
+	}
+
+	public enum LayoutRules
+	{
+		LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8,
+		AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15,
+	}
+
+	public partial class RelativeLayout : ViewGroup
+	{
+		public RelativeLayout(Context context) : base(context) { }
+
+		public const int True = -1;
+
+		public new partial class LayoutParams : MarginLayoutParams
+		{
+			internal readonly int[] Rules = new int[16];
+			public LayoutParams(int width, int height) : base(width, height) { }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+			{
+				if (source is LayoutParams r) Array.Copy(r.Rules, Rules, Rules.Length);
+			}
+			public void AddRule(LayoutRules verb) { Rules[(int)verb] = True; }
+			public void AddRule(LayoutRules verb, int anchor) { Rules[(int)verb] = anchor; }
+			public void RemoveRule(LayoutRules verb) { Rules[(int)verb] = 0; }
+			public int[] GetRules() { return (int[])Rules.Clone(); }
+		}
+
+		internal static LayoutRules? RuleByName(string xmlName)
+		{
+			switch (xmlName)
+			{
+				case "toLeftOf": return LayoutRules.LeftOf;
+				case "toRightOf": return LayoutRules.RightOf;
+				case "above": return LayoutRules.Above;
+				case "below": return LayoutRules.Below;
+				case "alignLeft": return LayoutRules.AlignLeft;
+				case "alignTop": return LayoutRules.AlignTop;
+				case "alignRight": return LayoutRules.AlignRight;
+				case "alignBottom": return LayoutRules.AlignBottom;
+				case "alignParentLeft": return LayoutRules.AlignParentLeft;
+				case "alignParentTop": return LayoutRules.AlignParentTop;
+				case "alignParentRight": return LayoutRules.AlignParentRight;
+				case "alignParentBottom": return LayoutRules.AlignParentBottom;
+				case "centerInParent": return LayoutRules.CenterInParent;
+				case "centerHorizontal": return LayoutRules.CenterHorizontal;
+				case "centerVertical": return LayoutRules.CenterVertical;
+			}
+			return null;
+		}
+
+		public GravityFlags Gravity { get; private set; }
+		public void SetGravity(GravityFlags g) { Gravity = g; RequestLayout(); }
+
+		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
+		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent); }
+		protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
+
+		/// <summary>Children measured as in a frame; a wrapping RelativeLayout spans the placed children.</summary>
+		protected override void OnMeasure(int widthSpec, int heightSpec)
+		{
+			base.OnMeasure(widthSpec, heightSpec);
+			int w = MeasuredWidth, h = MeasuredHeight;
+			foreach (var c in Children)
+			{
+				if (c.Visibility == ViewStates.Gone) continue;
+				var lp = c.LayoutParameters;
+				if (lp.Width != ViewGroup.LayoutParams.MatchParent && lp.Height != ViewGroup.LayoutParams.MatchParent) continue;
+				MeasureChildWithMargins(c, View.MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.Exactly), 0, View.MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.Exactly), 0);
+			}
+		}
+
+		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+		{
+			int w = right - left, h = bottom - top;
+			var placed = new Dictionary<int, View>();
+			foreach (var c in Children)
+			{
+				if (c.Visibility == ViewStates.Gone) continue;
+				var lp = c.LayoutParameters as LayoutParams ?? new LayoutParams(c.LayoutParameters);
+				var R = lp.Rules;
+				int cw = c.MeasuredWidth, ch = c.MeasuredHeight;
+				int x = PaddingLeft + lp.LeftMargin, y = PaddingTop + lp.TopMargin;
+				View a;
+				if (R[(int)LayoutRules.RightOf] != 0 && placed.TryGetValue(R[(int)LayoutRules.RightOf], out a)) x = a.Right + lp.LeftMargin;
+				if (R[(int)LayoutRules.Below] != 0 && placed.TryGetValue(R[(int)LayoutRules.Below], out a)) y = a.Bottom + lp.TopMargin;
+				if (R[(int)LayoutRules.LeftOf] != 0 && placed.TryGetValue(R[(int)LayoutRules.LeftOf], out a)) x = a.Left - lp.RightMargin - cw;
+				if (R[(int)LayoutRules.Above] != 0 && placed.TryGetValue(R[(int)LayoutRules.Above], out a)) y = a.Top - lp.BottomMargin - ch;
+				if (R[(int)LayoutRules.AlignParentRight] != 0) x = w - PaddingRight - lp.RightMargin - cw;
+				if (R[(int)LayoutRules.AlignParentBottom] != 0) y = h - PaddingBottom - lp.BottomMargin - ch;
+				if (R[(int)LayoutRules.CenterInParent] != 0 || R[(int)LayoutRules.CenterHorizontal] != 0) x = (w - cw) / 2;
+				if (R[(int)LayoutRules.CenterInParent] != 0 || R[(int)LayoutRules.CenterVertical] != 0) y = (h - ch) / 2;
+				c.Layout(x, y, x + cw, y + ch);
+				if (c.Id != -1) placed[c.Id] = c;
+			}
+		}
+	}
+
+	public partial class ScrollView : FrameLayout
+	{
+		public ScrollView(Context context) : base(context) { }
+
+		/// <summary>The child is as tall as it wants; the view shows the top of it.</summary>
+		protected override void OnMeasure(int widthSpec, int heightSpec)
+		{
+			foreach (var c in Children)
+				MeasureChildWithMargins(c, widthSpec, 0, View.MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified), 0);
+			var first = Children.FirstOrDefault();
+			SetMeasuredDimension(View.Resolve(first?.MeasuredWidth ?? 0, widthSpec), View.Resolve(first?.MeasuredHeight ?? 0, heightSpec));
+		}
+
+		public void ScrollTo(int x, int y) { ScrollX = x; ScrollY = y; }
+		public bool FullScroll(FocusSearchDirection direction) { return true; }
+	}
+
+	public enum FocusSearchDirection { Up = 33, Down = 130, Left = 17, Right = 66 }
+}
