@@ -53,9 +53,11 @@ namespace Brirarel
 
         protected virtual void StartDrawingFrames(StreamType streamType, VideoStreamFormat streamFormat, VideoMode mode)
         {
-            // Reset on every start so the format toast shows once per stream.
-            _isStreamTypeToastShown = false;
+            // The stored last frame drawn while starting gets no toast; reset after it so the
+            // format toast shows once per stream, on the stream's own first frame.
+            _isStreamTypeToastShown = true;
             VideoPlayer.Start(streamType, streamFormat, ApplicationManager.GetCameraFullscreenId(), mode);
+            _isStreamTypeToastShown = false;
         }
 
         protected void OutputFrameInfoReceived(OutputFrameInfo frameInfo)

@@ -593,9 +593,9 @@ namespace Brirarel
         {
             if (AndroidApplicationManager.Debug)
             {
-                // A debug build adds the entry only while the category holds exactly two entries,
-                // so it is not added twice on each resume.
-                if (image.PreferenceCount == 2)
+                // A debug build adds the entry only while it is absent, so it is not added twice on
+                // each resume.
+                if (FindPreference("buffer") == null)
                 {
                     var lp = new ListPreference(this);
                     lp.SetDialogIcon(Resource.Drawable.ic_action_compose);

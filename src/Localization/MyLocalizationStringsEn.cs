@@ -115,8 +115,8 @@ namespace Localization
         /// The trailing ": " suggests this label is followed by further text on the same line. Keep
         /// the separator if the wording changes.
         /// </summary>
-        public override string Archive { get { return "ARHIVE: "; } }
-        public override string ArchiveMenu { get { return "Аrhive"; } }
+        public override string Archive { get { return "ARCHIVE: "; } }
+        public override string ArchiveMenu { get { return "Archive"; } }
         public override string ServerAdd { get { return "Add server"; } }
         public override string ServerDefaultName { get { return "New server"; } }
         public override string ChangeServer { get { return "Server modification"; } }

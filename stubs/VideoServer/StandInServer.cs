@@ -24,6 +24,8 @@ namespace VideoServer
 
 		public ServerConfig Config { get; private set; }
 		public int Port { get; private set; }
+		/// <summary>The target (path and query) of every request received, for tests to read.</summary>
+		public readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
 		/// <summary>Listens on 127.0.0.1:port (0 = a free port, see Port).</summary>
 		public void Start(int port, string configPath)
@@ -64,7 +66,7 @@ namespace VideoServer
 					var stream = client.GetStream();
 					stream.ReadTimeout = 15000;
 					var req = Request.Read(stream);
-					if (req != null) Route(req, stream);
+					if (req != null) { Requests.Enqueue(req.Target); Route(req, stream); }
 				}
 			}
 			catch (IOException) { } // the client went away
@@ -166,7 +168,7 @@ namespace VideoServer
 		/// <summary>One HTTP request: method, path (lower-case) and query, the request line's target in origin or absolute form.</summary>
 		class Request
 		{
-			public string Method, Path, Host;
+			public string Method, Path, Host, Target;
 			readonly Dictionary<string, string> _query = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 			public string this[string name] { get { string v; return _query.TryGetValue(name, out v) ? v : null; } }
@@ -190,7 +192,7 @@ namespace VideoServer
 				var parts = lines[0].Split(' ');
 				if (parts.Length < 3) return null;
 				var target = parts[1];
-				var req = new Request { Method = parts[0] };
+				var req = new Request { Method = parts[0], Target = parts[1] };
 				var hostLine = lines.FirstOrDefault(l => l.StartsWith("Host:", StringComparison.OrdinalIgnoreCase));
 				req.Host = hostLine != null ? hostLine.Substring(5).Trim() : "";
 				if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase))

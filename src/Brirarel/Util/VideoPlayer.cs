@@ -24,10 +24,11 @@ namespace Brirarel.Util
         private readonly MjpegPlayer _mjpegPlayer;
 
         /// <summary>
-        /// Channel id returned by StartCamera; Stop passes it to StopAnyCamera, so it holds the
-        /// last started camera.
+        /// Channel id returned by StartCamera and its mode; Stop passes both to StopCamera, so they
+        /// hold the last started camera (not the miniature's stream of the same channel).
         /// </summary>
         private Guid _channelId;
+        private VideoMode _mode;
         //------------------------------------------------------
         //конструкторы
         //------------------------------------------------------
@@ -49,6 +50,7 @@ namespace Brirarel.Util
             Manager.ActiveCamera activeCamera = Manager.ApplicationManager.StartCamera(camId, GetDisplaySize(), streamType, mode);
 
             _channelId = activeCamera.Id;
+            _mode = mode;
 
             // Queued on the UI thread; it may run after the frame sources below are attached.
             PrepareToPlayVideo(streamFormat);
@@ -69,7 +71,7 @@ namespace Brirarel.Util
             _mjpegPlayer.Stop();
 
             //нужно обязательно вызывать stop после stop mjpeg player
-            Manager.ApplicationManager.StopAnyCamera(_channelId);
+            Manager.ApplicationManager.StopCamera(_channelId, _mode);
 
             // The shared player is reset last, after the camera channel is released.
             Manager.ApplicationManager.Player.Reset();

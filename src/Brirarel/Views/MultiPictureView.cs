@@ -273,6 +273,9 @@ namespace Brirarel.Views
             _dinamicGrid.StopMoving = null;
             _dinamicGrid.ClickAction = null;
             _gridLayout.RemoveAllViews();
+            // An unmapped slot gets a new id on each rebuild, so its old container is dropped.
+            foreach (var id in _channelContainers.Keys.Where(k => !ApplicationManager.View.Dict.ContainsValue(k)).ToList())
+                _channelContainers.Remove(id);
             FillView(changeToPortraitOrientation, proportionMode);
             UpdateChannelsContainers();
             // The cached rectangles are stale after a rebuild; the flag forces SetContainersFrames
@@ -509,6 +512,10 @@ namespace Brirarel.Views
                 // saving, or one camera would appear twice.
                 ApplicationManager.View.Dict[newIndexInGrid] = containerChannelId;
                 ApplicationManager.View.Dict[oldIndexInGrid] = otherChannelId;
+                // The made-up id of an empty slot is not saved into the view.
+                foreach (var slot in new[] { newIndexInGrid, oldIndexInGrid })
+                    if (_channelContainers[ApplicationManager.View.Dict[slot]].IsContainerEmpty())
+                        ApplicationManager.View.Dict.Remove(slot);
                 AndroidApplicationManager.ConfigStorage.SaveViewChange();
             }
         }

@@ -62,13 +62,10 @@ namespace Android.App
 		internal bool Cancelable { get; private set; } = true;
 
 		public event EventHandler DismissEvent;
-		public event EventHandler CancelEvent;
-		public event EventHandler ShowEvent;
 
 		public virtual void SetTitle(string title) { Title = title; }
 		public void SetTitle(int titleId) { SetTitle(Context.GetString(titleId)); }
 		public void SetCancelable(bool flag) { Cancelable = flag; }
-		public void SetCanceledOnTouchOutside(bool cancel) { }
 		public void SetContentView(View view) { Window.SetContentView(view); }
 		public void SetContentView(int layoutResID) { SetContentView(LayoutInflater.From(Context).Inflate(layoutResID, null)); }
 		public View FindViewById(int id) { return Window.FindViewById(id); }
@@ -78,42 +75,35 @@ namespace Android.App
 		protected virtual void OnStart() { }
 		protected virtual void OnStop() { }
 
+		/// <summary>Puts the dialog on top of the screen (again, after Hide).</summary>
 		public virtual void Show()
 		{
-			if (IsShowing) return;
 			if (!_created) { _created = true; OnCreate(null); }
-			IsShowing = true;
 			lock (_shown) { _shown.Remove(this); _shown.Add(this); }
 			LayoutPass.Roots[Window.DecorView] = Specs;
-			OnStart();
 			Window.DecorView.RequestLayout();
-			Later(ShowEvent);
+			if (IsShowing) return;
+			IsShowing = true;
+			OnStart();
 		}
 
 		/// <summary>Takes the dialog off the screen without dismissing it.</summary>
 		public void Hide()
 		{
-			IsShowing = false;
 			lock (_shown) _shown.Remove(this);
 			LayoutPass.Roots.TryRemove(Window.DecorView, out _);
 		}
 
 		public virtual void Dismiss()
 		{
-			bool wasShown;
-			lock (_shown) wasShown = _shown.Remove(this);
-			if (!IsShowing && !wasShown) return;
+			Hide();
+			if (!IsShowing) return;
 			IsShowing = false;
-			LayoutPass.Roots.TryRemove(Window.DecorView, out _);
 			OnStop();
 			Later(DismissEvent);
 		}
 
-		public virtual void Cancel()
-		{
-			Later(CancelEvent);
-			Dismiss();
-		}
+		public virtual void Cancel() { Dismiss(); }
 
 		/// <summary>Back: a cancelable dialog is cancelled.</summary>
 		public virtual void OnBackPressed()
@@ -148,11 +138,9 @@ namespace Android.App
 		public int IconId { get; private set; }
 		public View CustomTitle { get; private set; }
 		public View View { get; private set; }
-		public ListView ListView { get; private set; }
 
 		public virtual void SetMessage(string message) { Message = message; }
 		public void SetIcon(int resId) { IconId = resId; }
-		public void SetIcon(Android.Graphics.Drawables.Drawable icon) { }
 		public void SetCustomTitle(View customTitleView) { CustomTitle = customTitleView; }
 		public void SetView(View view)
 		{
@@ -162,10 +150,8 @@ namespace Android.App
 		}
 
 		public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) { Buttons[whichButton] = new ButtonInfo { Text = text, Handler = handler }; }
-		public void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler) { SetButton((int)whichButton, text, handler); }
 		public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) { SetButton(-1, text, handler); }
 		public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) { SetButton(-2, text, handler); }
-		public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) { SetButton(-3, text, handler); }
 
 		/// <summary>Presses a button (-1 positive, -2 negative, -3 neutral): its handler runs, then the dialog is dismissed.</summary>
 		public bool PressButton(int which)
@@ -200,18 +186,14 @@ namespace Android.App
 			bool _single;
 			EventHandler<DialogClickEventArgs> _itemsHandler;
 			readonly SortedDictionary<int, ButtonInfo> _buttons = new SortedDictionary<int, ButtonInfo>();
-			EventHandler _onCancel, _onDismiss;
 
 			public Builder(Context context) : this(context, 0) { }
 			public Builder(Context context, int theme) { _context = context; _theme = theme; }
 
 			public Context Context { get { return _context; } }
 			public Builder SetTitle(string title) { _title = title; return this; }
-			public Builder SetTitle(int titleId) { _title = _context.GetString(titleId); return this; }
 			public Builder SetMessage(string message) { _message = message; return this; }
-			public Builder SetMessage(int messageId) { _message = _context.GetString(messageId); return this; }
 			public Builder SetIcon(int iconId) { _icon = iconId; return this; }
-			public Builder SetIcon(Android.Graphics.Drawables.Drawable icon) { return this; }
 			public Builder SetCancelable(bool cancelable) { _cancelable = cancelable; return this; }
 			public Builder SetView(View view) { _view = view; return this; }
 			public Builder SetCustomTitle(View customTitleView) { _customTitle = customTitleView; return this; }
@@ -220,8 +202,6 @@ namespace Android.App
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { _buttons[-1] = new ButtonInfo { Text = text, Handler = handler }; return this; }
 			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { _buttons[-2] = new ButtonInfo { Text = text, Handler = handler }; return this; }
 			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { _buttons[-3] = new ButtonInfo { Text = text, Handler = handler }; return this; }
-			public Builder SetOnCancelListener(EventHandler handler) { _onCancel = handler; return this; }
-			public Builder SetOnDismissListener(EventHandler handler) { _onDismiss = handler; return this; }
 
 			public AlertDialog Create()
 			{
@@ -237,8 +217,6 @@ namespace Android.App
 				d.CheckedItem = _checked;
 				d.SingleChoice = _single;
 				foreach (var b in _buttons) d.Buttons[b.Key] = b.Value;
-				if (_onCancel != null) d.CancelEvent += _onCancel;
-				if (_onDismiss != null) d.DismissEvent += _onDismiss;
 				return d;
 			}
 
@@ -251,8 +229,6 @@ namespace Android.App
 		}
 	}
 
-	public enum ProgressDialogStyle { Spinner = 0, Horizontal = 1 }
-
 	public partial class ProgressDialog : AlertDialog
 	{
 		public ProgressDialog(Context context) : base(context) { }
@@ -261,22 +237,7 @@ namespace Android.App
 		public int Max { get; set; } = 100;
 		public int Progress { get; set; }
 		public bool Indeterminate { get; set; } = true;
-		public ProgressDialogStyle Style { get; private set; }
-		public void SetProgressStyle(ProgressDialogStyle style) { Style = style; }
-		public void SetIndeterminate(bool indeterminate) { Indeterminate = indeterminate; }
 
-		public static ProgressDialog Show(Context context, string title, string message) { return Show(context, title, message, true, false); }
-		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) { return Show(context, title, message, indeterminate, false); }
-		public static ProgressDialog Show(Context context, string title, string message, bool indeterminate, bool cancelable)
-		{
-			var d = new ProgressDialog(context);
-			d.SetTitle(title);
-			d.SetMessage(message);
-			d.Indeterminate = indeterminate;
-			d.SetCancelable(cancelable);
-			d.Show();
-			return d;
-		}
 	}
 
 	public partial class DatePickerDialog : AlertDialog
@@ -302,7 +263,6 @@ namespace Android.App
 		}
 
 		public DatePicker DatePicker { get; private set; }
-		public void UpdateDate(int year, int monthOfYear, int dayOfMonth) { DatePicker.UpdateDate(year, monthOfYear, dayOfMonth); }
 	}
 
 	public partial class TimePickerDialog : AlertDialog
@@ -324,6 +284,5 @@ namespace Android.App
 		}
 
 		readonly TimePicker _picker;
-		public void UpdateTime(int hourOfDay, int minuteOfHour) { _picker.Hour = hourOfDay; _picker.Minute = minuteOfHour; }
 	}
 }

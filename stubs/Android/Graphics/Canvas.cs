@@ -95,14 +95,6 @@ namespace Android.Graphics
 	{
 		internal readonly SKPaint SK = new SKPaint { IsAntialias = false, Color = SKColors.Black };
 
-		public Paint() { }
-		public Paint(PaintFlags flags) { Flags = flags; }
-
-		public PaintFlags Flags
-		{
-			get { return SK.IsAntialias ? PaintFlags.AntiAlias : 0; }
-			set { SK.IsAntialias = (value & PaintFlags.AntiAlias) != 0; }
-		}
 		public bool AntiAlias { get { return SK.IsAntialias; } set { SK.IsAntialias = value; } }
 		public float StrokeWidth { get { return SK.StrokeWidth; } set { SK.StrokeWidth = value; } }
 		public float TextSize { get; set; } = 12;
@@ -121,9 +113,6 @@ namespace Android.Graphics
 			public static readonly Style FillAndStroke = new Style { SK = SKPaintStyle.StrokeAndFill };
 		}
 	}
-
-	[Flags]
-	public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2 }
 
 	public partial class Matrix : Java.Lang.Object
 	{

@@ -33,9 +33,9 @@ namespace Android.Host
 							byId[id] = Tuple.Create(k, f.Name);
 							byName[k + "/" + f.Name] = id;
 						}
-			_byId = byId;
 			_byName = byName;
 			_loadedFrom = Platform.AppAssembly;
+			_byId = byId;
 		}
 
 		/// <summary>Kind ("layout", "id", "drawable", "xml", ...) of an id, or null.</summary>

@@ -23,11 +23,14 @@ namespace Android.Host
 		public static string Print(Activity current)
 		{
 			var sb = new StringBuilder();
-			sb.Append("ACTIVITY ").AppendLine(current.GetType().Name);
+			sb.Append("ACTIVITY ").Append(current.GetType().Name);
+			if ((current.Window.Flags & WindowManagerFlags.Fullscreen) != 0) sb.Append(" fullscreen");
+			lock (Android.OS.PowerManager.WakeLocks) if (Android.OS.PowerManager.WakeLocks.Any(w => w.IsHeld)) sb.Append(" wakelock");
+			sb.AppendLine();
 			var decor = current.Window.DecorView;
 			Layout(decor);
 			PrintView(sb, decor, 1);
-			var dialog = TopDialog();
+			var dialog = TopDialog(current);
 			if (dialog != null)
 				PrintDialog(sb, dialog);
 			foreach (var t in Toast.TakeShown())
@@ -72,7 +75,7 @@ namespace Android.Host
 			if (id != null) sb.Append(" #").Append(id);
 			if (v is TextView t)
 			{
-				if (t.Text.Length > 0) sb.Append(" \"").Append(t.Text.Replace("\n", "\\n")).Append('"');
+				if (t.Text.Length > 0) sb.Append(" \"").Append(t.Password ? new string('•', t.Text.Length) : t.Text.Replace("\n", "\\n")).Append('"');
 				else if (!string.IsNullOrEmpty(t.Hint)) sb.Append(" hint \"").Append(t.Hint).Append('"');
 			}
 			if (v.Visibility == ViewStates.Invisible) sb.Append(" invisible");
@@ -84,7 +87,11 @@ namespace Android.Host
 			if (v is NumberPicker np) sb.Append(" value=").Append(np.Value);
 			if (v is DatePicker dp) sb.Append(" date=").Append(dp.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 			if (v is TimePicker tp) sb.AppendFormat(" time={0:00}:{1:00}", tp.Hour, tp.Minute);
-			if (v is ImageView iv && iv.ImageResourceId != 0) sb.Append(" img=").Append(ResourceIds.NameOf(iv.ImageResourceId) ?? iv.ImageResourceId.ToString());
+			if (v is ImageView iv && iv.ImageResourceId != 0)
+			{
+				sb.Append(" img=").Append(ResourceIds.NameOf(iv.ImageResourceId) ?? iv.ImageResourceId.ToString());
+				if (iv.Drawable == null && iv.ResourceMissing) sb.Append(" (no such drawable)");
+			}
 			string shows = null;
 			try { shows = BitmapInfo.Describe(v); } catch (Exception e) { shows = "(" + e.GetType().Name + ")"; }
 			if (shows != null && !(v is ImageView i2 && i2.ImageResourceId != 0 && shows.StartsWith("bitmap"))) sb.Append(' ').Append(shows);
@@ -139,15 +146,16 @@ namespace Android.Host
 						yield return s;
 		}
 
-		/// <summary>The dialog on top: shown, and its activity not finished.</summary>
-		static Dialog TopDialog()
+		/// <summary>The dialog on top: shown, and its activity (or that activity's host) the current
+		/// one; dialogs of finished activities are gone.</summary>
+		static Dialog TopDialog(Activity current)
 		{
 			var shown = Dialog.Shown;
 			for (int i = shown.Count - 1; i >= 0; i--)
 			{
 				var owner = shown[i].OwnerActivity;
-				if (owner != null && (owner.IsFinishing || owner.IsDestroyed)) { shown[i].Hide(); continue; }
-				return shown[i];
+				if (owner != null && (owner.IsFinishing || owner.IsDestroyed)) shown[i].Hide();
+				else if (owner == null || owner == current || owner.Parent == current) return shown[i];
 			}
 			return null;
 		}
@@ -158,7 +166,7 @@ namespace Android.Host
 		public static bool Command(string name, string[] args)
 		{
 			var current = Android.App.ActivityThread.Top;
-			var dialog = TopDialog();
+			var dialog = TopDialog(current);
 			View root = dialog != null ? dialog.Window.DecorView : current?.Window.DecorView;
 			if (root == null) return false;
 			Layout(root);
@@ -171,7 +179,7 @@ namespace Android.Host
 					return true;
 				case "tap":
 				case "longtap":
-					if (dialog is AlertDialog ad && name == "tap" && PressInDialog(ad, rest, false)) return true;
+					if (dialog != null && name == "tap" && PressInDialog(dialog, rest, false)) return true;
 					var target = Find(root, rest);
 					if (target == null) return false;
 					Tap(root, dialog, target, name == "longtap");
@@ -202,7 +210,7 @@ namespace Android.Host
 					return true;
 				}
 				case "dialog":
-					return dialog is AlertDialog a && PressInDialog(a, rest, true);
+					return dialog != null && PressInDialog(dialog, rest, true);
 				case "touch":
 				{
 					if (args.Length < 4) return false;
@@ -217,18 +225,21 @@ namespace Android.Host
 		}
 
 		/// <summary>A button by text, an item by text, or (numbers allowed) item/row n.</summary>
-		static bool PressInDialog(AlertDialog d, string what, bool numbers)
+		static bool PressInDialog(Dialog dialog, string what, bool numbers)
 		{
-			foreach (var b in d.Buttons)
-				if (string.Equals(b.Value.Text, what, StringComparison.OrdinalIgnoreCase))
-					return d.PressButton(b.Key);
-			if (d.Items != null)
+			if (dialog is AlertDialog a)
 			{
-				int i = Array.FindIndex(d.Items, s => string.Equals(s, what, StringComparison.OrdinalIgnoreCase));
-				if (i < 0 && numbers && int.TryParse(what, out int n)) i = n;
-				if (i >= 0) return d.ChooseItem(i);
+				foreach (var b in a.Buttons)
+					if (string.Equals(b.Value.Text, what, StringComparison.OrdinalIgnoreCase))
+						return a.PressButton(b.Key);
+				if (a.Items != null)
+				{
+					int i = Array.FindIndex(a.Items, s => string.Equals(s, what, StringComparison.OrdinalIgnoreCase));
+					if (i < 0 && numbers && int.TryParse(what, out int n)) i = n;
+					if (i >= 0) return a.ChooseItem(i);
+				}
 			}
-			var list = FindAll(d.Window.DecorView).OfType<AbsListView>().FirstOrDefault();
+			var list = FindAll(dialog.Window.DecorView).OfType<AbsListView>().FirstOrDefault();
 			if (list != null)
 			{
 				int pos = -1;
@@ -249,7 +260,8 @@ namespace Android.Host
 						yield return c;
 		}
 
-		/// <summary>A shown view by id name ("lstView", "android:title"), by class name, or by its text.</summary>
+		/// <summary>A shown view by id name ("lstView", "android:title"), class name, text, content
+		/// description or image resource name.</summary>
 		static View Find(View root, string key)
 		{
 			var all = FindAll(root).Where(v => v.IsShown).ToList();
@@ -258,7 +270,8 @@ namespace Android.Host
 				?? all.FirstOrDefault(v => v.Id != -1 && AndroidIdName(v.Id) == key)
 				?? all.FirstOrDefault(v => v.GetType().Name == key)
 				?? all.FirstOrDefault(v => v is TextView t && string.Equals(t.Text, key, StringComparison.OrdinalIgnoreCase))
-				?? all.FirstOrDefault(v => string.Equals(v.ContentDescription, key, StringComparison.OrdinalIgnoreCase));
+				?? all.FirstOrDefault(v => string.Equals(v.ContentDescription, key, StringComparison.OrdinalIgnoreCase))
+				?? all.FirstOrDefault(v => v is ImageView i && i.ImageResourceId != 0 && ResourceIds.NameOf(i.ImageResourceId) == key);
 			return found;
 		}
 

@@ -37,7 +37,6 @@ namespace Android.Media
 		}
 
 		public PlayState PlayState { get; private set; }
-		public int SampleRate { get { return _sampleRate; } }
 
 		/// <summary>100 ms of sound.</summary>
 		public static int GetMinBufferSize(int sampleRateInHz, ChannelOut channelConfig, Encoding audioFormat)

@@ -49,7 +49,7 @@ namespace Android.Media
 		MediaFormat _format;
 		Surface _surface;
 		bool _started, _formatSent;
-		ByteBuffer[] _inputs, _outputs;
+		ByteBuffer[] _inputs;
 		readonly bool[] _inputFree = new bool[InputCount], _outputFree = new bool[OutputCount];
 		readonly Queue<long> _pictures = new Queue<long>();
 
@@ -60,7 +60,6 @@ namespace Android.Media
 			return new MediaCodec();
 		}
 
-		public string Name { get { return DecoderName; } }
 		public MediaFormat OutputFormat { get { lock (_lock) return _format; } }
 
 		public void Configure(MediaFormat format, Surface surface, MediaCrypto crypto, MediaCodecConfigFlags flags)
@@ -81,9 +80,8 @@ namespace Android.Media
 				if (_format == null) throw new InvalidOperationException("start before configure");
 				int size = InputSize();
 				_inputs = new ByteBuffer[InputCount];
-				_outputs = new ByteBuffer[OutputCount];
 				for (int i = 0; i < InputCount; i++) { _inputs[i] = ByteBuffer.Allocate(size); _inputFree[i] = true; }
-				for (int i = 0; i < OutputCount; i++) { _outputs[i] = ByteBuffer.Allocate(0); _outputFree[i] = true; }
+				for (int i = 0; i < OutputCount; i++) _outputFree[i] = true;
 				_started = true;
 				_formatSent = false;
 				_pictures.Clear();
@@ -97,7 +95,6 @@ namespace Android.Media
 		}
 
 		public ByteBuffer[] GetInputBuffers() { lock (_lock) { Executing(); return _inputs; } }
-		public ByteBuffer[] GetOutputBuffers() { lock (_lock) { Executing(); return _outputs; } }
 
 		public int DequeueInputBuffer(long timeoutUs)
 		{
@@ -254,8 +251,5 @@ namespace Android.Media
 		public void SetString(string name, string value) { _values[name] = value; }
 		public void SetByteBuffer(string name, ByteBuffer bytes) { _values[name] = bytes; }
 		public int GetInteger(string name) { return (int)_values[name]; }
-		public string GetString(string name) { return _values.TryGetValue(name, out var v) ? v as string : null; }
-		public ByteBuffer GetByteBuffer(string name) { return _values.TryGetValue(name, out var v) ? v as ByteBuffer : null; }
-		public override string ToString() { return "{" + string.Join(", ", _values) + "}"; }
 	}
 }

@@ -60,7 +60,6 @@ namespace Android.Views
 			view.LayoutParameters = MakeLayoutParams(parent, el);
 			if (view is ViewGroup g)
 				AddChildren(g, el);
-			(view as IInflated)?.OnFinishInflate();
 			return view;
 		}
 
@@ -124,7 +123,8 @@ namespace Android.Views
 				if ((s = Attr(el, "gravity")) != null) tv.Gravity = Gravity(s);
 				if ((s = Attr(el, "textSize")) != null) tv.TextSize = (float)Num(s);
 				if ((s = Attr(el, "textColor")) != null && s.StartsWith("#")) tv.SetTextColor(HexColor(s));
-				if ((s = Attr(el, "singleLine")) != null) tv.SetSingleLine(s == "true");
+				if (Attr(el, "singleLine") == "true") tv.SetMaxLines(1);
+				if ((Attr(el, "inputType") ?? "").Contains("Password")) tv.Password = true;
 				if ((s = Attr(el, "lines")) != null || (s = Attr(el, "maxLines")) != null) tv.SetMaxLines(int.Parse(s));
 			}
 			if (v is CompoundButton cb && (s = Attr(el, "checked")) != null) cb.Checked = s == "true";
@@ -264,12 +264,6 @@ namespace Android.Views
 				return s.Substring(8);
 			return s.StartsWith("\\@") ? s.Substring(1) : s;
 		}
-	}
-
-	/// <summary>Views that finish their set-up once their inflated children exist.</summary>
-	internal interface IInflated
-	{
-		void OnFinishInflate();
 	}
 
 	public partial class InflateException : Exception

@@ -55,6 +55,9 @@ namespace Android.Views
 
 		public ISurfaceHolder Holder { get { return _holder; } }
 
+		/// <summary>Ends the surface (the view left its window; View.Detached calls it).</summary>
+		internal void SurfaceGone() { _holder.Destroy(); }
+
 		protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
 		{
 			base.OnSizeChanged(w, h, oldw, oldh);
@@ -63,9 +66,6 @@ namespace Android.Views
 			else
 				_holder.Destroy();
 		}
-
-		/// <summary>Ends the surface (the view left its window).</summary>
-		internal void SurfaceGone() { _holder.Destroy(); }
 
 		sealed class SurfaceHolder : Java.Lang.Object, ISurfaceHolder
 		{

@@ -36,15 +36,10 @@ namespace Android.Views
 		public bool Clickable { get; set; }
 		public bool LongClickable { get; set; }
 		public bool Focusable { get; set; }
-		public bool FocusableInTouchMode { get; set; }
 		public virtual bool Selected { get; set; }
 		public bool Pressed { get; set; }
-		public float Alpha { get; set; } = 1f;
-		public bool KeepScreenOn { get; set; }
-		public bool SoundEffectsEnabled { get; set; } = true;
 		public string ContentDescription { get; set; }
 		public bool IsShown { get { for (View v = this; v != null; v = v.Parent as View) if (v.Visibility != ViewStates.Visible) return false; return true; } }
-		public bool RequestFocus() { return Focusable; }
 
 		/// <summary>The drawable resource last given as background (printed by the host).</summary>
 		public int BackgroundResourceId { get; private set; }
@@ -52,7 +47,7 @@ namespace Android.Views
 		Android.Graphics.Drawables.Drawable _background;
 		public Android.Graphics.Drawables.Drawable Background
 		{
-			get { if (_background == null && BackgroundResourceId != 0) try { _background = Resources.GetDrawable(BackgroundResourceId); } catch (Exception) { } return _background; }
+			get { if (_background == null && BackgroundResourceId != 0) try { _background = Resources.GetDrawable(BackgroundResourceId); } catch (Android.Content.Res.Resources.NotFoundException) { } return _background; }
 			set { SetBackgroundDrawable(value); }
 		}
 		public void SetBackgroundResource(int resId) { BackgroundResourceId = resId; _background = null; BackgroundColorValue = null; }
@@ -87,14 +82,10 @@ namespace Android.Views
 		public float GetY() { return Top + TranslationY; }
 		public float TranslationX { get; set; }
 		public float TranslationY { get; set; }
-		public float ScaleX { get; set; } = 1f;
-		public float ScaleY { get; set; } = 1f;
 		public int MeasuredWidth { get; private set; }
 		public int MeasuredHeight { get; private set; }
 		public int MinimumWidth { get; set; }
 		public int MinimumHeight { get; set; }
-		public void SetMinimumWidth(int w) { MinimumWidth = w; }
-		public void SetMinimumHeight(int h) { MinimumHeight = h; }
 
 		public static class MeasureSpec
 		{
@@ -127,8 +118,6 @@ namespace Android.Views
 				Resolve(Math.Max(h + PaddingTop + PaddingBottom, MinimumHeight), heightMeasureSpec));
 		}
 
-		/// <summary>The size a view wanting <paramref name="size"/> gets under a measure spec.</summary>
-		public static int ResolveSize(int size, int measureSpec) { return Resolve(size, measureSpec); }
 		internal static int Resolve(int size, int spec)
 		{
 			switch (MeasureSpec.GetMode(spec))
@@ -153,6 +142,20 @@ namespace Android.Views
 			OnLayout(changed, l, t, r, b);
 		}
 
+		/// <summary>The view left its window: a SurfaceView loses its surface (and gets a new one
+		/// when laid out again).</summary>
+		internal void Detached()
+		{
+			if (this is SurfaceView sv)
+			{
+				sv.SurfaceGone();
+				Left = Top = Right = Bottom = 0;
+			}
+			if (this is ViewGroup g)
+				foreach (var c in g.Children)
+					c.Detached();
+		}
+
 		protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
 		{
 		}
@@ -167,8 +170,6 @@ namespace Android.Views
 			LayoutPass.Request(this);
 		}
 
-		public bool IsLayoutRequested { get { return LayoutPass.IsPending(RootView); } }
-
 		public void GetLocationOnScreen(int[] location)
 		{
 			int x = 0, y = 0;
@@ -181,7 +182,6 @@ namespace Android.Views
 			location[1] = y;
 		}
 
-		public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
 		public int ScrollX { get; set; }
 		public int ScrollY { get; set; }
 
@@ -205,27 +205,15 @@ namespace Android.Views
 			return Id == id ? this : null;
 		}
 
-		public View FindViewWithTag(Java.Lang.Object tag)
-		{
-			if (Equals(Tag, tag)) return this;
-			if (this is ViewGroup g)
-				foreach (var c in g.Children)
-				{
-					var v = c.FindViewWithTag(tag);
-					if (v != null) return v;
-				}
-			return null;
-		}
-
 		// ---- posting -----------------------------------------------------------------------------
-		public Android.OS.Handler Handler { get { return new Android.OS.Handler(Android.OS.Looper.MainLooper); } }
+		Android.OS.Handler _handler;
+		public Android.OS.Handler Handler { get { return _handler ?? (_handler = new Android.OS.Handler(Android.OS.Looper.MainLooper)); } }
 		public bool Post(Action action) { return Handler.Post(action); }
 		public bool PostDelayed(Action action, long delayMillis) { return Handler.PostDelayed(action, delayMillis); }
-		public bool RemoveCallbacks(Action action) { return true; }
+		public bool RemoveCallbacks(Action action) { Handler.RemoveCallbacks(action); return true; }
 
 		// ---- clicks ------------------------------------------------------------------------------
 		public interface IOnClickListener { void OnClick(View v); }
-		public interface IOnLongClickListener { bool OnLongClick(View v); }
 		public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
 
 		public class LongClickEventArgs : EventArgs
@@ -245,16 +233,13 @@ namespace Android.Views
 		EventHandler<LongClickEventArgs> _longClick;
 		EventHandler<TouchEventArgs> _touch;
 		IOnClickListener _clickListener;
-		IOnLongClickListener _longClickListener;
 		IOnTouchListener _touchListener;
 
 		public event EventHandler Click { add { _click += value; Clickable = true; } remove { _click -= value; } }
 		public event EventHandler<LongClickEventArgs> LongClick { add { _longClick += value; LongClickable = true; } remove { _longClick -= value; } }
 		public event EventHandler<TouchEventArgs> Touch { add { _touch += value; } remove { _touch -= value; } }
 		public void SetOnClickListener(IOnClickListener l) { _clickListener = l; Clickable = true; }
-		public void SetOnLongClickListener(IOnLongClickListener l) { _longClickListener = l; LongClickable = true; }
 		public void SetOnTouchListener(IOnTouchListener l) { _touchListener = l; }
-		public bool HasOnClickListeners { get { return _click != null || _clickListener != null; } }
 
 		public virtual bool PerformClick()
 		{
@@ -268,9 +253,7 @@ namespace Android.Views
 		public virtual bool PerformLongClick()
 		{
 			bool handled = false;
-			if (_longClickListener != null)
-				handled = _longClickListener.OnLongClick(this);
-			if (!handled && _longClick != null)
+			if (_longClick != null)
 			{
 				var args = new LongClickEventArgs(true);
 				_longClick(this, args);
@@ -316,15 +299,9 @@ namespace Android.Views
 			return true;
 		}
 
-		// ---- animation (held only) ----------------------------------------------------------------
-		public Android.Views.Animations.Animation Animation { get; set; }
-		public void StartAnimation(Android.Views.Animations.Animation animation) { Animation = animation; }
-		public void ClearAnimation() { Animation = null; }
-
-		public void BringToFront()
-		{
-			if (Parent is ViewGroup g) { g.Children.Remove(this); g.Children.Add(this); RequestLayout(); }
-		}
+		// ---- animation: one set here plays (Animations/Animation.Play.cs) --------------------------
+		Android.Views.Animations.Animation _animation;
+		public Android.Views.Animations.Animation Animation { get { return _animation; } set { _animation = value; value?.Play(); } }
 
 		public override string ToString()
 		{

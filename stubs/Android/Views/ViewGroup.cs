@@ -79,6 +79,7 @@ namespace Android.Views
 			if (Children.Remove(view))
 			{
 				view.Parent = null;
+				view.Detached();
 				RequestLayout();
 			}
 		}
@@ -88,21 +89,20 @@ namespace Android.Views
 			var v = Children[index];
 			Children.RemoveAt(index);
 			v.Parent = null;
+			v.Detached();
 			RequestLayout();
 		}
 
 		public virtual void RemoveAllViews()
 		{
-			foreach (var v in Children)
-				v.Parent = null;
+			var old = Children.ToList();
 			Children.Clear();
+			foreach (var v in old)
+			{
+				v.Parent = null;
+				v.Detached();
+			}
 			RequestLayout();
-		}
-
-		public void RemoveViews(int start, int count)
-		{
-			for (int i = 0; i < count; i++)
-				RemoveViewAt(start);
 		}
 
 		protected virtual bool CheckLayoutParams(LayoutParams p) { return p != null; }
@@ -146,8 +146,6 @@ namespace Android.Views
 			child.Measure(GetChildMeasureSpec(widthSpec, PaddingLeft + PaddingRight + l + r + widthUsed, lp.Width),
 				GetChildMeasureSpec(heightSpec, PaddingTop + PaddingBottom + t + b + heightUsed, lp.Height));
 		}
-
-		protected void MeasureChild(View child, int widthSpec, int heightSpec) { MeasureChildWithMargins(child, widthSpec, 0, heightSpec, 0); }
 
 		/// <summary>A plain ViewGroup stacks its children like a FrameLayout at the top-left.</summary>
 		protected override void OnMeasure(int widthSpec, int heightSpec)
@@ -195,7 +193,7 @@ namespace Android.Views
 						if (c.Visibility != ViewStates.Visible) continue;
 						float x = e.GetX() + ScrollX - c.Left - c.TranslationX, y = e.GetY() + ScrollY - c.Top - c.TranslationY;
 						if (x < 0 || y < 0 || x >= c.Width || y >= c.Height) continue;
-						if (c.DispatchTouchEvent(e.Offset(c, e.GetX() - x, e.GetY() - y)))
+						if (c.DispatchTouchEvent(e.Offset(e.GetX() - x, e.GetY() - y)))
 						{
 							_touchTarget = c;
 							return true;
@@ -207,7 +205,7 @@ namespace Android.Views
 				var c = _touchTarget;
 				if (e.ActionMasked == MotionEventActions.Up || e.ActionMasked == MotionEventActions.Cancel)
 					_touchTarget = null;
-				return c.DispatchTouchEvent(e.Offset(c, c.Left + c.TranslationX - ScrollX, c.Top + c.TranslationY - ScrollY));
+				return c.DispatchTouchEvent(e.Offset(c.Left + c.TranslationX - ScrollX, c.Top + c.TranslationY - ScrollY));
 			}
 			return base.DispatchTouchEvent(e);
 		}
@@ -222,8 +220,6 @@ namespace Android.Views
 		internal static bool SizeChanged;
 		/// <summary>Window roots (dialogs, toasts) laid out at their own sizes: root → (width spec, height spec).</summary>
 		internal static readonly System.Collections.Concurrent.ConcurrentDictionary<View, Func<Tuple<int, int>>> Roots = new System.Collections.Concurrent.ConcurrentDictionary<View, Func<Tuple<int, int>>>();
-
-		internal static bool IsPending(View root) { lock (Pending) return Pending.Contains(root); }
 
 		internal static void Request(View v)
 		{

@@ -72,6 +72,8 @@ namespace Android.Views
 
 	/// <summary>A touch event: pointer positions in the receiving view's coordinates (GetX/GetY)
 	/// and on the screen (RawX/RawY, first pointer).</summary>
+	/// <summary>A touch event: pointer positions in the receiving view's coordinates (GetX/GetY)
+	/// and on the screen (RawX/RawY, first pointer).</summary>
 	public sealed partial class MotionEvent : Java.Lang.Object
 	{
 		float[] _x, _y;
@@ -81,7 +83,6 @@ namespace Android.Views
 
 		public MotionEventActions Action { get; private set; }
 		public MotionEventActions ActionMasked { get { return Action & MotionEventActions.Mask; } }
-		public int ActionIndex { get { return ((int)Action & (int)MotionEventActions.PointerIndexMask) >> 8; } }
 		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
 		public int PointerCount { get { return _x.Length; } }
@@ -93,25 +94,10 @@ namespace Android.Views
 		public float Y { get { return _y[0]; } }
 		public float RawX { get { return _x[0] + _rawDx; } }
 		public float RawY { get { return _y[0] + _rawDy; } }
-		public int GetPointerId(int pointerIndex) { return pointerIndex; }
-		public int FindPointerIndex(int pointerId) { return pointerId < PointerCount ? pointerId : -1; }
-		public float Pressure { get { return 1f; } }
-		public float Size { get { return 1f; } }
-		public MetaKeyStates MetaState { get { return 0; } }
 
-		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
 		{
 			return Obtain(downTime, eventTime, action, new[] { x }, new[] { y }, x, y);
-		}
-
-		public static MotionEvent Obtain(long downTime, long eventTime, int action, float x, float y, int metaState)
-		{
-			return Obtain(downTime, eventTime, (MotionEventActions)action, new[] { x }, new[] { y }, x, y);
-		}
-
-		public static MotionEvent Obtain(MotionEvent other)
-		{
-			return new MotionEvent { Action = other.Action, DownTime = other.DownTime, EventTime = other.EventTime, _x = (float[])other._x.Clone(), _y = (float[])other._y.Clone(), _rawDx = other._rawDx, _rawDy = other._rawDy };
 		}
 
 		/// <summary>An event with several pointers: xs/ys in the target's coordinates, rawX/rawY
@@ -122,95 +108,50 @@ namespace Android.Views
 		}
 
 		/// <summary>The same event in the coordinates of a view whose origin lies at (ox, oy).</summary>
-		internal MotionEvent Offset(View target, float ox, float oy)
+		internal MotionEvent Offset(float ox, float oy)
 		{
-			var e = Obtain(this);
-			for (int i = 0; i < _x.Length; i++) { e._x[i] -= ox; e._y[i] -= oy; }
-			e._rawDx += ox;
-			e._rawDy += oy;
+			var e = new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = Action, _x = new float[_x.Length], _y = new float[_y.Length], _rawDx = _rawDx + ox, _rawDy = _rawDy + oy };
+			for (int i = 0; i < _x.Length; i++) { e._x[i] = _x[i] - ox; e._y[i] = _y[i] - oy; }
 			return e;
 		}
 
-		public void SetLocation(float x, float y)
-		{
-			float dx = x - _x[0], dy = y - _y[0];
-			for (int i = 0; i < _x.Length; i++) { _x[i] += dx; _y[i] += dy; }
-			_rawDx -= dx; _rawDy -= dy;
-		}
-
-		public void OffsetLocation(float deltaX, float deltaY) { SetLocation(_x[0] + deltaX, _y[0] + deltaY); }
 		public void Recycle() { }
 	}
-
-	[Flags]
-	public enum MetaKeyStates { None = 0 }
 
 	public sealed partial class ViewTreeObserver : Java.Lang.Object
 	{
 		public interface IOnGlobalLayoutListener { void OnGlobalLayout(); }
 
 		readonly List<IOnGlobalLayoutListener> _listeners = new List<IOnGlobalLayoutListener>();
-		public event EventHandler GlobalLayout;
 
-		public bool IsAlive { get { return true; } }
 		public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Add(listener); }
 		public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Remove(listener); }
-		public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Remove(listener); }
 
 		public void DispatchOnGlobalLayout()
 		{
 			foreach (var l in _listeners.ToArray())
 				l.OnGlobalLayout();
-			GlobalLayout?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
 	public partial interface IMenuItem
 	{
 		int ItemId { get; }
-		int GroupId { get; }
-		int Order { get; }
 		string TitleFormatted { get; }
 		bool IsVisible { get; }
-		bool IsEnabled { get; }
-		bool IsChecked { get; }
-		int IconResourceId { get; }
-		ISubMenu SubMenu { get; }
 		IMenuItem SetIcon(int iconRes);
-		IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon);
-		IMenuItem SetTitle(string title);
-		IMenuItem SetVisible(bool visible);
-		IMenuItem SetEnabled(bool enabled);
-		IMenuItem SetCheckable(bool checkable);
-		IMenuItem SetChecked(bool isChecked);
-		bool HasSubMenu { get; }
 	}
 
 	public partial interface IMenu
 	{
-		IMenuItem Add(string title);
 		IMenuItem Add(int groupId, int itemId, int order, string title);
-		ISubMenu AddSubMenu(string title);
-		ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
-		IMenuItem FindItem(int id);
 		IMenuItem GetItem(int index);
 		int Size();
-		void Clear();
-		void RemoveItem(int id);
-		bool HasVisibleItems { get; }
-	}
-
-	public partial interface ISubMenu : IMenu
-	{
-		IMenuItem Item { get; }
-		ISubMenu SetHeaderTitle(string title);
-		ISubMenu SetIcon(int iconRes);
 	}
 
 	/// <summary>A context with a theme: the theme id is kept, everything else is the base context's.</summary>
 	public partial class ContextThemeWrapper : ContextWrapper
 	{
-		protected ContextThemeWrapper() : base(null) { }
 		public ContextThemeWrapper(Context @base, int themeResId) : base(@base) { ThemeResId = themeResId; }
 		public int ThemeResId { get; private set; }
 	}

@@ -44,10 +44,7 @@ namespace Android.Widget
 		public Orientation Orientation { get { return _orientation; } set { _orientation = value; RequestLayout(); } }
 		public GravityFlags Gravity { get; private set; } = GravityFlags.Left | GravityFlags.Top;
 		public void SetGravity(GravityFlags gravity) { Gravity = gravity; RequestLayout(); }
-		public void SetHorizontalGravity(GravityFlags g) { SetGravity((Gravity & GravityFlags.VerticalGravityMask) | (g & GravityFlags.HorizontalGravityMask)); }
-		public void SetVerticalGravity(GravityFlags g) { SetGravity((Gravity & GravityFlags.HorizontalGravityMask) | (g & GravityFlags.VerticalGravityMask)); }
 		public float WeightSum { get; set; } = -1;
-		public bool BaselineAligned { get; set; }
 
 		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
@@ -185,9 +182,6 @@ namespace Android.Widget
 			public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
 		}
 
-		public bool MeasureAllChildren { get; set; }
-		public GravityFlags ForegroundGravity { get; set; }
-
 		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent); }
 		protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
@@ -247,8 +241,6 @@ namespace Android.Widget
 			}
 			public void AddRule(LayoutRules verb) { Rules[(int)verb] = True; }
 			public void AddRule(LayoutRules verb, int anchor) { Rules[(int)verb] = anchor; }
-			public void RemoveRule(LayoutRules verb) { Rules[(int)verb] = 0; }
-			public int[] GetRules() { return (int[])Rules.Clone(); }
 		}
 
 		internal static LayoutRules? RuleByName(string xmlName)
@@ -333,10 +325,5 @@ namespace Android.Widget
 			var first = Children.FirstOrDefault();
 			SetMeasuredDimension(View.Resolve(first?.MeasuredWidth ?? 0, widthSpec), View.Resolve(first?.MeasuredHeight ?? 0, heightSpec));
 		}
-
-		public void ScrollTo(int x, int y) { ScrollX = x; ScrollY = y; }
-		public bool FullScroll(FocusSearchDirection direction) { return true; }
 	}
-
-	public enum FocusSearchDirection { Up = 33, Down = 130, Left = 17, Right = 66 }
 }

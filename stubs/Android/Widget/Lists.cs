@@ -19,10 +19,6 @@ namespace Android.Widget
 		Java.Lang.Object GetItem(int position);
 		long GetItemId(int position);
 		View GetView(int position, View convertView, ViewGroup parent);
-		bool HasStableIds { get; }
-		bool IsEmpty { get; }
-		int ViewTypeCount { get; }
-		int GetItemViewType(int position);
 		void RegisterDataSetObserver(DataSetObserver observer);
 		void UnregisterDataSetObserver(DataSetObserver observer);
 	}
@@ -33,12 +29,7 @@ namespace Android.Widget
 		bool IsEnabled(int position);
 	}
 
-	public partial interface ISpinnerAdapter : IAdapter
-	{
-		View GetDropDownView(int position, View convertView, ViewGroup parent);
-	}
-
-	public abstract partial class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+	public abstract partial class BaseAdapter : Java.Lang.Object, IListAdapter
 	{
 		readonly List<DataSetObserver> _observers = new List<DataSetObserver>();
 
@@ -48,17 +39,12 @@ namespace Android.Widget
 		public abstract Java.Lang.Object GetItem(int position);
 		public abstract long GetItemId(int position);
 		public abstract View GetView(int position, View convertView, ViewGroup parent);
-		public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) { return GetView(position, convertView, parent); }
-		public virtual bool HasStableIds { get { return false; } }
 		public virtual bool IsEmpty { get { return Count == 0; } }
-		public virtual int ViewTypeCount { get { return 1; } }
-		public virtual int GetItemViewType(int position) { return 0; }
 		public virtual bool AreAllItemsEnabled() { return true; }
 		public virtual bool IsEnabled(int position) { return true; }
 		public virtual void RegisterDataSetObserver(DataSetObserver observer) { _observers.Add(observer); }
 		public virtual void UnregisterDataSetObserver(DataSetObserver observer) { _observers.Remove(observer); }
 		public virtual void NotifyDataSetChanged() { foreach (var o in _observers.ToArray()) o.OnChanged(); }
-		public virtual void NotifyDataSetInvalidated() { foreach (var o in _observers.ToArray()) o.OnInvalidated(); }
 	}
 
 	public abstract partial class BaseAdapter<T> : BaseAdapter
@@ -73,14 +59,12 @@ namespace Android.Widget
 		readonly int _resource;
 		internal readonly List<object> Objects;
 
-		public ArrayAdapter(Context context, int textViewResourceId) : this(context, textViewResourceId, new List<object>()) { }
 		internal ArrayAdapter(Context context, int resource, List<object> objects) { _context = context; _resource = resource; Objects = objects; }
 
 		public Context Context { get { return _context; } }
 		public override int Count { get { return Objects.Count; } }
 		public override Java.Lang.Object GetItem(int position) { return Objects[position] as Java.Lang.Object; }
 		public override long GetItemId(int position) { return position; }
-		public void Clear() { Objects.Clear(); NotifyDataSetChanged(); }
 
 		/// <summary>A row of the platform's simple layouts (a TextView or CheckedTextView) or of an
 		/// app layout whose root is, or holds, a TextView; the text is the item's ToString().</summary>
@@ -117,15 +101,8 @@ namespace Android.Widget
 
 	public partial class ArrayAdapter<T> : ArrayAdapter
 	{
-		public ArrayAdapter(Context context, int textViewResourceId) : base(context, textViewResourceId, new List<object>()) { }
 		public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects) : base(context, textViewResourceId, objects.Cast<object>().ToList()) { }
-		public ArrayAdapter(Context context, int textViewResourceId, T[] objects) : base(context, textViewResourceId, objects.Cast<object>().ToList()) { }
 		public T this[int position] { get { return (T)Objects[position]; } }
-		public new T GetItem(int position) { return (T)Objects[position]; }
-		public void Add(T item) { Objects.Add(item); NotifyDataSetChanged(); }
-		public void Remove(T item) { Objects.Remove(item); NotifyDataSetChanged(); }
-		public void Insert(T item, int index) { Objects.Insert(index, item); NotifyDataSetChanged(); }
-		public int GetPosition(T item) { return Objects.IndexOf(item); }
 	}
 
 	public abstract partial class AdapterView : ViewGroup
@@ -151,24 +128,11 @@ namespace Android.Widget
 			public long Id { get; private set; }
 		}
 
-		public class ItemSelectedEventArgs : EventArgs
-		{
-			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; private set; }
-			public View View { get; private set; }
-			public int Position { get; private set; }
-			public long Id { get; private set; }
-		}
-
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 		public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
-		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
 		internal abstract IAdapter RawAdapter { get; }
 		public int Count { get { return RawAdapter?.Count ?? 0; } }
-		public int FirstVisiblePosition { get { return 0; } }
-		public int LastVisiblePosition { get { return Count - 1; } }
-		public int SelectedItemPosition { get; protected set; } = -1;
 		public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter?.GetItem(position); }
 		public long GetItemIdAtPosition(int position) { return RawAdapter?.GetItemId(position) ?? -1; }
 
@@ -185,11 +149,6 @@ namespace Android.Widget
 			var args = new ItemLongClickEventArgs(true, this, view, position, id);
 			ItemLongClick(this, args);
 			return args.Handled;
-		}
-
-		protected void RaiseItemSelected(View view, int position)
-		{
-			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, GetItemIdAtPosition(position)));
 		}
 
 		public override void AddView(View child, int index, LayoutParams @params)
@@ -231,12 +190,6 @@ namespace Android.Widget
 		internal override IAdapter RawAdapter { get { return _adapter; } }
 
 		public bool TextFilterEnabled { get; set; }
-		public bool FastScrollEnabled { get; set; }
-		public bool SmoothScrollbarEnabled { get; set; }
-		public bool ScrollingCacheEnabled { get; set; }
-		public Android.Graphics.Drawables.Drawable Selector { get; set; }
-		public void SetSelector(int resId) { }
-		public Android.Graphics.Color CacheColorHint { get; set; }
 
 		public ChoiceMode ChoiceMode
 		{
@@ -246,18 +199,7 @@ namespace Android.Widget
 
 		/// <summary>The check states set so far, unchecked entries kept as false (as Android does).</summary>
 		public Android.Util.SparseBooleanArray CheckedItemPositions { get { return _choiceMode == ChoiceMode.None ? null : _checkStates; } }
-		public int CheckedItemCount { get { int n = 0; for (int i = 0; i < _checkStates.Size(); i++) if (_checkStates.ValueAt(i)) n++; return n; } }
-		public int CheckedItemPosition
-		{
-			get
-			{
-				if (_choiceMode != ChoiceMode.Single) return -1;
-				for (int i = 0; i < _checkStates.Size(); i++) if (_checkStates.ValueAt(i)) return _checkStates.KeyAt(i);
-				return -1;
-			}
-		}
 		public bool IsItemChecked(int position) { return _checkStates.Get(position); }
-		public void ClearChoices() { _checkStates.Clear(); SyncChecks(); }
 
 		public void SetItemChecked(int position, bool value)
 		{
@@ -281,9 +223,6 @@ namespace Android.Widget
 			bool handled = base.PerformItemClick(view, position, id);
 			return handled || _choiceMode != ChoiceMode.None;
 		}
-
-		public void SetSelection(int position) { SelectedItemPosition = position; }
-		public void SmoothScrollToPosition(int position) { }
 
 		// ---- rows ------------------------------------------------------------------------------
 		/// <summary>The rows as the adapter makes them now (GetView per position, old rows passed back).</summary>
@@ -387,16 +326,6 @@ namespace Android.Widget
 	public partial class ListView : AbsListView
 	{
 		public ListView(Context context) : base(context) { }
-		public int DividerHeight { get; set; }
-		public Android.Graphics.Drawables.Drawable Divider { get; set; }
-		public void AddHeaderView(View v) { }
-		public void AddFooterView(View v) { }
-	}
-
-	public partial class GridView : AbsListView
-	{
-		public GridView(Context context) : base(context) { }
-		public void SetNumColumns(int numColumns) { }
 	}
 }
 
@@ -423,6 +352,5 @@ namespace Android.Util
 		public void Clear() { _map.Clear(); }
 		public int KeyAt(int index) { return _map.Keys[index]; }
 		public bool ValueAt(int index) { return _map.Values[index]; }
-		public int IndexOfKey(int key) { return _map.IndexOfKey(key); }
 	}
 }

@@ -25,18 +25,14 @@ namespace Android.Widget
 			internal readonly TabHost Host;
 			internal string Label;
 			internal Android.Graphics.Drawables.Drawable Icon;
-			internal View IndicatorView;
 			internal Intent ContentIntent;
-			internal int ContentViewId;
 			internal View Content;
 
 			internal TabSpec(TabHost host, string tag) { Host = host; Tag = tag; }
 			public string Tag { get; private set; }
 			public TabSpec SetIndicator(string label) { Label = label; return this; }
 			public TabSpec SetIndicator(string label, Android.Graphics.Drawables.Drawable icon) { Label = label; Icon = icon; return this; }
-			public TabSpec SetIndicator(View view) { IndicatorView = view; return this; }
 			public TabSpec SetContent(Intent intent) { ContentIntent = intent; return this; }
-			public TabSpec SetContent(int viewId) { ContentViewId = viewId; return this; }
 		}
 
 		readonly List<TabSpec> _tabs = new List<TabSpec>();
@@ -48,8 +44,6 @@ namespace Android.Widget
 		public event EventHandler<TabChangeEventArgs> TabChanged;
 
 		public TabWidget TabWidget { get { return _tabWidget; } }
-		public FrameLayout TabContentView { get { return _content; } }
-		public View CurrentView { get { return _current >= 0 ? _tabs[_current].Content : null; } }
 		public string CurrentTabTag { get { return _current >= 0 ? _tabs[_current].Tag : null; } set { SetCurrentTabByTag(value); } }
 
 		public void Setup()
@@ -71,30 +65,16 @@ namespace Android.Widget
 
 		public void AddTab(TabSpec spec)
 		{
-			var indicator = spec.IndicatorView;
-			if (indicator == null)
-			{
-				var box = new LinearLayout(Context) { Orientation = Orientation.Vertical };
-				box.SetGravity(GravityFlags.Center);
-				var icon = new ImageView(Context) { Id = Android.Resource.Id.Icon };
-				if (spec.Icon != null) icon.SetImageDrawable(spec.Icon);
-				box.AddView(icon);
-				box.AddView(new TextView(Context) { Id = Android.Resource.Id.Title, Text = spec.Label, Gravity = GravityFlags.Center });
-				indicator = box;
-			}
-			indicator.Focusable = true;
+			var indicator = new LinearLayout(Context) { Orientation = Orientation.Vertical, Focusable = true };
+			indicator.SetGravity(GravityFlags.Center);
+			var icon = new ImageView(Context) { Id = Android.Resource.Id.Icon };
+			if (spec.Icon != null) icon.SetImageDrawable(spec.Icon);
+			indicator.AddView(icon);
+			indicator.AddView(new TextView(Context) { Id = Android.Resource.Id.Title, Text = spec.Label, Gravity = GravityFlags.Center });
 			_tabWidget.AddView(indicator, new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1));
 			_tabs.Add(spec);
 			if (_current == -1)
 				CurrentTab = 0;
-		}
-
-		public void ClearAllTabs()
-		{
-			_tabWidget.RemoveAllViews();
-			_content.RemoveAllViews();
-			_tabs.Clear();
-			_current = -1;
 		}
 
 		public void SetCurrentTabByTag(string tag)
@@ -124,8 +104,6 @@ namespace Android.Widget
 						_content.RemoveView(spec.Content);
 					spec.Content = decor;
 				}
-				else if (spec.ContentViewId != 0)
-					spec.Content = _content.FindViewById(spec.ContentViewId);
 				if (spec.Content != null)
 				{
 					if (spec.Content.Parent == null)
@@ -143,15 +121,10 @@ namespace Android.Widget
 		public TabWidget(Context context) : base(context) { }
 
 		internal TabHost Host;
-		public int TabCount { get { return ChildCount; } }
 		public Android.Graphics.Drawables.Drawable LeftStripDrawable { get; private set; }
 		public Android.Graphics.Drawables.Drawable RightStripDrawable { get; private set; }
-		public bool StripEnabled { get; set; } = true;
 		public void SetLeftStripDrawable(Android.Graphics.Drawables.Drawable drawable) { LeftStripDrawable = drawable; }
 		public void SetRightStripDrawable(Android.Graphics.Drawables.Drawable drawable) { RightStripDrawable = drawable; }
-		public void SetLeftStripDrawable(int resId) { LeftStripDrawable = Context.Resources.GetDrawable(resId); }
-		public void SetRightStripDrawable(int resId) { RightStripDrawable = Context.Resources.GetDrawable(resId); }
-		public View GetChildTabViewAt(int index) { return GetChildAt(index); }
 
 		public void SetCurrentTab(int index)
 		{

@@ -17,11 +17,12 @@ namespace Android.Widget
 		string _text = "";
 		float _textSize = 14;
 		public virtual string Text { get { return _text; } set { _text = value ?? ""; RequestLayout(); } }
-		public string TextFormatted { get { return _text; } }
 		public void SetText(string text, BufferType type) { Text = text; }
 		public void SetText(string text) { Text = text; }
 		public void Append(string text) { Text = _text + text; }
 		public string Hint { get; set; }
+		/// <summary>A password field (inputType textPassword): shown as dots.</summary>
+		internal bool Password;
 		public GravityFlags Gravity { get; set; } = GravityFlags.Top | GravityFlags.Left;
 		/// <summary>Text size in scaled pixels (sp).</summary>
 		public float TextSize { get { return _textSize; } set { _textSize = value; RequestLayout(); } }
@@ -33,13 +34,8 @@ namespace Android.Widget
 		public void SetTextColor(Android.Graphics.Color color) { TextColor = color; }
 		public int MaxLines { get; private set; } = int.MaxValue;
 		public void SetMaxLines(int maxlines) { MaxLines = maxlines; RequestLayout(); }
-		public void SetSingleLine(bool singleLine) { MaxLines = singleLine ? 1 : int.MaxValue; }
-		public void SetSingleLine() { SetSingleLine(true); }
-		public void SetLines(int lines) { SetMaxLines(lines); }
 		public void SetHeight(int pixels) { MinimumHeight = pixels; MaxHeight = pixels; RequestLayout(); }
-		public void SetWidth(int pixels) { MinimumWidth = pixels; MaxWidth = pixels; RequestLayout(); }
 		public int MaxHeight { get; set; } = int.MaxValue;
-		public int MaxWidth { get; set; } = int.MaxValue;
 		public int LineHeight { get { return (int)Math.Ceiling(_textSize * LayoutInflater.Density * 1.2); } }
 
 		/// <summary>Text as lines of characters 0.55 em wide, wrapped to the width available.</summary>
@@ -56,7 +52,7 @@ namespace Android.Widget
 				if (avail > 0 && lw > avail) { lines += (lw + avail - 1) / avail; widest = avail; }
 				else { lines++; widest = Math.Max(widest, lw); }
 			}
-			w = Math.Min(widest, MaxWidth);
+			w = widest;
 			h = Math.Min(Math.Min(lines, MaxLines) * LineHeight, MaxHeight);
 		}
 	}
@@ -64,8 +60,6 @@ namespace Android.Widget
 	public partial class EditText : TextView
 	{
 		public EditText(Context context) : base(context) { Focusable = true; Clickable = true; }
-		public void SetSelection(int index) { }
-		public void SelectAll() { }
 	}
 
 	public partial class Button : TextView
@@ -77,24 +71,11 @@ namespace Android.Widget
 	{
 		protected CompoundButton(Context context) : base(context) { }
 
-		public class CheckedChangeEventArgs : EventArgs
-		{
-			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-			public bool IsChecked { get; private set; }
-		}
-
-		bool _checked;
-		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-		public virtual bool Checked
-		{
-			get { return _checked; }
-			set { if (_checked == value) return; _checked = value; CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value)); }
-		}
-		public void Toggle() { Checked = !Checked; }
+		public virtual bool Checked { get; set; }
 
 		public override bool PerformClick()
 		{
-			Toggle();
+			Checked = !Checked;
 			base.PerformClick();
 			return true;
 		}
@@ -105,16 +86,10 @@ namespace Android.Widget
 		public CheckBox(Context context) : base(context) { Gravity = GravityFlags.Left | GravityFlags.CenterVertical; }
 	}
 
-	public partial class ToggleButton : CompoundButton
-	{
-		public ToggleButton(Context context) : base(context) { }
-	}
-
 	public partial class CheckedTextView : TextView
 	{
 		public CheckedTextView(Context context) : base(context) { }
 		public bool Checked { get; set; }
-		public void Toggle() { Checked = !Checked; }
 	}
 
 	public partial class ImageView : View
@@ -147,7 +122,6 @@ namespace Android.Widget
 
 		/// <summary>The drawable resource last set (0 after a bitmap or drawable), printed by the host.</summary>
 		public int ImageResourceId { get; private set; }
-		public bool AdjustViewBounds { get; set; }
 
 		public void SetScaleType(ScaleType scaleType) { _scaleType = scaleType; }
 		public ScaleType GetScaleType() { return _scaleType; }
@@ -155,6 +129,7 @@ namespace Android.Widget
 		public virtual void SetImageResource(int resId)
 		{
 			ImageResourceId = resId;
+			ResourceMissing = false;
 			_drawable = null;
 			RequestLayout();
 		}
@@ -164,23 +139,31 @@ namespace Android.Widget
 			SetImageDrawable(bm == null ? null : new Android.Graphics.Drawables.BitmapDrawable(Context.Resources, bm));
 		}
 
+		/// <summary>Shows the drawable; a new layout is asked only when the image's size changes.</summary>
 		public virtual void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable)
 		{
+			var old = ImageResourceId != 0 ? null : _drawable;
 			ImageResourceId = 0;
 			_drawable = drawable;
-			RequestLayout();
+			if (old == null || drawable == null || old.IntrinsicWidth != drawable.IntrinsicWidth || old.IntrinsicHeight != drawable.IntrinsicHeight)
+				RequestLayout();
 		}
 
-		/// <summary>The drawable shown: the one set, or the resource's loaded on first use.</summary>
+		/// <summary>The drawable shown: the one set, or the resource's loaded on first use (none when
+		/// the resource cannot be loaded: Android's ImageView then only logs a warning).</summary>
 		public Android.Graphics.Drawables.Drawable Drawable
 		{
 			get
 			{
-				if (_drawable == null && ImageResourceId != 0)
-					_drawable = Context.Resources.GetDrawable(ImageResourceId);
+				if (_drawable == null && ImageResourceId != 0 && !ResourceMissing)
+					try { _drawable = Context.Resources.GetDrawable(ImageResourceId); }
+					catch (Android.Content.Res.Resources.NotFoundException) { ResourceMissing = true; }
 				return _drawable;
 			}
 		}
+
+		/// <summary>The image resource set has no loadable file.</summary>
+		public bool ResourceMissing { get; private set; }
 
 		internal override void MeasureContent(int widthSpec, int heightSpec, out int w, out int h)
 		{
@@ -215,30 +198,10 @@ namespace Android.Widget
 	{
 		public NumberPicker(Context context) : base(context) { }
 
-		public class ValueChangeEventArgs : EventArgs
-		{
-			public ValueChangeEventArgs(int oldVal, int newVal) { OldVal = oldVal; NewVal = newVal; }
-			public int OldVal { get; private set; }
-			public int NewVal { get; private set; }
-		}
-
 		int _value;
 		public int MinValue { get; set; }
 		public int MaxValue { get; set; }
-		public bool WrapSelectorWheel { get; set; } = true;
-		public event EventHandler<ValueChangeEventArgs> ValueChanged;
-		public int Value
-		{
-			get { return _value; }
-			set
-			{
-				int v = Math.Max(MinValue, Math.Min(MaxValue, value));
-				if (v == _value) return;
-				int old = _value;
-				_value = v;
-				ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, v));
-			}
-		}
+		public int Value { get { return _value; } set { _value = Math.Max(MinValue, Math.Min(MaxValue, value)); } }
 
 		internal override void MeasureContent(int widthSpec, int heightSpec, out int w, out int h)
 		{
@@ -291,8 +254,6 @@ namespace Android.Widget
 
 		public event EventHandler ZoomInClick;
 		public event EventHandler ZoomOutClick;
-		public void SetIsZoomInEnabled(bool enabled) { GetChildAt(1).Enabled = enabled; }
-		public void SetIsZoomOutEnabled(bool enabled) { GetChildAt(0).Enabled = enabled; }
 	}
 
 	public partial class ZoomButton : ImageButton

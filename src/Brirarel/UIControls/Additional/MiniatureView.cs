@@ -98,6 +98,7 @@ namespace Brirarel.UIControls.Additional
 		{
 			if(_controller != null)
 				_controller.Clear();
+			_controller = null;
 		}
 
 		public void DrawZoomedFrame(double x, double y, double w, double h)
@@ -208,8 +209,8 @@ namespace Brirarel.UIControls.Additional
 		}
 
 		/// <summary>
-		/// The controller is created once; later Initialize calls keep it and its frame
-		/// subscription.
+		/// The controller is created once per stream; Stop ends it, and the next Initialize starts
+		/// a new one.
 		/// </summary>
 		private void InitializeControllerIfNeed()
 		{

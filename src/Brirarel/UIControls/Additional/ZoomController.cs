@@ -165,9 +165,9 @@ namespace Brirarel.UIControls.Additional
             // it is centred.
             var leftMagrin = visWidth > Width ? -(int) (frameLocation.X * koef) : (int) ((Width - visWidth)/2d);
             var topMargin = visWeight > Height ? -(int) (frameLocation.Y * koef) : (int) ((Height - visWeight)/2d);
-            var offset = NormalizeOffset(leftMagrin, topMargin);
             _layoutParameters.Width = visWidth;
             _layoutParameters.Height = visWeight;
+            var offset = NormalizeOffset(leftMagrin, topMargin);
             _layoutParameters.LeftMargin = offset.X;
             _layoutParameters.TopMargin = offset.Y;
         }

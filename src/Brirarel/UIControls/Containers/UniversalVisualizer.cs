@@ -70,8 +70,8 @@ namespace Brirarel.UIControls.Containers
 			if(videoFormat == VideoStreamFormat.MJPEG)
 				_activeVisualizer = _mjpegVisualizer;
 
-			// Handlers are attached once per call, so each prepare must be paired with a
-			// Clear(true) to avoid double subscription on the MJPEG view.
+			// The MJPEG view outlives a stream switch, so its handlers are detached before they
+			// are attached again.
 			SetVisualizersEventHeandlers(videoFormat);
 		}
 
@@ -204,6 +204,8 @@ namespace Brirarel.UIControls.Containers
 		{
 			if(videoFormat == VideoStreamFormat.MJPEG)
 			{
+				_mjpegVisualizer.FrameDrawn -= FrameDrow;
+				_mjpegVisualizer.OnClick -= RaiseClickEvent;
 				_mjpegVisualizer.FrameDrawn += FrameDrow;
 				_mjpegVisualizer.OnClick += RaiseClickEvent;
 			}

@@ -12,7 +12,6 @@ namespace Java.Nio
 		public int Limit() { return _limit; }
 		public int Position() { return _position; }
 		public int Remaining() { return _limit - _position; }
-		public bool HasRemaining { get { return _position < _limit; } }
 
 		public Buffer Limit(int newLimit)
 		{
@@ -30,8 +29,6 @@ namespace Java.Nio
 		}
 
 		public Buffer Clear() { _position = 0; _limit = _capacity; return this; }
-		public Buffer Flip() { _limit = _position; _position = 0; return this; }
-		public Buffer Rewind() { _position = 0; return this; }
 	}
 
 	public partial class ByteBuffer : Buffer
@@ -47,7 +44,6 @@ namespace Java.Nio
 		}
 
 		public static ByteBuffer Allocate(int capacity) { return new ByteBuffer(new byte[capacity], 0, capacity); }
-		public static ByteBuffer AllocateDirect(int capacity) { return Allocate(capacity); }
 		public static ByteBuffer Wrap(byte[] array) { return new ByteBuffer(array, 0, array.Length); }
 
 		public static ByteBuffer Wrap(byte[] array, int start, int byteCount)
@@ -58,26 +54,12 @@ namespace Java.Nio
 			return b;
 		}
 
-		public bool HasArray { get { return true; } }
-		public byte[] Array() { return _array; }
-		public int ArrayOffset() { return _offset; }
-
 		public ByteBuffer Put(byte[] src) { return Put(src, 0, src.Length); }
 
 		public ByteBuffer Put(byte[] src, int off, int len)
 		{
 			if (len > Remaining()) throw new BufferOverflowException();
 			System.Array.Copy(src, off, _array, _offset + _position, len);
-			_position += len;
-			return this;
-		}
-
-		public ByteBuffer Get(byte[] dst) { return Get(dst, 0, dst.Length); }
-
-		public ByteBuffer Get(byte[] dst, int off, int len)
-		{
-			if (len > Remaining()) throw new BufferUnderflowException();
-			System.Array.Copy(_array, _offset + _position, dst, off, len);
 			_position += len;
 			return this;
 		}
@@ -92,5 +74,4 @@ namespace Java.Nio
 	}
 
 	public partial class BufferOverflowException : Exception { }
-	public partial class BufferUnderflowException : Exception { }
 }

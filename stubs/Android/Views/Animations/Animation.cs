@@ -1,5 +1,5 @@
 // Stand-in of Android.Views.Animations (part of the Android stand-in, see README.md): animations are
-// held by their view; nothing animates (only TouchView, never created, uses one).
+// held by their view; one set on a view plays and ends after its Duration (Animation.Play.cs).
 using System;
 
 namespace Android.Views.Animations

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Device;
+using Localization;
+using VideoServer;
+using Xunit;
+
+namespace Brirarel.Tests
+{
+	/// <summary>A video server stand-in and a data folder for runs of the app through the Device,
+	/// with the English strings the screens are checked against.</summary>
+	public sealed class AppSession : IDisposable
+	{
+		public readonly MyLocalizationStringsEn En = new MyLocalizationStringsEn();
+		private readonly StandInServer _server = new StandInServer();
+		private readonly string _data = Path.Combine(Path.GetTempPath(), "brirarel-app-" + Guid.NewGuid().ToString("N"));
+
+		public AppSession()
+		{
+			_server.Start(0, Path.Combine(AppContext.BaseDirectory, "videoserver.xml"));
+		}
+
+		public int Port { get { return _server.Port; } }
+
+		/// <summary>Starts the app on the session's data folder, every request routed to the stand-in.</summary>
+		public DeviceRun Start()
+		{
+			var run = new DeviceRun();
+			run.Start("--data", _data, "--server", "127.0.0.1:" + Port, "--locale", "en-US");
+			return run;
+		}
+
+		/// <summary>Runs the commands and returns the screen after the last.</summary>
+		public static string Do(DeviceRun run, params string[] commands)
+		{
+			string screen = null;
+			foreach (var command in commands)
+				screen = run.Command(command);
+			return screen;
+		}
+
+		/// <summary>Waits at most 10 s for the text and returns the screen.</summary>
+		public static string Await(DeviceRun run, string text)
+		{
+			Assert.True(run.WaitFor(text, 10000), "no \"" + text + "\" on the screen:" + Environment.NewLine + run.Screen());
+			return run.Screen();
+		}
+
+		public void Dispose()
+		{
+			_server.Stop();
+			if (Directory.Exists(_data)) Directory.Delete(_data, true);
+		}
+	}
+}
