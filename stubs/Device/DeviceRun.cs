@@ -5,7 +5,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Reflection;
 using System.Runtime.Loader;
 
@@ -42,9 +41,9 @@ namespace Device
 			if (_host != null) throw new InvalidOperationException("already started");
 			int s = Array.IndexOf(options, "--server");
 			string server = s >= 0 && s + 1 < options.Length ? options[s + 1] : "127.0.0.1:8080";
-			var proxy = new WebProxy("http://" + server);
-			WebRequest.DefaultWebProxy = proxy;
-			HttpClient.DefaultProxy = proxy;
+			// Kept after the run ends: threads of the app may still make requests. Loopback
+			// addresses (and other local names) go direct, so the host's own requests are not touched.
+			WebRequest.DefaultWebProxy = new WebProxy("http://" + server) { BypassProxyOnLocal = true };
 			_context = new AppLoadContext(_appDir);
 			_host = _context.LoadFromAssemblyName(new AssemblyName("Android")).GetType("Android.Host.Host", true);
 			var args = options.Concat(new[] { "--app", Path.Combine(_appDir, "Brirarel.dll") }).ToArray();
@@ -61,6 +60,13 @@ namespace Device
 
 		/// <summary>Why the run ended (process killed, last activity closed, quit), or null while it runs.</summary>
 		public string Ended { get { return (string)_host.GetProperty("Ended").GetValue(null); } }
+
+		/// <summary>A static field of this run's Android stand-in, e.g. ("Android.Host.MediaOut", "Volume").</summary>
+		public object HostField(string type, string field)
+		{
+			if (_host == null) throw new InvalidOperationException("not started");
+			return _host.Assembly.GetType(type, true).GetField(field).GetValue(null);
+		}
 
 		/// <summary>Leaves the app (its activities are paused and destroyed) and lets the run's
 		/// assemblies go.</summary>

@@ -15,12 +15,22 @@ namespace Brirarel.Tests
 		private readonly StandInServer _server = new StandInServer();
 		private readonly string _data = Path.Combine(Path.GetTempPath(), "brirarel-app-" + Guid.NewGuid().ToString("N"));
 
-		public AppSession()
+		/// <summary>editConfig, if given, changes the server's settings text before the start.</summary>
+		public AppSession(Func<string, string> editConfig = null)
 		{
-			_server.Start(0, Path.Combine(AppContext.BaseDirectory, "videoserver.xml"));
+			string config = Path.Combine(AppContext.BaseDirectory, "videoserver.xml");
+			if (editConfig != null)
+			{
+				Directory.CreateDirectory(_data);
+				string text = editConfig(File.ReadAllText(config));
+				File.WriteAllText(config = Path.Combine(_data, "videoserver.xml"), text);
+			}
+			_server.Start(0, config);
 		}
 
 		public int Port { get { return _server.Port; } }
+
+		public StandInServer Server { get { return _server; } }
 
 		/// <summary>Starts the app on the session's data folder, every request routed to the stand-in.</summary>
 		public DeviceRun Start()

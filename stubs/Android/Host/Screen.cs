@@ -189,8 +189,7 @@ namespace Android.Host
 				{
 					if (args.Length < 2) return false;
 					var list = Find(root, args[0]) as AdapterView;
-					int n = int.Parse(args[1]);
-					if (list == null || n < 0 || n >= list.Count) return false;
+					if (list == null || !int.TryParse(args[1], out int n) || n < 0 || n >= list.Count) return false;
 					var row = (list as AbsListView)?.RowAt(n);
 					long id = list.GetItemIdAtPosition(n);
 					if (name == "item") list.PerformItemClick(row, n, id);
@@ -202,9 +201,9 @@ namespace Android.Host
 					if (args.Length < 1) return false;
 					var v = Find(root, args[0]);
 					string text = string.Join(" ", args.Skip(1));
-					if (v is NumberPicker np) np.Value = int.Parse(text);
-					else if (v is DatePicker dp) { var d = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture); dp.UpdateDate(d.Year, d.Month - 1, d.Day); }
-					else if (v is TimePicker tp) { var p = text.Split(':'); tp.Hour = int.Parse(p[0]); tp.Minute = int.Parse(p[1]); }
+					if (v is NumberPicker np && int.TryParse(text, out int number)) np.Value = number;
+					else if (v is DatePicker dp && DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)) dp.UpdateDate(d.Year, d.Month - 1, d.Day);
+					else if (v is TimePicker tp && TimeSpan.TryParseExact(text, "h\\:mm", CultureInfo.InvariantCulture, out var t)) { tp.Hour = t.Hours; tp.Minute = t.Minutes; }
 					else if (v is TextView tv) tv.Text = text;
 					else return false;
 					return true;
@@ -216,7 +215,9 @@ namespace Android.Host
 					if (args.Length < 4) return false;
 					var v = Find(root, args[0]);
 					if (v == null) return false;
-					var nums = args.Skip(2).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+					var nums = new float[args.Length - 2];
+					for (int i = 0; i < nums.Length; i++)
+						if (!float.TryParse(args[i + 2], NumberStyles.Float, CultureInfo.InvariantCulture, out nums[i])) return false;
 					Touch(root, dialog, v, args[1].ToLowerInvariant(), nums);
 					return true;
 				}
@@ -307,7 +308,7 @@ namespace Android.Host
 				reached = Send(root, ox, oy, MotionEventActions.Down, _downTime, xs, ys);
 				Send(root, ox, oy, MotionEventActions.Up, _downTime + (longTap ? 600 : 50), xs, ys);
 			}
-			if (!reached)
+			if (!reached && target.Enabled)
 			{
 				if (longTap) target.PerformLongClick();
 				else target.PerformClick();

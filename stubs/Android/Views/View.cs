@@ -280,9 +280,10 @@ namespace Android.Views
 
 		public virtual bool OnTouchEvent(MotionEvent e)
 		{
-			bool clickable = Clickable || LongClickable;
-			if (!Enabled || !clickable)
+			if (!Clickable && !LongClickable)
 				return false;
+			if (!Enabled)
+				return true; // a disabled clickable view still takes the touch, as on Android
 			switch (e.ActionMasked)
 			{
 				case MotionEventActions.Down: Pressed = true; break;
@@ -302,12 +303,6 @@ namespace Android.Views
 		// ---- animation: one set here plays (Animations/Animation.Play.cs) --------------------------
 		Android.Views.Animations.Animation _animation;
 		public Android.Views.Animations.Animation Animation { get { return _animation; } set { _animation = value; value?.Play(); } }
-
-		public override string ToString()
-		{
-			var name = Android.Host.ResourceIds.NameOf(Id);
-			return GetType().Name + (name != null ? " #" + name : "");
-		}
 	}
 
 	public enum MeasureSpecMode

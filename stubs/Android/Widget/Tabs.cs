@@ -22,15 +22,13 @@ namespace Android.Widget
 
 		public partial class TabSpec : Java.Lang.Object
 		{
-			internal readonly TabHost Host;
 			internal string Label;
 			internal Android.Graphics.Drawables.Drawable Icon;
 			internal Intent ContentIntent;
 			internal View Content;
 
-			internal TabSpec(TabHost host, string tag) { Host = host; Tag = tag; }
+			internal TabSpec(string tag) { Tag = tag; }
 			public string Tag { get; private set; }
-			public TabSpec SetIndicator(string label) { Label = label; return this; }
 			public TabSpec SetIndicator(string label, Android.Graphics.Drawables.Drawable icon) { Label = label; Icon = icon; return this; }
 			public TabSpec SetContent(Intent intent) { ContentIntent = intent; return this; }
 		}
@@ -61,7 +59,7 @@ namespace Android.Widget
 			_manager = activityGroup;
 		}
 
-		public TabSpec NewTabSpec(string tag) { return new TabSpec(this, tag); }
+		public TabSpec NewTabSpec(string tag) { return new TabSpec(tag); }
 
 		public void AddTab(TabSpec spec)
 		{

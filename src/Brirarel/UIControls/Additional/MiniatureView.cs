@@ -111,15 +111,16 @@ namespace Brirarel.UIControls.Additional
 		}
 
 		/// <summary>
-		/// Centres the zoom frame inside the miniature.
+		/// Centres the zoom frame inside the miniature, by its computed size: right after
+		/// Initialize the view has not been laid out at that size yet.
 		/// </summary>
 		public void DrawZoomedFrame(double w, double h)
 		{
 			double zoomFrameHeight = GetZoomFrameHeight(h);
 			double zoomFrameWidth = GetZoomFrameWidth(w);
 
-			double x = (Width - zoomFrameWidth) / 2;
-			double y = (Height - zoomFrameHeight) / 2;
+			double x = (_miniatureSize.Width - zoomFrameWidth) / 2;
+			double y = (_miniatureSize.Height - zoomFrameHeight) / 2;
 
 			DrawZoomFrame(x, y, zoomFrameWidth, zoomFrameHeight);
 		}

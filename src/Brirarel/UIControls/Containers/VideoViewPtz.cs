@@ -102,16 +102,17 @@ namespace Brirarel.UIControls.Containers
 
         /// <summary>
         /// May run off the UI thread (H.264); the normalizer is set up again only when the
-        /// picture's proportions change.
+        /// picture's proportions change, before the frame is reported.
         /// </summary>
         protected override void FrameDrawn(OutputFrameInfo info)
         {
-            base.FrameDrawn(info);
             var ratio = info.WidthHeightRatio;
-            if (ratio <= 0 || ratio == _frameWidthOnHeightRatio)
-                return;
-            _frameWidthOnHeightRatio = ratio;
-            _moveToPointNormalizer.Initialize(ratio);
+            if (ratio > 0 && ratio != _frameWidthOnHeightRatio)
+            {
+                _frameWidthOnHeightRatio = ratio;
+                _moveToPointNormalizer.Initialize(ratio);
+            }
+            base.FrameDrawn(info);
         }
 
         private void AddManipulator(Manipulator manipulator)

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Device;
+using Xunit;
+using static Brirarel.Tests.AppSession;
+
+namespace Brirarel.Tests
+{
+	/// <summary>One camera full screen (issue 8) on the 480x800 device, opened from the first demo
+	/// server's "View 2": Entrance (H.264 1280x720 main, sound) and Hall (MJPEG only).</summary>
+	[Collection("App")]
+	public class FullScreenTests : IDisposable
+	{
+		private readonly AppSession _session = new AppSession();
+
+		public void Dispose()
+		{
+			_session.Dispose();
+		}
+
+		private void Open(DeviceRun run, string camera)
+		{
+			run.Command("item lstView 0");
+			Await(run, _session.En.NewView);
+			run.Command("item lstView 1");
+			Await(run, camera);
+			Assert.Contains("ACTIVITY FullScreen", run.Command("tap " + camera));
+		}
+
+		/// <summary>Waits at most 10 s for the file to grow past size; returns its new size.</summary>
+		private static long WaitGrows(string path, long size)
+		{
+			var end = DateTime.UtcNow.AddSeconds(10);
+			long now;
+			while ((now = File.Exists(path) ? new FileInfo(path).Length : 0) <= size && DateTime.UtcNow < end)
+				Thread.Sleep(200);
+			Assert.True(now > size, path + " did not grow past " + size);
+			return now;
+		}
+
+		[Fact]
+		public void H264CameraToastsItsResolutionAndPlaysItsSoundUntilMuted()
+		{
+			using (var run = _session.Start())
+			{
+				Open(run, "Entrance");
+				Assert.True(run.WaitFor("TOAST: H.264 1280 x 720", 10000), run.Screen());
+				Assert.Contains(_session.Server.Requests, r => r.Contains("/video?channelid=3b94402f") && r.Contains("&sound=on&soundformat=g711u"));
+
+				var wav = (string)run.HostField("Android.Host.MediaOut", "WavPath");
+				WaitGrows(wav, WaitGrows(wav, 44));
+				var pcm = File.ReadAllBytes(wav);
+				int loudest = 0;
+				for (int i = 44; i + 1 < pcm.Length; i += 2)
+					loudest = Math.Max(loudest, Math.Abs((int)BitConverter.ToInt16(pcm, i)));
+				Assert.True(loudest > 1000, "silence in " + wav);
+
+				Assert.Contains("#soundButton img=SoundOff", run.Command("tap soundButton"));
+				Assert.Equal(0f, (float)run.HostField("Android.Host.MediaOut", "Volume"));
+			}
+		}
+
+		[Fact]
+		public void MjpegCameraAfterAStreamSwitchSavesOneScreenshotPerTapAndHidesThePanelsOnATap()
+		{
+			var en = _session.En;
+			using (var run = _session.Start())
+			{
+				Open(run, "Hall");
+				Assert.True(run.WaitFor("TOAST: Mjpeg 800 x 480", 10000), run.Screen());
+				// Hall has no H.264 stream: the switch starts the mobile one again.
+				Do(run, "tap optionsButton", "dialog " + en.SwitchVideoStream);
+				Assert.True(run.WaitFor("TOAST: Mjpeg 800 x 480", 10000), run.Screen());
+
+				var screen = run.Command("tap screenShotButton");
+				Assert.Single(Regex.Matches(screen, "TOAST: " + Regex.Escape(en.SaveToGallery)));
+				var folder = Path.Combine((string)run.HostField("Android.Host.Platform", "DataDir"), "sdcard", "Pictures", en.AppicationName);
+				Assert.Matches(@"Hall \d\d-\d\d-\d{4} \d\d-\d\d-\d\d\.jpg$", Assert.Single(Directory.GetFiles(folder)));
+
+				screen = run.Command("tap VideoViewFullScreen");
+				Assert.Contains("#topPanel invisible", screen);
+				Assert.Contains("#bottomPanel invisible", screen);
+			}
+		}
+	}
+}
