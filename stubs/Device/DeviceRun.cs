@@ -61,11 +61,13 @@ namespace Device
 		/// <summary>Why the run ended (process killed, last activity closed, quit), or null while it runs.</summary>
 		public string Ended { get { return (string)_host.GetProperty("Ended").GetValue(null); } }
 
-		/// <summary>A static field of this run's Android stand-in, e.g. ("Android.Host.MediaOut", "Volume").</summary>
-		public object HostField(string type, string field)
+		/// <summary>A static field or property of this run's Android stand-in, e.g.
+		/// ("Android.Host.MediaOut", "Volume").</summary>
+		public object HostValue(string type, string name)
 		{
 			if (_host == null) throw new InvalidOperationException("not started");
-			return _host.Assembly.GetType(type, true).GetField(field).GetValue(null);
+			var t = _host.Assembly.GetType(type, true);
+			return t.GetField(name) != null ? t.GetField(name).GetValue(null) : t.GetProperty(name).GetValue(null);
 		}
 
 		/// <summary>Leaves the app (its activities are paused and destroyed) and lets the run's

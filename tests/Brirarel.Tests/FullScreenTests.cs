@@ -49,7 +49,7 @@ namespace Brirarel.Tests
 				Assert.True(run.WaitFor("TOAST: H.264 1280 x 720", 10000), run.Screen());
 				Assert.Contains(_session.Server.Requests, r => r.Contains("/video?channelid=3b94402f") && r.Contains("&sound=on&soundformat=g711u"));
 
-				var wav = (string)run.HostField("Android.Host.MediaOut", "WavPath");
+				var wav = (string)run.HostValue("Android.Host.MediaOut", "WavPath");
 				WaitGrows(wav, WaitGrows(wav, 44));
 				var pcm = File.ReadAllBytes(wav);
 				int loudest = 0;
@@ -58,7 +58,7 @@ namespace Brirarel.Tests
 				Assert.True(loudest > 1000, "silence in " + wav);
 
 				Assert.Contains("#soundButton img=SoundOff", run.Command("tap soundButton"));
-				Assert.Equal(0f, (float)run.HostField("Android.Host.MediaOut", "Volume"));
+				Assert.Equal(0f, (float)run.HostValue("Android.Host.MediaOut", "Volume"));
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace Brirarel.Tests
 
 				var screen = run.Command("tap screenShotButton");
 				Assert.Single(Regex.Matches(screen, "TOAST: " + Regex.Escape(en.SaveToGallery)));
-				var folder = Path.Combine((string)run.HostField("Android.Host.Platform", "DataDir"), "sdcard", "Pictures", en.AppicationName);
+				var folder = Path.Combine((string)run.HostValue("Android.Host.Platform", "DataDir"), "sdcard", "Pictures", en.AppicationName);
 				Assert.Matches(@"Hall \d\d-\d\d-\d{4} \d\d-\d\d-\d\d\.jpg$", Assert.Single(Directory.GetFiles(folder)));
 
 				screen = run.Command("tap VideoViewFullScreen");

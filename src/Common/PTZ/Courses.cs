@@ -48,7 +48,7 @@ namespace Common.PTZ
 
 		public bool SupportDiagonalMoving {
 			get {
-				return SupportedStepMoveDirections == PanTiltDirection.Diagonal || SupportedContiniousMoveDirections == PanTiltDirection.Diagonal;
+				return (SupportedStepMoveDirections & PanTiltDirection.Diagonal) == PanTiltDirection.Diagonal || (SupportedContiniousMoveDirections & PanTiltDirection.Diagonal) == PanTiltDirection.Diagonal;
 			}
 
 		}
