@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Device;
@@ -82,6 +83,32 @@ namespace Brirarel.Tests
 				screen = run.Command("tap VideoViewFullScreen");
 				Assert.Contains("#topPanel invisible", screen);
 				Assert.Contains("#bottomPanel invisible", screen);
+			}
+		}
+
+		[Fact]
+		public void ZoomStreamsTheMiniatureAgainAfterAResumeAndStreamsStillSwitch()
+		{
+			var miniature = new Regex("MiniatureView[^\\n]*\\n\\s+ImageView bitmap \\d+x\\d+ #(\\w+)");
+			Func<string, bool> miniatureStream = r => r.Contains("/mobile?channelid=3b94402f") && r.Contains("&fps=2&");
+			using (var run = _session.Start())
+			{
+				Open(run, "Entrance");
+				Assert.True(run.WaitFor("TOAST: H.264 1280 x 720", 10000), run.Screen());
+				Do(run, "tap optionsButton", "dialog " + _session.En.Zoom, "tap Zoom in");
+				Assert.Contains("ACTIVITY Archive", run.Command("tap archiveButton"));
+				Assert.Contains("ACTIVITY FullScreen", run.Command("back"));
+				Assert.True(run.WaitFor("TOAST: H.264 1280 x 720", 10000), run.Screen());
+				run.Command("tap Zoom in");
+				var first = miniature.Match(GridTests.WaitUntil(run, s => miniature.IsMatch(s))).Groups[1].Value;
+				GridTests.WaitUntil(run, s => miniature.IsMatch(s) && miniature.Match(s).Groups[1].Value != first);
+				Assert.Equal(2, _session.Server.Requests.Count(miniatureStream));
+
+				// With the miniature's stream running, main (H.264) -> mobile -> main again.
+				Do(run, "tap optionsButton", "dialog " + _session.En.SwitchVideoStream);
+				Assert.True(run.WaitFor("TOAST: Mjpeg 800 x 480", 10000), run.Screen());
+				Do(run, "tap optionsButton", "dialog " + _session.En.SwitchVideoStream);
+				Assert.True(run.WaitFor("TOAST: H.264 1280 x 720", 10000), run.Screen());
 			}
 		}
 	}

@@ -71,7 +71,7 @@ namespace Android.Host
 			var args = parts.Skip(1).ToArray();
 			if (name == "quit") { Quit(); return Screen(); }
 			if (_ended != null) return Screen();
-			if (name != "menu" && name != "wait") OpenMenu = null;
+			if (name != "menu" && name != "wait" && name != "back") OpenMenu = null;
 			string arg = args.Length > 0 ? args[0] : "";
 			int.TryParse(arg, out int n);
 			switch (name)
