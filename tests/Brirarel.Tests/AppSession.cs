@@ -40,6 +40,14 @@ namespace Brirarel.Tests
 			return run;
 		}
 
+		/// <summary>Connects to the first demo server and opens its "View 2", the 2x2 grid.</summary>
+		public void OpenFourGrid(DeviceRun run)
+		{
+			run.Command("item lstView 0");
+			Await(run, En.NewView);
+			run.Command("item lstView 1");
+		}
+
 		/// <summary>Runs the commands and returns the screen after the last.</summary>
 		public static string Do(DeviceRun run, params string[] commands)
 		{

@@ -23,9 +23,7 @@ namespace Brirarel.Tests
 
 		private void Open(DeviceRun run, string camera)
 		{
-			run.Command("item lstView 0");
-			Await(run, _session.En.NewView);
-			run.Command("item lstView 1");
+			_session.OpenFourGrid(run);
 			Await(run, camera);
 			Assert.Contains("ACTIVITY FullScreen", run.Command("tap " + camera));
 		}

@@ -17,9 +17,7 @@ namespace Brirarel.Tests
 		/// <summary>Connects and opens "View 2", the 2x2 grid: cells of 240x400, asked for as 400x240.</summary>
 		private static string OpenFourGrid(AppSession session, DeviceRun run)
 		{
-			run.Command("item lstView 0");
-			Await(run, session.En.NewView);
-			run.Command("item lstView 1");
+			session.OpenFourGrid(run);
 			return WaitUntil(run, s => Cell.Matches(s).Count >= 3);
 		}
 

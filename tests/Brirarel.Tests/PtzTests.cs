@@ -30,9 +30,8 @@ namespace Brirarel.Tests
 		private DeviceRun OpenPtz()
 		{
 			var run = _session.Start();
-			run.Command("item lstView 0");
-			Await(run, _session.En.NewView);
-			Do(run, "item lstView 1", "tap Yard");
+			_session.OpenFourGrid(run);
+			run.Command("tap Yard");
 			Await(run, "ACTIVITY FullScreen");
 			run.Command("tap ptzButton");
 			Await(run, "ACTIVITY PtzController");

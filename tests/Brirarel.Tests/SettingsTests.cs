@@ -31,9 +31,8 @@ namespace Brirarel.Tests
 			using (var session = new AppSession())
 			using (var run = session.Start())
 			{
-				Do(run, "tab 2", "item android:list 1", "type EditText 7", "dialog OK", "tab 0", "item lstView 0");
-				Await(run, session.En.NewView);
-				run.Command("item lstView 1");
+				Do(run, "tab 2", "item android:list 1", "type EditText 7", "dialog OK", "tab 0");
+				session.OpenFourGrid(run);
 				Await(run, "bitmap 400x240");
 				// Hall, the MJPEG camera, is the third cell: bottom left of the 480x745 grid.
 				Do(run, "touch DynamicGrid down 120 558", "touch DynamicGrid up 120 558");
