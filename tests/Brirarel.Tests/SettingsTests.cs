@@ -31,12 +31,13 @@ namespace Brirarel.Tests
 			using (var session = new AppSession())
 			using (var run = session.Start())
 			{
-				Do(run, "tab 2", "item android:list 1", "type EditText 7", "dialog OK", "tab 0");
+				// Row 9 is "Stay awake": the grid holds the wake lock only while it is shown.
+				Do(run, "tab 2", "item android:list 1", "type EditText 7", "dialog OK", "item android:list 9", "tab 0");
 				session.OpenFourGrid(run);
-				Await(run, "bitmap 400x240");
+				Assert.Contains("ACTIVITY MultiPictureController wakelock", Await(run, "bitmap 400x240"));
 				// Hall, the MJPEG camera, is the third cell: bottom left of the 480x745 grid.
 				Do(run, "touch DynamicGrid down 120 558", "touch DynamicGrid up 120 558");
-				Await(run, "ACTIVITY FullScreen");
+				Assert.DoesNotContain("wakelock", Await(run, "ACTIVITY FullScreen"));
 				GridTests.WaitUntil(run, s => session.Server.Requests.Any(r => r.Contains("fullscreen=on")));
 				var hall = session.Server.Requests.Where(r => r.Contains("channelid=68109849-45c7-4bae-a696-e59239321f6e")).ToArray();
 				Assert.Contains(hall, r => r.Contains("/mobile?") && r.Contains("&fps=4&fullscreen=off"));

@@ -90,6 +90,7 @@ namespace Brirarel.Controllers
         protected override void OnPause()
         {
             base.OnPause();
+            SetScreenLock(false);
             // Both OnPause and Finish call Clear, so cameras may be stopped twice. Clear only
             // stops and sets null, so repeating it is harmless.
             Clear();
@@ -189,7 +190,7 @@ namespace Brirarel.Controllers
 
                 if (on)
                 {
-                    // Acquire is counted, so every resume with the lock mode on adds another hold.
+                    // Acquire is counted: the hold taken on resume is released again in OnPause.
                     _wakeLock.Acquire();
                 }
                 else
