@@ -23,8 +23,6 @@ namespace Android.App
 
 		public Intent Intent { get; set; }
 		public Activity Parent { get; internal set; }
-		public bool IsChild { get { return Parent != null; } }
-		public Application Application { get { return ActivityThread.Application; } }
 		public bool IsFinishing { get; private set; }
 		public bool IsDestroyed { get { return State == LifeState.Destroyed; } }
 		public Window Window { get { return _window ?? (_window = new Window(this)); } }
@@ -36,8 +34,6 @@ namespace Android.App
 		public void SetTheme(int resid) { ThemeId = resid; }
 		/// <summary>The window's title.</summary>
 		public string Title { get; set; }
-		public ComponentName ComponentName { get { return new ComponentName(this, GetType()); } }
-		public string LocalClassName { get { return GetType().Name; } }
 
 		internal ActivityAttribute Info { get { return GetType().GetCustomAttribute<ActivityAttribute>(false) ?? new ActivityAttribute(); } }
 

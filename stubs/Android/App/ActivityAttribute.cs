@@ -14,17 +14,12 @@ namespace Android.App
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public string Theme { get; set; }
-		public string Name { get; set; }
-		public bool Exported { get; set; }
 		public ConfigChanges ConfigurationChanges { get; set; }
-		public ScreenOrientation ScreenOrientation { get; set; } = ScreenOrientation.Unspecified;
-		public LaunchMode LaunchMode { get; set; }
 	}
 
 	public partial class Application : ContextWrapper
 	{
 		public Application() : base(null) { }
 		public override Context ApplicationContext { get { return this; } }
-		public virtual void OnCreate() { }
 	}
 }

@@ -13,14 +13,6 @@ using Android.Widget;
 
 namespace Android.Content
 {
-	public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
-
-	public partial interface IDialogInterface
-	{
-		void Cancel();
-		void Dismiss();
-	}
-
 	public partial class DialogClickEventArgs : EventArgs
 	{
 		public DialogClickEventArgs(int which) { Which = which; }
@@ -30,7 +22,7 @@ namespace Android.Content
 
 namespace Android.App
 {
-	public partial class Dialog : Java.Lang.Object, IDialogInterface
+	public partial class Dialog : Java.Lang.Object
 	{
 		static readonly List<Dialog> _shown = new List<Dialog>();
 		bool _created;
@@ -64,12 +56,8 @@ namespace Android.App
 		public event EventHandler DismissEvent;
 
 		public virtual void SetTitle(string title) { Title = title; }
-		public void SetTitle(int titleId) { SetTitle(Context.GetString(titleId)); }
 		public void SetCancelable(bool flag) { Cancelable = flag; }
 		public void SetContentView(View view) { Window.SetContentView(view); }
-		public void SetContentView(int layoutResID) { SetContentView(LayoutInflater.From(Context).Inflate(layoutResID, null)); }
-		public View FindViewById(int id) { return Window.FindViewById(id); }
-		public T FindViewById<T>(int id) where T : View { return (T)FindViewById(id); }
 
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnStart() { }
@@ -180,7 +168,7 @@ namespace Android.App
 			string _title, _message;
 			int _icon;
 			bool _cancelable = true;
-			View _view, _customTitle;
+			View _view;
 			string[] _items;
 			int _checked = -1;
 			bool _single;
@@ -189,14 +177,11 @@ namespace Android.App
 
 			public Builder(Context context) : this(context, 0) { }
 			public Builder(Context context, int theme) { _context = context; _theme = theme; }
-
-			public Context Context { get { return _context; } }
 			public Builder SetTitle(string title) { _title = title; return this; }
 			public Builder SetMessage(string message) { _message = message; return this; }
 			public Builder SetIcon(int iconId) { _icon = iconId; return this; }
 			public Builder SetCancelable(bool cancelable) { _cancelable = cancelable; return this; }
 			public Builder SetView(View view) { _view = view; return this; }
-			public Builder SetCustomTitle(View customTitleView) { _customTitle = customTitleView; return this; }
 			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { _items = items; _itemsHandler = handler; _single = false; return this; }
 			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) { _items = items; _checked = checkedItem; _itemsHandler = handler; _single = true; return this; }
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { _buttons[-1] = new ButtonInfo { Text = text, Handler = handler }; return this; }
@@ -210,7 +195,6 @@ namespace Android.App
 				d.SetMessage(_message);
 				d.SetIcon(_icon);
 				d.SetCancelable(_cancelable);
-				if (_customTitle != null) d.SetCustomTitle(_customTitle);
 				if (_view != null) d.SetView(_view);
 				d.Items = _items;
 				d.ItemsHandler = _itemsHandler;
@@ -219,25 +203,12 @@ namespace Android.App
 				foreach (var b in _buttons) d.Buttons[b.Key] = b.Value;
 				return d;
 			}
-
-			public AlertDialog Show()
-			{
-				var d = Create();
-				d.Show();
-				return d;
-			}
 		}
 	}
 
 	public partial class ProgressDialog : AlertDialog
 	{
 		public ProgressDialog(Context context) : base(context) { }
-		public ProgressDialog(Context context, int theme) : base(context, theme) { }
-
-		public int Max { get; set; } = 100;
-		public int Progress { get; set; }
-		public bool Indeterminate { get; set; } = true;
-
 	}
 
 	public partial class DatePickerDialog : AlertDialog
@@ -250,7 +221,6 @@ namespace Android.App
 			/// <summary>Month 0-11.</summary>
 			public int MonthOfYear { get; private set; }
 			public int DayOfMonth { get; private set; }
-			public DateTime Date { get { return new DateTime(Year, MonthOfYear + 1, DayOfMonth); } }
 		}
 
 		/// <summary>The positive button ("Done") reports the picker's date through the callback.</summary>

@@ -27,7 +27,6 @@ namespace Android.App
 
 		public Activity CurrentActivity { get; private set; }
 		public string CurrentId { get; private set; }
-		public Activity GetActivity(string id) { return _activities.TryGetValue(id, out var a) ? a : null; }
 
 		/// <summary>Makes (first time) and brings forward the child of that id; the one shown
 		/// before is paused. Returns its window, whose DecorView the tab host shows.</summary>

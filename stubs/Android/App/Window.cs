@@ -2,7 +2,6 @@
 // README.md): an activity's window holds its view tree (DecorView, laid out at the screen size)
 // and records the flags the app sets; the display is the device's screen.
 using Android.Content;
-using Android.Util;
 
 namespace Android.Views
 {
@@ -19,12 +18,8 @@ namespace Android.Views
 
 		public WindowManagerFlags Flags { get; private set; }
 		public SoftInput SoftInputMode { get; private set; }
-
-		public void AddFlags(WindowManagerFlags flags) { SetFlags(flags, flags); }
-		public void ClearFlags(WindowManagerFlags flags) { SetFlags(0, flags); }
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { Flags = (Flags & ~mask) | (flags & mask); }
 		public void SetSoftInputMode(SoftInput mode) { SoftInputMode = mode; }
-		public bool RequestFeature(WindowFeatures featureId) { return true; }
 
 		public View FindViewById(int id) { return DecorView.FindViewById(id); }
 
@@ -40,14 +35,6 @@ namespace Android.Views
 	{
 		public int Width { get { return Android.Host.Platform.ScreenWidth; } }
 		public int Height { get { return Android.Host.Platform.ScreenHeight; } }
-		public int DisplayId { get { return 0; } }
-		public void GetMetrics(DisplayMetrics outMetrics)
-		{
-			var m = DisplayMetrics.Current();
-			outMetrics.WidthPixels = m.WidthPixels; outMetrics.HeightPixels = m.HeightPixels;
-			outMetrics.Density = m.Density; outMetrics.ScaledDensity = m.ScaledDensity; outMetrics.DensityDpi = m.DensityDpi;
-			outMetrics.Xdpi = m.Xdpi; outMetrics.Ydpi = m.Ydpi;
-		}
 	}
 
 	public partial interface IWindowManager

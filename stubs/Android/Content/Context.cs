@@ -6,7 +6,7 @@ using Android.Content.Res;
 
 namespace Android.Content
 {
-	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, MultiProcess = 4, Append = 32768 }
+	public enum FileCreationMode { Private = 0 }
 
 	public abstract partial class Context : Java.Lang.Object
 	{
@@ -48,11 +48,6 @@ namespace Android.Content
 		public virtual void SendBroadcast(Intent intent)
 		{
 			ActivityThread.RecordOutside("broadcast", intent);
-		}
-
-		public string GetString(int resId)
-		{
-			return Resources.GetString(resId);
 		}
 	}
 

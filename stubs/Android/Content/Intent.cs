@@ -6,12 +6,7 @@ using Android.OS;
 namespace Android.Content
 {
 	[Flags]
-	public enum ActivityFlags
-	{
-		NoHistory = 0x40000000, SingleTop = 0x20000000, NewTask = 0x10000000, MultipleTask = 0x08000000,
-		ClearTop = 0x04000000, ForwardResult = 0x02000000, ReorderToFront = 0x00020000, NoAnimation = 0x00010000,
-		ClearTask = 0x00008000, ClearWhenTaskReset = 0x00080000
-	}
+	public enum ActivityFlags { NoHistory = 0x40000000, NewTask = 0x10000000 }
 
 	public partial class ComponentName : Java.Lang.Object
 	{
@@ -27,18 +22,13 @@ namespace Android.Content
 	public partial class Intent : Java.Lang.Object
 	{
 		public const string ActionMain = "android.intent.action.MAIN";
-		public const string ActionView = "android.intent.action.VIEW";
-		public const string ActionSend = "android.intent.action.SEND";
 		public const string ActionSendto = "android.intent.action.SENDTO";
 		public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
 		public const string ExtraSubject = "android.intent.extra.SUBJECT";
 		public const string ExtraText = "android.intent.extra.TEXT";
 		public const string ExtraStream = "android.intent.extra.STREAM";
-		public const string ExtraEmail = "android.intent.extra.EMAIL";
 
 		Bundle _extras;
-
-		public Intent() { }
 		public Intent(string action) { Action = action; }
 		public Intent(Context packageContext, Type type) { SetClass(packageContext, type); }
 		public Intent(Intent o)
@@ -52,31 +42,16 @@ namespace Android.Content
 		public ActivityFlags Flags { get; set; }
 		public Android.Net.Uri Data { get; private set; }
 		public string Type { get; private set; }
-		public Bundle Extras { get { return _extras == null ? null : new Bundle(_extras); } }
 
 		public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
 		public Intent SetAction(string action) { Action = action; return this; }
-		public Intent SetComponent(ComponentName component) { Component = component; return this; }
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-		public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 		public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-		public Intent SetType(string type) { Type = type; return this; }
 
 		Bundle E { get { return _extras ?? (_extras = new Bundle()); } }
 		public Intent PutExtra(string name, string value) { E.PutString(name, value); return this; }
-		public Intent PutExtra(string name, int value) { E.PutInt(name, value); return this; }
-		public Intent PutExtra(string name, long value) { E.PutLong(name, value); return this; }
-		public Intent PutExtra(string name, bool value) { E.PutBoolean(name, value); return this; }
-		public Intent PutExtra(string name, double value) { E.PutDouble(name, value); return this; }
 		public Intent PutExtra(string name, IParcelable value) { E.PutParcelable(name, value); return this; }
-		public Intent PutExtras(Bundle extras) { foreach (var k in extras.KeySet()) E.Values[k] = extras.Get(k); return this; }
-
-		public bool HasExtra(string name) { return _extras != null && _extras.ContainsKey(name); }
 		public string GetStringExtra(string name) { return _extras?.GetString(name); }
-		public int GetIntExtra(string name, int defaultValue) { return _extras == null ? defaultValue : _extras.GetInt(name, defaultValue); }
-		public long GetLongExtra(string name, long defaultValue) { return _extras == null ? defaultValue : _extras.GetLong(name, defaultValue); }
-		public bool GetBooleanExtra(string name, bool defaultValue) { return _extras == null ? defaultValue : _extras.GetBoolean(name, defaultValue); }
-		public double GetDoubleExtra(string name, double defaultValue) { return _extras == null ? defaultValue : _extras.GetDouble(name, defaultValue); }
 
 		public override string ToString()
 		{

@@ -11,12 +11,9 @@ namespace Android.Content
 {
 	public partial interface ISharedPreferences
 	{
-		IDictionary<string, object> All { get; }
 		bool Contains(string key);
 		string GetString(string key, string defValue);
 		int GetInt(string key, int defValue);
-		long GetLong(string key, long defValue);
-		float GetFloat(string key, float defValue);
 		bool GetBoolean(string key, bool defValue);
 		ISharedPreferencesEditor Edit();
 	}
@@ -25,13 +22,9 @@ namespace Android.Content
 	{
 		ISharedPreferencesEditor PutString(string key, string value);
 		ISharedPreferencesEditor PutInt(string key, int value);
-		ISharedPreferencesEditor PutLong(string key, long value);
-		ISharedPreferencesEditor PutFloat(string key, float value);
 		ISharedPreferencesEditor PutBoolean(string key, bool value);
-		ISharedPreferencesEditor Remove(string key);
 		ISharedPreferencesEditor Clear();
 		bool Commit();
-		void Apply();
 	}
 
 	/// <summary>One store: values in memory, written whole to its file on each commit.</summary>
@@ -68,8 +61,6 @@ namespace Android.Content
 				}
 			}
 		}
-
-		public IDictionary<string, object> All { get { lock (_values) return new Dictionary<string, object>(_values); } }
 		public bool Contains(string key) { lock (_values) return _values.ContainsKey(key); }
 
 		T Read<T>(string key, T defValue)
@@ -84,8 +75,6 @@ namespace Android.Content
 
 		public string GetString(string key, string defValue) { return Read(key, defValue); }
 		public int GetInt(string key, int defValue) { return Read(key, defValue); }
-		public long GetLong(string key, long defValue) { return Read(key, defValue); }
-		public float GetFloat(string key, float defValue) { return Read(key, defValue); }
 		public bool GetBoolean(string key, bool defValue) { return Read(key, defValue); }
 		public ISharedPreferencesEditor Edit() { return new Editor(this); }
 
@@ -121,10 +110,7 @@ namespace Android.Content
 			ISharedPreferencesEditor Put(string key, object value) { lock (_changes) _changes[key] = value ?? _removed; return this; }
 			public ISharedPreferencesEditor PutString(string key, string value) { return Put(key, value); }
 			public ISharedPreferencesEditor PutInt(string key, int value) { return Put(key, value); }
-			public ISharedPreferencesEditor PutLong(string key, long value) { return Put(key, value); }
-			public ISharedPreferencesEditor PutFloat(string key, float value) { return Put(key, value); }
 			public ISharedPreferencesEditor PutBoolean(string key, bool value) { return Put(key, value); }
-			public ISharedPreferencesEditor Remove(string key) { return Put(key, null); }
 			public ISharedPreferencesEditor Clear() { _clear = true; return this; }
 
 			public bool Commit()
@@ -142,8 +128,6 @@ namespace Android.Content
 				}
 				return true;
 			}
-
-			public void Apply() { Commit(); }
 		}
 	}
 }

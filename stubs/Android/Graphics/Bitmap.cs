@@ -74,13 +74,6 @@ namespace Android.Graphics
 			}
 		}
 
-		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
-		{
-			lock (src)
-				return new Bitmap(src.Live().Resize(new SKImageInfo(dstWidth, dstHeight, SKColorType.Rgba8888, SKAlphaType.Premul),
-					filter ? new SKSamplingOptions(SKFilterMode.Linear) : SKSamplingOptions.Default));
-		}
-
 		public bool Compress(CompressFormat format, int quality, Stream stream)
 		{
 			lock (this)
@@ -103,15 +96,13 @@ namespace Android.Graphics
 
 		public sealed partial class Config : Java.Lang.Object
 		{
-			public static readonly Config Argb8888 = new Config(), Rgb565 = new Config(), Argb4444 = new Config(), Alpha8 = new Config();
+			public static readonly Config Argb8888 = new Config();
 		}
 
 		public sealed partial class CompressFormat : Java.Lang.Object
 		{
 			internal SKEncodedImageFormat Format;
 			public static readonly CompressFormat Jpeg = new CompressFormat { Format = SKEncodedImageFormat.Jpeg };
-			public static readonly CompressFormat Png = new CompressFormat { Format = SKEncodedImageFormat.Png };
-			public static readonly CompressFormat Webp = new CompressFormat { Format = SKEncodedImageFormat.Webp };
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace Android.Graphics
 		{
 			public bool InJustDecodeBounds { get; set; }
 			public int InSampleSize { get; set; }
-			public Bitmap.Config InPreferredConfig { get; set; }
 			public int OutWidth { get; set; }
 			public int OutHeight { get; set; }
 			public string OutMimeType { get; set; }
@@ -29,18 +28,6 @@ namespace Android.Graphics
 			if (data == null || offset < 0 || length < 0 || offset + length > data.Length)
 				throw new IndexOutOfRangeException();
 			return Decode(SKData.CreateCopy(new ReadOnlySpan<byte>(data, offset, length)), opts);
-		}
-
-		public static Bitmap DecodeStream(Stream stream)
-		{
-			return DecodeStream(stream, null, null);
-		}
-
-		public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
-		{
-			var ms = new MemoryStream();
-			stream.CopyTo(ms);
-			return Decode(SKData.CreateCopy(ms.ToArray()), opts);
 		}
 
 		public static Bitmap DecodeFile(string pathName)

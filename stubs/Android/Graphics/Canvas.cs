@@ -16,9 +16,6 @@ namespace Android.Graphics
 			SK = new SKCanvas(bitmap.Live());
 		}
 
-		public int Width { get { return _bitmap.Width; } }
-		public int Height { get { return _bitmap.Height; } }
-
 		public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint)
 		{
 			DrawLocked(bitmap, sk =>
@@ -28,11 +25,6 @@ namespace Android.Graphics
 				SK.DrawBitmap(sk, 0, 0, paint?.SK);
 				SK.Restore();
 			});
-		}
-
-		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
-		{
-			DrawLocked(bitmap, sk => SK.DrawBitmap(sk, left, top, paint?.SK));
 		}
 
 		public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint)
@@ -57,32 +49,9 @@ namespace Android.Graphics
 			lock (_bitmap) SK.DrawRect(new SKRect(left, top, right, bottom), paint.SK);
 		}
 
-		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint)
-		{
-			lock (_bitmap) SK.DrawLine(startX, startY, stopX, stopY, paint.SK);
-		}
-
-		public void DrawCircle(float cx, float cy, float radius, Paint paint)
-		{
-			lock (_bitmap) SK.DrawCircle(cx, cy, radius, paint.SK);
-		}
-
-		public void DrawText(string text, float x, float y, Paint paint)
-		{
-			lock (_bitmap)
-				using (var font = new SKFont(SKTypeface.Default, paint.TextSize))
-					SK.DrawText(text, x, y, SKTextAlign.Left, font, paint.SK);
-		}
-
-		public void DrawColor(Color color)
-		{
-			lock (_bitmap) SK.Clear(color.ToSK());
-		}
-
 		public int Save() { return SK.Save(); }
 		public void Restore() { SK.Restore(); }
 		public void Translate(float dx, float dy) { SK.Translate(dx, dy); }
-		public void Scale(float sx, float sy) { SK.Scale(sx, sy); }
 		public bool ClipRect(float left, float top, float right, float bottom) { SK.ClipRect(new SKRect(left, top, right, bottom)); return true; }
 
 		protected override void Dispose(bool disposing)
@@ -97,7 +66,6 @@ namespace Android.Graphics
 
 		public bool AntiAlias { get { return SK.IsAntialias; } set { SK.IsAntialias = value; } }
 		public float StrokeWidth { get { return SK.StrokeWidth; } set { SK.StrokeWidth = value; } }
-		public float TextSize { get; set; } = 12;
 		public Color Color { get { return new Color((int)(uint)SK.Color); } set { SK.Color = value.ToSK(); } }
 
 		public void SetStyle(Style style)
@@ -108,21 +76,14 @@ namespace Android.Graphics
 		public sealed partial class Style : Java.Lang.Object
 		{
 			internal SKPaintStyle SK;
-			public static readonly Style Fill = new Style { SK = SKPaintStyle.Fill };
 			public static readonly Style Stroke = new Style { SK = SKPaintStyle.Stroke };
-			public static readonly Style FillAndStroke = new Style { SK = SKPaintStyle.StrokeAndFill };
 		}
 	}
 
 	public partial class Matrix : Java.Lang.Object
 	{
 		internal SKMatrix SK = SKMatrix.Identity;
-
-		public void Reset() { SK = SKMatrix.Identity; }
 		public void SetScale(float sx, float sy) { SK = SKMatrix.CreateScale(sx, sy); }
-		public void SetTranslate(float dx, float dy) { SK = SKMatrix.CreateTranslation(dx, dy); }
-		public bool PostScale(float sx, float sy) { SK = SK.PostConcat(SKMatrix.CreateScale(sx, sy)); return true; }
-		public bool PostTranslate(float dx, float dy) { SK = SK.PostConcat(SKMatrix.CreateTranslation(dx, dy)); return true; }
 	}
 
 	public partial class Rect : Java.Lang.Object
@@ -138,13 +99,10 @@ namespace Android.Graphics
 	public partial class RectF : Java.Lang.Object
 	{
 		public float Left, Top, Right, Bottom;
-		public RectF() { }
 		public RectF(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-		public float Width() { return Right - Left; }
-		public float Height() { return Bottom - Top; }
 		internal SKRect ToSK() { return new SKRect(Left, Top, Right, Bottom); }
 	}
 
 	/// <summary>Pixel formats (ISurfaceHolderCallback.SurfaceChanged).</summary>
-	public enum Format { Opaque = -1, Unknown = 0, Rgba8888 = 1, Rgbx8888 = 2, Rgb888 = 3, Rgb565 = 4 }
+	public enum Format { Rgb565 = 4 }
 }

@@ -1,5 +1,4 @@
 // Stand-in of Android.Graphics.Color (part of the Android stand-in, see README.md): an ARGB value.
-using System;
 
 namespace Android.Graphics
 {
@@ -10,12 +9,6 @@ namespace Android.Graphics
 		public Color(int argb) { _argb = argb; }
 		public Color(int r, int g, int b) : this(r, g, b, 255) { }
 		public Color(int r, int g, int b, int a) { _argb = (a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255); }
-
-		public byte A { get { return (byte)(_argb >> 24); } }
-		public byte R { get { return (byte)(_argb >> 16); } }
-		public byte G { get { return (byte)(_argb >> 8); } }
-		public byte B { get { return (byte)_argb; } }
-		public int ToArgb() { return _argb; }
 
 		public static Color Black { get { return new Color(0, 0, 0); } }
 		public static Color White { get { return new Color(255, 255, 255); } }

@@ -1,7 +1,5 @@
 // Host side of the Android stand-in's graphics and media (see README.md): what the screen printer
 // and tests read of bitmaps, surfaces and sound.
-using System;
-using System.Collections.Generic;
 using System.IO;
 using Android.Graphics;
 
@@ -50,23 +48,11 @@ namespace Android.Host
 	public static partial class MediaOut
 	{
 		static readonly object _lock = new object();
-		static readonly List<string> _events = new List<string>();
-
-		/// <summary>Whether MediaCodecList reports the "video/avc" decoder (true by default).</summary>
-		public static bool HasAvcDecoder = true;
 
 		/// <summary>The last volume set on an AudioTrack (the louder channel), 1 until set.</summary>
 		public static float Volume = 1;
 
 		public static string WavPath { get { return System.IO.Path.Combine(Platform.DataDir, "audiotrack.wav"); } }
-
-		/// <summary>AudioTrack calls in order: "play", "pause", "stop", "flush", "release", "volume L R".</summary>
-		public static string[] Events { get { lock (_lock) return _events.ToArray(); } }
-
-		internal static void Record(string e)
-		{
-			lock (_lock) _events.Add(e);
-		}
 
 		internal static void AppendWav(byte[] data, int offset, int count, int sampleRate, int channels)
 		{

@@ -1,6 +1,5 @@
 // Stand-in of the Android device's state (part of the Android stand-in, see README.md): the
 // screen, the data folder, the locale and the app being run, set by the Device before a launch.
-using System;
 using System.Reflection;
 
 namespace Android.Host

@@ -38,13 +38,6 @@ namespace Android.Host
 			_byId = byId;
 		}
 
-		/// <summary>Kind ("layout", "id", "drawable", "xml", ...) of an id, or null.</summary>
-		public static string KindOf(int id)
-		{
-			Load();
-			return _byId.TryGetValue(id, out var v) ? v.Item1 : null;
-		}
-
 		/// <summary>Constant name of an id (e.g. "lstView"), or null.</summary>
 		public static string NameOf(int id)
 		{

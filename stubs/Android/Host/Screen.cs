@@ -14,9 +14,6 @@ namespace Android.Host
 {
 	public static partial class Screen
 	{
-		/// <summary>Adds each view's place and size ("@x,y WxH") to the print.</summary>
-		public static bool ShowSizes;
-
 		// ---- print ----------------------------------------------------------------------------------
 		/// <summary>The current activity's view tree, the dialog on top and the toasts shown since
 		/// the last print.</summary>
@@ -49,7 +46,6 @@ namespace Android.Host
 		static void PrintView(StringBuilder sb, View v, int depth)
 		{
 			sb.Append(' ', depth * 2).Append(Describe(v));
-			if (ShowSizes) sb.AppendFormat(" @{0},{1} {2}x{3}", v.Left, v.Top, v.Width, v.Height);
 			sb.AppendLine();
 			if (v.Visibility != ViewStates.Visible || !(v is ViewGroup g)) return;
 			var list = v as AbsListView;
@@ -293,7 +289,7 @@ namespace Android.Host
 		}
 
 		/// <summary>A finger down and up on the middle of the view (held 600 ms for a long tap);
-		/// a view not laid out or not reached is clicked directly.</summary>
+		/// a short tap on a view not laid out or not reached clicks it directly.</summary>
 		static void Tap(View root, Dialog dialog, View target, bool longTap)
 		{
 			var loc = new int[2];
@@ -308,11 +304,8 @@ namespace Android.Host
 				reached = Send(root, ox, oy, MotionEventActions.Down, _downTime, xs, ys);
 				Send(root, ox, oy, MotionEventActions.Up, _downTime + (longTap ? 600 : 50), xs, ys);
 			}
-			if (!reached && target.Enabled)
-			{
-				if (longTap) target.PerformLongClick();
-				else target.PerformClick();
-			}
+			if (!reached && target.Enabled && !longTap)
+				target.PerformClick();
 		}
 
 		/// <summary>touch: x y (and x2 y2 for a second pointer) in the view's own coordinates.</summary>

@@ -1,10 +1,6 @@
 // Stand-in of Android.Locations (part of the Android stand-in, see README.md): the app only imports
-// the namespace; a location is a plain holder.
+// the namespace.
 namespace Android.Locations
 {
-	public partial class Location : Java.Lang.Object
-	{
-		public double Latitude { get; set; }
-		public double Longitude { get; set; }
-	}
+	public partial class Location : Java.Lang.Object { }
 }

@@ -1,6 +1,6 @@
 // Stand-in of Android.Media's decoder API (MediaCodecList, MediaCodecInfo, MediaCodec,
 // MediaFormat, MediaCrypto) (part of the Android stand-in, see README.md). The device has one
-// "video/avc" decoder (Android.Host.MediaOut.HasAvcDecoder). It decodes no pixels: each queued
+// "video/avc" decoder. It decodes no pixels: each queued
 // picture NAL unit (IDR or non-IDR slice) yields one output buffer, preceded once by
 // INFO_OUTPUT_FORMAT_CHANGED; ReleaseOutputBuffer(i, true) counts a frame on the Surface.
 using System;
@@ -13,7 +13,7 @@ namespace Android.Media
 {
 	public partial class MediaCodecList : Java.Lang.Object
 	{
-		public static int CodecCount { get { return Android.Host.MediaOut.HasAvcDecoder ? 1 : 0; } }
+		public static int CodecCount { get { return 1; } }
 
 		public static MediaCodecInfo GetCodecInfoAt(int index)
 		{
@@ -24,25 +24,22 @@ namespace Android.Media
 
 	public sealed partial class MediaCodecInfo : Java.Lang.Object
 	{
-		public string Name { get { return MediaCodec.DecoderName; } }
 		public bool IsEncoder { get { return false; } }
 		public string[] GetSupportedTypes() { return new[] { MediaFormat.MimetypeVideoAvc }; }
 	}
 
 	public sealed partial class MediaCrypto : Java.Lang.Object { }
 
-	public enum MediaCodecInfoState { OutputBuffersChanged = -3, OutputFormatChanged = -2, TryAgainLater = -1 }
+	public enum MediaCodecInfoState { OutputFormatChanged = -2, TryAgainLater = -1 }
 
 	[Flags]
-	public enum MediaCodecBufferFlags { None = 0, KeyFrame = 1, SyncFrame = 1, CodecConfig = 2, EndOfStream = 4 }
+	public enum MediaCodecBufferFlags { CodecConfig = 2 }
 
 	[Flags]
-	public enum MediaCodecConfigFlags { None = 0, Encode = 1 }
+	public enum MediaCodecConfigFlags { }
 
 	public sealed partial class MediaCodec : Java.Lang.Object
 	{
-		internal const string DecoderName = "OMX.standin.avc.decoder";
-		public const int InfoOutputBuffersChanged = -3, InfoOutputFormatChanged = -2, InfoTryAgainLater = -1;
 		const int InputCount = 4, OutputCount = 4;
 
 		readonly object _lock = new object();
@@ -55,12 +52,10 @@ namespace Android.Media
 
 		public static MediaCodec CreateDecoderByType(string type)
 		{
-			if (!Android.Host.MediaOut.HasAvcDecoder || type != MediaFormat.MimetypeVideoAvc)
+			if (type != MediaFormat.MimetypeVideoAvc)
 				throw new ArgumentException("no decoder for " + type);
 			return new MediaCodec();
 		}
-
-		public MediaFormat OutputFormat { get { lock (_lock) return _format; } }
 
 		public void Configure(MediaFormat format, Surface surface, MediaCrypto crypto, MediaCodecConfigFlags flags)
 		{
@@ -146,7 +141,7 @@ namespace Android.Media
 			return Dequeue(timeoutUs, () =>
 			{
 				if (_pictures.Count == 0) return -1;
-				if (!_formatSent) { _formatSent = true; return InfoOutputFormatChanged; }
+				if (!_formatSent) { _formatSent = true; return (int)MediaCodecInfoState.OutputFormatChanged; }
 				int i = Array.IndexOf(_outputFree, true);
 				if (i < 0) return -1;
 				_outputFree[i] = false;
@@ -168,7 +163,7 @@ namespace Android.Media
 					int r = take();
 					if (r != -1) return r;
 					var left = end - DateTime.UtcNow;
-					if (timeoutUs >= 0 && left <= TimeSpan.Zero) return InfoTryAgainLater;
+					if (timeoutUs >= 0 && left <= TimeSpan.Zero) return (int)MediaCodecInfoState.TryAgainLater;
 					Monitor.Wait(_lock, timeoutUs < 0 ? TimeSpan.FromMilliseconds(100) : left);
 				}
 			}
@@ -232,8 +227,7 @@ namespace Android.Media
 	public sealed partial class MediaFormat : Java.Lang.Object
 	{
 		public const string MimetypeVideoAvc = "video/avc";
-		public const string KeyMime = "mime", KeyWidth = "width", KeyHeight = "height", KeyMaxInputSize = "max-input-size",
-			KeyColorFormat = "color-format", KeyFrameRate = "frame-rate";
+		public const string KeyMime = "mime", KeyWidth = "width", KeyHeight = "height", KeyMaxInputSize = "max-input-size";
 
 		readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 

@@ -5,16 +5,12 @@ namespace Android.OS
 	{
 		public static readonly string Brand = "generic";
 		public static readonly string Model = "Device stand-in";
-		public static readonly string Manufacturer = "stand-in";
 
 		public partial class VERSION : Java.Lang.Object
 		{
 			public static readonly string Release = "4.4.2";
-			public static readonly BuildVersionCodes SdkInt = BuildVersionCodes.Kitkat;
 		}
 	}
-
-	public enum BuildVersionCodes { Froyo = 8, Gingerbread = 9, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21 }
 
 	public partial class Process : Java.Lang.Object
 	{

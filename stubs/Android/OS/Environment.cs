@@ -7,10 +7,6 @@ namespace Android.OS
 	public partial class Environment : Java.Lang.Object
 	{
 		public static readonly string DirectoryPictures = "Pictures";
-		public static readonly string DirectoryDcim = "DCIM";
-		public static readonly string MediaMounted = "mounted";
-
-		public static string ExternalStorageState { get { return MediaMounted; } }
 
 		public static Java.IO.File ExternalStorageDirectory
 		{

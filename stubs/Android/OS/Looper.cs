@@ -24,7 +24,6 @@ namespace Android.OS
 		}
 
 		public static Looper MainLooper { get { return _main; } }
-		public static Looper MyLooper() { return _main != null && _main.IsCurrentThread ? _main : null; }
 
 		/// <summary>Starts the UI thread of a run.</summary>
 		internal static Looper PrepareMainLooper() { return _main = new Looper("UI thread"); }
@@ -39,11 +38,6 @@ namespace Android.OS
 				_queue.Add(new Item { Due = System.Environment.TickCount64 + Math.Max(0, delayMs), Seq = _seq++, Run = run, Owner = owner });
 				Monitor.PulseAll(_queue);
 			}
-		}
-
-		internal void Remove(Handler owner, Action run)
-		{
-			lock (_queue) _queue.RemoveAll(i => i.Owner == owner && (run == null || i.Run == run));
 		}
 
 		public void Quit()
@@ -97,7 +91,6 @@ namespace Android.OS
 
 	public partial class Handler : Java.Lang.Object
 	{
-		public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper) { }
 		public Handler(Looper looper) { Looper = looper; }
 
 		public Looper Looper { get; private set; }
@@ -110,8 +103,5 @@ namespace Android.OS
 			Looper.Enqueue(action, delayMillis, this);
 			return true;
 		}
-
-		public void RemoveCallbacks(Action action) { Looper?.Remove(this, action); }
-		public void RemoveCallbacksAndMessages(Java.Lang.Object token) { Looper?.Remove(this, null); }
 	}
 }

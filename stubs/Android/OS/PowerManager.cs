@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Android.OS
 {
 	[Flags]
-	public enum WakeLockFlags { Partial = 1, ScreenDim = 6, ScreenBright = 10, Full = 26, AcquireCausesWakeup = 0x10000000, OnAfterRelease = 0x20000000 }
+	public enum WakeLockFlags { ScreenBright = 10 }
 
 	public sealed partial class PowerManager : Java.Lang.Object
 	{
@@ -19,8 +19,6 @@ namespace Android.OS
 			lock (WakeLocks) WakeLocks.Add(w);
 			return w;
 		}
-
-		public bool IsScreenOn { get { return true; } }
 
 		public sealed partial class WakeLock : Java.Lang.Object
 		{

@@ -38,8 +38,6 @@ namespace Android.Preferences
 		public string Key { get; set; }
 		public string Title { get { return _title; } set { _title = value; NotifyChanged(); } }
 		public string Summary { get { return _summary; } set { _summary = value; NotifyChanged(); } }
-		public bool Enabled { get; set; } = true;
-		public bool Persistent { get; set; } = true;
 		public int WidgetLayoutResource { get; set; }
 		public PreferenceGroup Parent { get; internal set; }
 		public ISharedPreferences SharedPreferences { get { return PreferenceManager.GetDefaultSharedPreferences(Context); } }
@@ -55,7 +53,7 @@ namespace Android.Preferences
 		internal PreferenceActivity Owner;
 		protected void NotifyChanged() { Owner?.PreferencesChanged(); }
 
-		protected bool ShouldPersist { get { return Persistent && !string.IsNullOrEmpty(Key); } }
+		protected bool ShouldPersist { get { return !string.IsNullOrEmpty(Key); } }
 		protected string GetPersistedString(string defaultReturnValue) { return ShouldPersist ? SharedPreferences.GetString(Key, defaultReturnValue) : defaultReturnValue; }
 		protected bool GetPersistedBoolean(bool defaultReturnValue) { return ShouldPersist ? SharedPreferences.GetBoolean(Key, defaultReturnValue) : defaultReturnValue; }
 		protected void PersistString(string value) { if (ShouldPersist) SharedPreferences.Edit().PutString(Key, value).Commit(); NotifyChanged(); }
@@ -71,7 +69,6 @@ namespace Android.Preferences
 		/// and handlers.</summary>
 		internal void PerformClick()
 		{
-			if (!Enabled) return;
 			OnClick();
 			if (OnPreferenceClickListener != null && OnPreferenceClickListener.OnPreferenceClick(this)) return;
 			PreferenceClick?.Invoke(this, new PreferenceClickEventArgs(true, this));
@@ -112,8 +109,6 @@ namespace Android.Preferences
 			return removed;
 		}
 
-		public void RemoveAll() { _children.Clear(); NotifyChanged(); }
-
 		public Preference FindPreference(string key)
 		{
 			if (Key == key) return this;
@@ -148,18 +143,14 @@ namespace Android.Preferences
 		protected DialogPreference(Context context) : base(context) { }
 
 		public string DialogTitle { get; set; }
-		public string DialogMessage { get; set; }
 		public int DialogIconId { get; private set; }
 		public void SetDialogIcon(int dialogIconRes) { DialogIconId = dialogIconRes; }
-		public string PositiveButtonText { get; set; } = "OK";
-		public string NegativeButtonText { get; set; } = "Cancel";
 		public AlertDialog Dialog { get; private set; }
 
 		protected override void OnClick()
 		{
 			var b = new AlertDialog.Builder(Context).SetTitle(DialogTitle ?? Title);
 			if (DialogIconId != 0) b.SetIcon(DialogIconId);
-			if (DialogMessage != null) b.SetMessage(DialogMessage);
 			PrepareDialog(b);
 			Dialog = b.Create();
 			Dialog.Show();
@@ -188,12 +179,12 @@ namespace Android.Preferences
 		{
 			EditText = new EditText(Context) { Text = Text };
 			builder.SetView(EditText);
-			builder.SetPositiveButton(PositiveButtonText, (s, e) =>
+			builder.SetPositiveButton("OK", (s, e) =>
 			{
 				var value = EditText.Text;
 				if (CallChangeListener(new Java.Lang.String(value))) Text = value;
 			});
-			builder.SetNegativeButton(NegativeButtonText, (s, e) => { });
+			builder.SetNegativeButton("Cancel", (s, e) => { });
 		}
 
 		internal override string ShownValue { get { return Text; } }
@@ -206,9 +197,6 @@ namespace Android.Preferences
 		bool _loaded;
 
 		public ListPreference(Context context) : base(context) { }
-
-		public string[] GetEntries() { return Entries; }
-		public string[] GetEntryValues() { return EntryValues; }
 		internal string[] Entries = new string[0], EntryValues = new string[0];
 		public void SetEntries(string[] entries) { Entries = entries ?? new string[0]; NotifyChanged(); }
 		public void SetEntryValues(string[] entryValues) { EntryValues = entryValues ?? new string[0]; }
@@ -232,7 +220,7 @@ namespace Android.Preferences
 				var value = EntryValues[e.Which];
 				if (CallChangeListener(new Java.Lang.String(value))) Value = value;
 			});
-			builder.SetNegativeButton(NegativeButtonText, (s, e) => { });
+			builder.SetNegativeButton("Cancel", (s, e) => { });
 		}
 
 		internal override string ShownValue { get { return Entry; } }

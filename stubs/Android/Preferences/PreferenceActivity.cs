@@ -1,9 +1,7 @@
 // Stand-in of Android.Preferences.PreferenceActivity (part of the Android stand-in, see README.md):
 // reads a Resources/xml preference screen into the Preference tree and shows it as a list (one row
 // per category and preference: title, summary, value or check box); a tap on a row clicks it.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Linq;
 using Android.App;
 using Android.OS;
@@ -19,7 +17,6 @@ namespace Android.Preferences
 		bool _notifyPosted;
 
 		public PreferenceScreen PreferenceScreen { get; set; }
-		public ListView ListView { get { return _list; } }
 
 		public Preference FindPreference(string key) { return PreferenceScreen?.FindPreference(key); }
 
@@ -111,10 +108,8 @@ namespace Android.Preferences
 			}
 
 			public override int Count { get { return Rows.Count; } }
-			public override Java.Lang.Object GetItem(int position) { return Rows[position]; }
 			public override long GetItemId(int position) { return position; }
-			public override bool AreAllItemsEnabled() { return false; }
-			public override bool IsEnabled(int position) { return !(Rows[position] is PreferenceCategory) && Rows[position].Enabled; }
+			public override bool IsEnabled(int position) { return !(Rows[position] is PreferenceCategory); }
 
 			public override View GetView(int position, View convertView, ViewGroup parent)
 			{
@@ -125,7 +120,7 @@ namespace Android.Preferences
 				{
 					if (!string.IsNullOrEmpty(p.Summary)) row.AddView(new TextView(_owner) { Id = Android.Resource.Id.Summary, Text = p.Summary });
 					if (p.ShownValue != null) row.AddView(new TextView(_owner) { Text = p.ShownValue });
-					if (p is TwoStatePreference t) row.AddView(new CheckBox(_owner) { Checked = t.Checked, Enabled = p.Enabled });
+					if (p is TwoStatePreference t) row.AddView(new CheckBox(_owner) { Checked = t.Checked });
 				}
 				return row;
 			}

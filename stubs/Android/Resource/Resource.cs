@@ -7,7 +7,6 @@ namespace Android
 		{
 			public const int Title = 16908310;
 			public const int Summary = 16908304;
-			public const int Text1 = 16908308;
 			public const int List = 16908298;
 			public const int Message = 16908299;
 			public const int Icon = 16908294;
@@ -34,12 +33,6 @@ namespace Android
 			public const int SimpleListItemSingleChoice = 17367055;
 			public const int SimpleSpinnerItem = 17367048;
 			public const int SimpleSpinnerDropDownItem = 17367049;
-		}
-
-		public sealed partial class Style
-		{
-			public const int ThemePanel = 16973913;
-			public const int ThemeHoloDialogNoActionBar = 16973937;
 		}
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in of Android.Views.LayoutInflater (part of the Android stand-in, see README.md): parses the
 // layout XML under Platform.ResourcesDir (standard android: attributes) into widget objects.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -96,50 +95,21 @@ namespace Android.Views
 		{
 			string s;
 			if ((s = Attr(el, "id")) != null) v.Id = IdRef(s);
-			if ((s = Attr(el, "visibility")) != null) v.Visibility = s == "gone" ? ViewStates.Gone : s == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
-			if ((s = Attr(el, "enabled")) != null) v.Enabled = s == "true";
-			if ((s = Attr(el, "clickable")) != null) v.Clickable = s == "true";
-			if ((s = Attr(el, "focusable")) != null) v.Focusable = s == "true";
-			if ((s = Attr(el, "background")) != null)
-			{
-				if (s.StartsWith("#")) v.SetBackgroundColor(HexColor(s));
-				else if (s.StartsWith("@")) v.SetBackgroundResource(ResourceRef(s, "drawable"));
-			}
 			int p = Dim(Attr(el, "padding"), 0);
-			v.SetPadding(Dim(Attr(el, "paddingLeft") ?? Attr(el, "paddingStart"), p), Dim(Attr(el, "paddingTop"), p),
-				Dim(Attr(el, "paddingRight") ?? Attr(el, "paddingEnd"), p), Dim(Attr(el, "paddingBottom"), p));
-			if ((s = Attr(el, "minWidth")) != null) v.MinimumWidth = Dim(s, 0);
-			if ((s = Attr(el, "minHeight")) != null) v.MinimumHeight = Dim(s, 0);
+			v.SetPadding(p, p, p, p);
 			if (v is LinearLayout ll)
 			{
 				if (Attr(el, "orientation") == "vertical") ll.Orientation = Orientation.Vertical;
 				if ((s = Attr(el, "gravity")) != null) ll.SetGravity(Gravity(s));
-				if ((s = Attr(el, "weightSum")) != null) ll.WeightSum = float.Parse(s, CultureInfo.InvariantCulture);
 			}
 			if (v is TextView tv)
 			{
-				if ((s = Attr(el, "text")) != null) tv.Text = StringRef(s);
-				if ((s = Attr(el, "hint")) != null) tv.Hint = StringRef(s);
 				if ((s = Attr(el, "gravity")) != null) tv.Gravity = Gravity(s);
 				if ((s = Attr(el, "textSize")) != null) tv.TextSize = (float)Num(s);
-				if ((s = Attr(el, "textColor")) != null && s.StartsWith("#")) tv.SetTextColor(HexColor(s));
-				if (Attr(el, "singleLine") == "true") tv.SetMaxLines(1);
 				if ((Attr(el, "inputType") ?? "").Contains("Password")) tv.Password = true;
-				if ((s = Attr(el, "lines")) != null || (s = Attr(el, "maxLines")) != null) tv.SetMaxLines(int.Parse(s));
 			}
-			if (v is CompoundButton cb && (s = Attr(el, "checked")) != null) cb.Checked = s == "true";
-			if (v is CheckedTextView ct && (s = Attr(el, "checked")) != null) ct.Checked = s == "true";
-			if (v is ImageView iv)
-			{
-				if ((s = Attr(el, "src")) != null && s.StartsWith("@")) iv.SetImageResource(ResourceRef(s, "drawable"));
-				if ((s = Attr(el, "scaleType")) != null) iv.SetScaleType(ImageView.ScaleType.Parse(s));
-			}
-			if (v is ProgressBar pb)
-			{
-				if ((s = Attr(el, "max")) != null) pb.Max = int.Parse(s);
-				if ((s = Attr(el, "progress")) != null) pb.Progress = int.Parse(s);
-				if ((s = Attr(el, "indeterminate")) != null) pb.Indeterminate = s == "true";
-			}
+			if (v is ImageView iv && (s = Attr(el, "src")) != null)
+				iv.SetImageResource(ResourceRef(s, "drawable"));
 			if (v is AbsListView lv && (s = Attr(el, "choiceMode")) != null)
 				lv.ChoiceMode = s == "multipleChoice" ? ChoiceMode.Multiple : s == "singleChoice" ? ChoiceMode.Single : ChoiceMode.None;
 		}
@@ -156,18 +126,6 @@ namespace Android.Views
 				if ((s = Attr(el, "layout_gravity")) != null) l.Gravity = Gravity(s);
 				lp = l;
 			}
-			else if (parent is RelativeLayout)
-			{
-				var r = new RelativeLayout.LayoutParams(w, h);
-				foreach (var a in el.Attributes().Where(x => x.Name.Namespace == A && x.Name.LocalName.StartsWith("layout_")))
-				{
-					var rule = RelativeLayout.RuleByName(a.Name.LocalName.Substring(7));
-					if (rule == null) continue;
-					if (a.Value == "true") r.AddRule(rule.Value);
-					else if (a.Value.StartsWith("@")) r.AddRule(rule.Value, IdRef(a.Value));
-				}
-				lp = r;
-			}
 			else if (parent is FrameLayout || parent == null)
 			{
 				var f = new FrameLayout.LayoutParams(w, h);
@@ -176,25 +134,14 @@ namespace Android.Views
 			}
 			else
 				lp = new ViewGroup.MarginLayoutParams(w, h);
-			int m = Dim(Attr(el, "layout_margin"), 0);
-			lp.SetMargins(Dim(Attr(el, "layout_marginLeft") ?? Attr(el, "layout_marginStart"), m), Dim(Attr(el, "layout_marginTop"), m),
-				Dim(Attr(el, "layout_marginRight") ?? Attr(el, "layout_marginEnd"), m), Dim(Attr(el, "layout_marginBottom"), m));
+			lp.SetMargins(Dim(Attr(el, "layout_marginLeft"), 0), Dim(Attr(el, "layout_marginTop"), 0), 0, 0);
 			return lp;
-		}
-
-		/// <summary>"#RGB", "#RRGGBB" or "#AARRGGBB".</summary>
-		static Android.Graphics.Color HexColor(string s)
-		{
-			s = s.TrimStart('#');
-			if (s.Length == 3) s = string.Concat(s.Select(c => new string(c, 2)));
-			uint v = uint.Parse(s, NumberStyles.HexNumber);
-			return new Android.Graphics.Color((int)(s.Length == 6 ? v | 0xff000000 : v));
 		}
 
 		static int Size(string s)
 		{
 			if (s == null || s == "wrap_content") return ViewGroup.LayoutParams.WrapContent;
-			if (s == "match_parent" || s == "fill_parent") return ViewGroup.LayoutParams.MatchParent;
+			if (s == "match_parent") return ViewGroup.LayoutParams.MatchParent;
 			return Dim(s, 0);
 		}
 
@@ -228,13 +175,9 @@ namespace Android.Views
 					case "center": g |= GravityFlags.Center; break;
 					case "center_horizontal": g |= GravityFlags.CenterHorizontal; break;
 					case "center_vertical": g |= GravityFlags.CenterVertical; break;
-					case "left": case "start": g |= GravityFlags.Left; break;
-					case "right": case "end": g |= GravityFlags.Right; break;
+					case "right": g |= GravityFlags.Right; break;
 					case "top": g |= GravityFlags.Top; break;
 					case "bottom": g |= GravityFlags.Bottom; break;
-					case "fill": g |= GravityFlags.Fill; break;
-					case "fill_horizontal": g |= GravityFlags.FillHorizontal; break;
-					case "fill_vertical": g |= GravityFlags.FillVertical; break;
 				}
 			return g;
 		}
@@ -256,13 +199,6 @@ namespace Android.Views
 				return f == null ? 0 : (int)f.GetRawConstantValue();
 			}
 			return Android.Host.ResourceIds.IdOf(kind, s);
-		}
-
-		static string StringRef(string s)
-		{
-			if (s.StartsWith("@string/"))
-				return s.Substring(8);
-			return s.StartsWith("\\@") ? s.Substring(1) : s;
 		}
 	}
 

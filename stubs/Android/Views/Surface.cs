@@ -3,7 +3,6 @@
 // out with a non-zero size: SurfaceCreated (then SurfaceChanged) when it first gets one,
 // SurfaceChanged on a resize, SurfaceDestroyed when it loses it or leaves the window. A Surface
 // shows no pixels: it counts the frames a decoder renders on it.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -35,14 +34,9 @@ namespace Android.Views
 	public partial interface ISurfaceHolder
 	{
 		Surface Surface { get; }
-		bool IsCreating { get; }
 		void AddCallback(ISurfaceHolderCallback callback);
 		void RemoveCallback(ISurfaceHolderCallback callback);
-		void SetFixedSize(int width, int height);
-		void SetType(SurfaceType type);
 	}
-
-	public enum SurfaceType { Normal = 0, Hardware = 1, Gpu = 2, PushBuffers = 3 }
 
 	public partial class SurfaceView : View
 	{
@@ -77,8 +71,6 @@ namespace Android.Views
 
 			public Surface Surface { get { return _surface; } }
 			public bool IsCreating { get; private set; }
-			public void SetFixedSize(int width, int height) { }
-			public void SetType(SurfaceType type) { }
 
 			public void AddCallback(ISurfaceHolderCallback callback)
 			{

@@ -55,8 +55,6 @@ namespace Android.Views
 				BuildDrawingCache();
 		}
 
-		public void PostInvalidate() { Post(Invalidate); }
-
 		public virtual void Draw(Canvas canvas)
 		{
 			var background = Background ?? (BackgroundColorValue.HasValue ? new ColorDrawable(BackgroundColorValue.Value) : null);
@@ -84,7 +82,7 @@ namespace Android.Views
 				if (child.Visibility != ViewStates.Visible || child.Width <= 0 || child.Height <= 0)
 					continue;
 				canvas.Save();
-				canvas.Translate(child.Left + child.TranslationX - ScrollX, child.Top + child.TranslationY - ScrollY);
+				canvas.Translate(child.Left, child.Top);
 				canvas.ClipRect(0, 0, child.Width, child.Height);
 				child.Draw(canvas);
 				canvas.Restore();

@@ -2,7 +2,6 @@
 // with id, parent, layout params, visibility, the measure/layout pass, clicks and touch dispatch.
 // Drawing (DrawingCache, OnDraw/Invalidate) lives in View.Drawing.cs.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 
 namespace Android.Views
@@ -21,7 +20,6 @@ namespace Android.Views
 		public Context Context { get; private set; }
 		public Android.Content.Res.Resources Resources { get { return Context.Resources; } }
 		public virtual int Id { get; set; } = -1;
-		public Java.Lang.Object Tag { get; set; }
 		public IViewParent Parent { get; internal set; }
 		public View RootView { get { var v = this; while (v.Parent is View p) v = p; return v; } }
 
@@ -34,7 +32,6 @@ namespace Android.Views
 		}
 		public virtual bool Enabled { get; set; } = true;
 		public bool Clickable { get; set; }
-		public bool LongClickable { get; set; }
 		public bool Focusable { get; set; }
 		public virtual bool Selected { get; set; }
 		public bool Pressed { get; set; }
@@ -48,11 +45,9 @@ namespace Android.Views
 		public Android.Graphics.Drawables.Drawable Background
 		{
 			get { if (_background == null && BackgroundResourceId != 0) try { _background = Resources.GetDrawable(BackgroundResourceId); } catch (Android.Content.Res.Resources.NotFoundException) { } return _background; }
-			set { SetBackgroundDrawable(value); }
 		}
 		public void SetBackgroundResource(int resId) { BackgroundResourceId = resId; _background = null; BackgroundColorValue = null; }
 		public void SetBackgroundColor(Android.Graphics.Color color) { BackgroundColorValue = color; BackgroundResourceId = 0; _background = null; }
-		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { _background = d; BackgroundResourceId = 0; BackgroundColorValue = null; }
 
 		// ---- padding, layout params, geometry --------------------------------------------------
 		public int PaddingLeft { get; private set; }
@@ -78,13 +73,8 @@ namespace Android.Views
 		public int Bottom { get; private set; }
 		public int Width { get { return Right - Left; } }
 		public int Height { get { return Bottom - Top; } }
-		public float GetX() { return Left + TranslationX; }
-		public float GetY() { return Top + TranslationY; }
-		public float TranslationX { get; set; }
-		public float TranslationY { get; set; }
 		public int MeasuredWidth { get; private set; }
 		public int MeasuredHeight { get; private set; }
-		public int MinimumWidth { get; set; }
 		public int MinimumHeight { get; set; }
 
 		public static class MeasureSpec
@@ -114,7 +104,7 @@ namespace Android.Views
 		protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
 		{
 			MeasureContent(widthMeasureSpec, heightMeasureSpec, out int w, out int h);
-			SetMeasuredDimension(Resolve(Math.Max(w + PaddingLeft + PaddingRight, MinimumWidth), widthMeasureSpec),
+			SetMeasuredDimension(Resolve(w + PaddingLeft + PaddingRight, widthMeasureSpec),
 				Resolve(Math.Max(h + PaddingTop + PaddingBottom, MinimumHeight), heightMeasureSpec));
 		}
 
@@ -175,15 +165,12 @@ namespace Android.Views
 			int x = 0, y = 0;
 			for (View v = this; v != null; v = v.Parent as View)
 			{
-				x += v.Left + (int)v.TranslationX - (v.Parent is View p ? p.ScrollX : 0);
-				y += v.Top + (int)v.TranslationY - (v.Parent is View q ? q.ScrollY : 0);
+				x += v.Left;
+				y += v.Top;
 			}
 			location[0] = x;
 			location[1] = y;
 		}
-
-		public int ScrollX { get; set; }
-		public int ScrollY { get; set; }
 
 		ViewTreeObserver _observer;
 		public ViewTreeObserver ViewTreeObserver { get { return _observer ?? (_observer = new ViewTreeObserver()); } }
@@ -209,78 +196,36 @@ namespace Android.Views
 		Android.OS.Handler _handler;
 		public Android.OS.Handler Handler { get { return _handler ?? (_handler = new Android.OS.Handler(Android.OS.Looper.MainLooper)); } }
 		public bool Post(Action action) { return Handler.Post(action); }
-		public bool PostDelayed(Action action, long delayMillis) { return Handler.PostDelayed(action, delayMillis); }
-		public bool RemoveCallbacks(Action action) { Handler.RemoveCallbacks(action); return true; }
 
 		// ---- clicks ------------------------------------------------------------------------------
-		public interface IOnClickListener { void OnClick(View v); }
 		public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
 
-		public class LongClickEventArgs : EventArgs
-		{
-			public LongClickEventArgs(bool handled) { Handled = handled; }
-			public bool Handled { get; set; }
-		}
-
-		public class TouchEventArgs : EventArgs
-		{
-			public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
-			public bool Handled { get; set; }
-			public MotionEvent Event { get; private set; }
-		}
-
 		EventHandler _click;
-		EventHandler<LongClickEventArgs> _longClick;
-		EventHandler<TouchEventArgs> _touch;
-		IOnClickListener _clickListener;
 		IOnTouchListener _touchListener;
 
 		public event EventHandler Click { add { _click += value; Clickable = true; } remove { _click -= value; } }
-		public event EventHandler<LongClickEventArgs> LongClick { add { _longClick += value; LongClickable = true; } remove { _longClick -= value; } }
-		public event EventHandler<TouchEventArgs> Touch { add { _touch += value; } remove { _touch -= value; } }
-		public void SetOnClickListener(IOnClickListener l) { _clickListener = l; Clickable = true; }
 		public void SetOnTouchListener(IOnTouchListener l) { _touchListener = l; }
 
 		public virtual bool PerformClick()
 		{
-			if (_click == null && _clickListener == null)
+			if (_click == null)
 				return false;
-			_clickListener?.OnClick(this);
 			_click?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
 
-		public virtual bool PerformLongClick()
-		{
-			bool handled = false;
-			if (_longClick != null)
-			{
-				var args = new LongClickEventArgs(true);
-				_longClick(this, args);
-				handled = args.Handled;
-			}
-			return handled;
-		}
-
 		// ---- touch -------------------------------------------------------------------------------
-		/// <summary>Touch listener, Touch event, then OnTouchEvent (a click on Up for clickable views).</summary>
+		/// <summary>Touch listener, then OnTouchEvent (a click on Up for clickable views).</summary>
 		public virtual bool DispatchTouchEvent(MotionEvent e)
 		{
 			if (Enabled && _touchListener != null && _touchListener.OnTouch(this, e))
 				return true;
-			if (Enabled && _touch != null)
-			{
-				var args = new TouchEventArgs(true, e);
-				_touch(this, args);
-				if (args.Handled)
-					return true;
-			}
 			return OnTouchEvent(e);
 		}
 
 		public virtual bool OnTouchEvent(MotionEvent e)
 		{
-			if (!Clickable && !LongClickable)
+			if (!Clickable)
 				return false;
 			if (!Enabled)
 				return true; // a disabled clickable view still takes the touch, as on Android
@@ -291,7 +236,6 @@ namespace Android.Views
 					if (Pressed)
 					{
 						Pressed = false;
-						if (e.EventTime - e.DownTime >= 500 && LongClickable && PerformLongClick()) break;
 						PerformClick();
 					}
 					break;

@@ -58,7 +58,6 @@ namespace Android.Views
 			AddView(child, index, lp);
 		}
 		public virtual void AddView(View child, LayoutParams @params) { AddView(child, -1, @params); }
-		public virtual void AddView(View child, int width, int height) { AddView(child, -1, new LayoutParams(width, height)); }
 		public virtual void AddView(View child, int index, LayoutParams @params)
 		{
 			if (child.Parent != null)
@@ -159,7 +158,7 @@ namespace Android.Views
 				w = Math.Max(w, c.MeasuredWidth + l + r);
 				h = Math.Max(h, c.MeasuredHeight + t + b);
 			}
-			SetMeasuredDimension(Resolve(Math.Max(w + PaddingLeft + PaddingRight, MinimumWidth), widthSpec),
+			SetMeasuredDimension(Resolve(w + PaddingLeft + PaddingRight, widthSpec),
 				Resolve(Math.Max(h + PaddingTop + PaddingBottom, MinimumHeight), heightSpec));
 		}
 
@@ -191,7 +190,7 @@ namespace Android.Views
 					{
 						var c = Children[i];
 						if (c.Visibility != ViewStates.Visible) continue;
-						float x = e.GetX() + ScrollX - c.Left - c.TranslationX, y = e.GetY() + ScrollY - c.Top - c.TranslationY;
+						float x = e.GetX() - c.Left, y = e.GetY() - c.Top;
 						if (x < 0 || y < 0 || x >= c.Width || y >= c.Height) continue;
 						if (c.DispatchTouchEvent(e.Offset(e.GetX() - x, e.GetY() - y)))
 						{
@@ -205,7 +204,7 @@ namespace Android.Views
 				var c = _touchTarget;
 				if (e.ActionMasked == MotionEventActions.Up || e.ActionMasked == MotionEventActions.Cancel)
 					_touchTarget = null;
-				return c.DispatchTouchEvent(e.Offset(c.Left + c.TranslationX - ScrollX, c.Top + c.TranslationY - ScrollY));
+				return c.DispatchTouchEvent(e.Offset(c.Left, c.Top));
 			}
 			return base.DispatchTouchEvent(e);
 		}

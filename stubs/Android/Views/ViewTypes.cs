@@ -11,46 +11,20 @@ namespace Android.Views
 	[Flags]
 	public enum GravityFlags
 	{
-		NoGravity = 0,
 		CenterHorizontal = 1,
 		Left = 3,
 		Right = 5,
-		FillHorizontal = 7,
 		CenterVertical = 16,
 		Top = 48,
 		Bottom = 80,
-		FillVertical = 112,
 		Center = 17,
-		Fill = 119,
-		Start = 8388611,
-		End = 8388613,
-		HorizontalGravityMask = 7,
-		VerticalGravityMask = 112,
 	}
 
 	[Flags]
-	public enum WindowManagerFlags
-	{
-		KeepScreenOn = 128,
-		Fullscreen = 1024,
-		ForceNotFullscreen = 2048,
-		NotFocusable = 8,
-		NotTouchModal = 32,
-		DimBehind = 2,
-	}
+	public enum WindowManagerFlags { Fullscreen = 1024 }
 
 	[Flags]
-	public enum SoftInput
-	{
-		StateUnspecified = 0,
-		StateHidden = 2,
-		StateAlwaysHidden = 3,
-		StateVisible = 4,
-		AdjustResize = 16,
-		AdjustPan = 32,
-	}
-
-	public enum WindowFeatures { NoTitle = 1, Progress = 2, IndeterminateProgress = 5 }
+	public enum SoftInput { StateAlwaysHidden = 3 }
 
 	public enum MotionEventActions
 	{
@@ -58,15 +32,9 @@ namespace Android.Views
 		Up = 1,
 		Move = 2,
 		Cancel = 3,
-		Outside = 4,
 		PointerDown = 5,
-		PointerUp = 6,
 		Mask = 255,
-		PointerIndexMask = 65280,
-		PointerIndexShift = 8,
-		Pointer1Down = 5,
 		Pointer2Down = 261,
-		Pointer1Up = 6,
 		Pointer2Up = 262,
 	}
 
@@ -90,15 +58,8 @@ namespace Android.Views
 		public float GetY() { return _y[0]; }
 		public float GetX(int pointerIndex) { return _x[pointerIndex]; }
 		public float GetY(int pointerIndex) { return _y[pointerIndex]; }
-		public float X { get { return _x[0]; } }
-		public float Y { get { return _y[0]; } }
 		public float RawX { get { return _x[0] + _rawDx; } }
 		public float RawY { get { return _y[0] + _rawDy; } }
-
-		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
-		{
-			return Obtain(downTime, eventTime, action, new[] { x }, new[] { y }, x, y);
-		}
 
 		/// <summary>An event with several pointers: xs/ys in the target's coordinates, rawX/rawY
 		/// the first pointer's screen position.</summary>
@@ -114,8 +75,6 @@ namespace Android.Views
 			for (int i = 0; i < _x.Length; i++) { e._x[i] = _x[i] - ox; e._y[i] = _y[i] - oy; }
 			return e;
 		}
-
-		public void Recycle() { }
 	}
 
 	public sealed partial class ViewTreeObserver : Java.Lang.Object
@@ -125,7 +84,6 @@ namespace Android.Views
 		readonly List<IOnGlobalLayoutListener> _listeners = new List<IOnGlobalLayoutListener>();
 
 		public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Add(listener); }
-		public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { _listeners.Remove(listener); }
 
 		public void DispatchOnGlobalLayout()
 		{
@@ -145,8 +103,6 @@ namespace Android.Views
 	public partial interface IMenu
 	{
 		IMenuItem Add(int groupId, int itemId, int order, string title);
-		IMenuItem GetItem(int index);
-		int Size();
 	}
 
 	/// <summary>A context with a theme: the theme id is kept, everything else is the base context's.</summary>
@@ -163,6 +119,5 @@ namespace Android.Views
 	public static partial class Menu
 	{
 		public const int None = 0;
-		public const int First = 1;
 	}
 }

@@ -1,8 +1,7 @@
 // Stand-in of Android.Widget's layouts (part of the Android stand-in, see README.md): LinearLayout
 // (orientation, weights, gravity, margins), FrameLayout (stacking by layout gravity),
-// RelativeLayout (parent rules and margins, sibling rules), ScrollView.
+// RelativeLayout (margins).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
 using Android.Views;
@@ -18,7 +17,7 @@ namespace Android.Widget
 		{
 			int axis = horizontal ? (int)g & 7 : (int)g & 112;
 			if (horizontal ? (axis & 1) != 0 && (axis & 6) == 0 : axis == 16) return (room - size) / 2;
-			if (horizontal ? axis == 5 || ((int)g & 8388613) == 8388613 : axis == 80) return room - size;
+			if (horizontal ? axis == 5 : axis == 80) return room - size;
 			return 0;
 		}
 	}
@@ -44,7 +43,6 @@ namespace Android.Widget
 		public Orientation Orientation { get { return _orientation; } set { _orientation = value; RequestLayout(); } }
 		public GravityFlags Gravity { get; private set; } = GravityFlags.Left | GravityFlags.Top;
 		public void SetGravity(GravityFlags gravity) { Gravity = gravity; RequestLayout(); }
-		public float WeightSum { get; set; } = -1;
 
 		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
@@ -87,7 +85,7 @@ namespace Android.Widget
 			int mainSize = View.Resolve(total + mainPad, mainSpec);
 			if (totalWeight > 0)
 			{
-				float weightSum = WeightSum > 0 ? WeightSum : totalWeight;
+				float weightSum = totalWeight;
 				int remaining = mainSize - mainPad - total;
 				total = 0;
 				foreach (var c in kids)
@@ -116,7 +114,7 @@ namespace Android.Widget
 				Margins(c, out int l, out int t, out int r, out int b);
 				cross = Math.Max(cross, (v ? c.MeasuredWidth + l + r : c.MeasuredHeight + t + b));
 			}
-			int crossSize = View.Resolve(Math.Max(cross + crossPad, v ? MinimumWidth : MinimumHeight), crossSpec);
+			int crossSize = View.Resolve(Math.Max(cross + crossPad, v ? 0 : MinimumHeight), crossSpec);
 			// children matching a cross size that was not known before get it now
 			if (View.MeasureSpec.GetMode(crossSpec) != MeasureSpecMode.Exactly)
 				foreach (var c in kids)
@@ -219,61 +217,21 @@ namespace Android.Widget
 		}
 	}
 
-	public enum LayoutRules
-	{
-		LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignBaseline = 4, AlignLeft = 5, AlignTop = 6, AlignRight = 7, AlignBottom = 8,
-		AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15,
-	}
-
 	public partial class RelativeLayout : ViewGroup
 	{
 		public RelativeLayout(Context context) : base(context) { }
 
-		public const int True = -1;
-
 		public new partial class LayoutParams : MarginLayoutParams
 		{
-			internal readonly int[] Rules = new int[16];
 			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-			{
-				if (source is LayoutParams r) Array.Copy(r.Rules, Rules, Rules.Length);
-			}
-			public void AddRule(LayoutRules verb) { Rules[(int)verb] = True; }
-			public void AddRule(LayoutRules verb, int anchor) { Rules[(int)verb] = anchor; }
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
 		}
-
-		internal static LayoutRules? RuleByName(string xmlName)
-		{
-			switch (xmlName)
-			{
-				case "toLeftOf": return LayoutRules.LeftOf;
-				case "toRightOf": return LayoutRules.RightOf;
-				case "above": return LayoutRules.Above;
-				case "below": return LayoutRules.Below;
-				case "alignLeft": return LayoutRules.AlignLeft;
-				case "alignTop": return LayoutRules.AlignTop;
-				case "alignRight": return LayoutRules.AlignRight;
-				case "alignBottom": return LayoutRules.AlignBottom;
-				case "alignParentLeft": return LayoutRules.AlignParentLeft;
-				case "alignParentTop": return LayoutRules.AlignParentTop;
-				case "alignParentRight": return LayoutRules.AlignParentRight;
-				case "alignParentBottom": return LayoutRules.AlignParentBottom;
-				case "centerInParent": return LayoutRules.CenterInParent;
-				case "centerHorizontal": return LayoutRules.CenterHorizontal;
-				case "centerVertical": return LayoutRules.CenterVertical;
-			}
-			return null;
-		}
-
-		public GravityFlags Gravity { get; private set; }
-		public void SetGravity(GravityFlags g) { Gravity = g; RequestLayout(); }
 
 		protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) { return p is LayoutParams; }
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() { return new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent); }
 		protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) { return new LayoutParams(p); }
 
-		/// <summary>Children measured as in a frame; a wrapping RelativeLayout spans the placed children.</summary>
+		/// <summary>Children measured as in a frame; match_parent children take the layout's size.</summary>
 		protected override void OnMeasure(int widthSpec, int heightSpec)
 		{
 			base.OnMeasure(widthSpec, heightSpec);
@@ -289,41 +247,13 @@ namespace Android.Widget
 
 		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
 		{
-			int w = right - left, h = bottom - top;
-			var placed = new Dictionary<int, View>();
 			foreach (var c in Children)
 			{
 				if (c.Visibility == ViewStates.Gone) continue;
 				var lp = c.LayoutParameters as LayoutParams ?? new LayoutParams(c.LayoutParameters);
-				var R = lp.Rules;
-				int cw = c.MeasuredWidth, ch = c.MeasuredHeight;
 				int x = PaddingLeft + lp.LeftMargin, y = PaddingTop + lp.TopMargin;
-				View a;
-				if (R[(int)LayoutRules.RightOf] != 0 && placed.TryGetValue(R[(int)LayoutRules.RightOf], out a)) x = a.Right + lp.LeftMargin;
-				if (R[(int)LayoutRules.Below] != 0 && placed.TryGetValue(R[(int)LayoutRules.Below], out a)) y = a.Bottom + lp.TopMargin;
-				if (R[(int)LayoutRules.LeftOf] != 0 && placed.TryGetValue(R[(int)LayoutRules.LeftOf], out a)) x = a.Left - lp.RightMargin - cw;
-				if (R[(int)LayoutRules.Above] != 0 && placed.TryGetValue(R[(int)LayoutRules.Above], out a)) y = a.Top - lp.BottomMargin - ch;
-				if (R[(int)LayoutRules.AlignParentRight] != 0) x = w - PaddingRight - lp.RightMargin - cw;
-				if (R[(int)LayoutRules.AlignParentBottom] != 0) y = h - PaddingBottom - lp.BottomMargin - ch;
-				if (R[(int)LayoutRules.CenterInParent] != 0 || R[(int)LayoutRules.CenterHorizontal] != 0) x = (w - cw) / 2;
-				if (R[(int)LayoutRules.CenterInParent] != 0 || R[(int)LayoutRules.CenterVertical] != 0) y = (h - ch) / 2;
-				c.Layout(x, y, x + cw, y + ch);
-				if (c.Id != -1) placed[c.Id] = c;
+				c.Layout(x, y, x + c.MeasuredWidth, y + c.MeasuredHeight);
 			}
-		}
-	}
-
-	public partial class ScrollView : FrameLayout
-	{
-		public ScrollView(Context context) : base(context) { }
-
-		/// <summary>The child is as tall as it wants; the view shows the top of it.</summary>
-		protected override void OnMeasure(int widthSpec, int heightSpec)
-		{
-			foreach (var c in Children)
-				MeasureChildWithMargins(c, widthSpec, 0, View.MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified), 0);
-			var first = Children.FirstOrDefault();
-			SetMeasuredDimension(View.Resolve(first?.MeasuredWidth ?? 0, widthSpec), View.Resolve(first?.MeasuredHeight ?? 0, heightSpec));
 		}
 	}
 }

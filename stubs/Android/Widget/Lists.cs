@@ -11,12 +11,11 @@ using Android.Views;
 
 namespace Android.Widget
 {
-	public enum ChoiceMode { None = 0, Single = 1, Multiple = 2, MultipleModal = 3 }
+	public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
 
 	public partial interface IAdapter
 	{
 		int Count { get; }
-		Java.Lang.Object GetItem(int position);
 		long GetItemId(int position);
 		View GetView(int position, View convertView, ViewGroup parent);
 		void RegisterDataSetObserver(DataSetObserver observer);
@@ -25,7 +24,6 @@ namespace Android.Widget
 
 	public partial interface IListAdapter : IAdapter
 	{
-		bool AreAllItemsEnabled();
 		bool IsEnabled(int position);
 	}
 
@@ -36,11 +34,8 @@ namespace Android.Widget
 		protected BaseAdapter() { }
 
 		public abstract int Count { get; }
-		public abstract Java.Lang.Object GetItem(int position);
 		public abstract long GetItemId(int position);
 		public abstract View GetView(int position, View convertView, ViewGroup parent);
-		public virtual bool IsEmpty { get { return Count == 0; } }
-		public virtual bool AreAllItemsEnabled() { return true; }
 		public virtual bool IsEnabled(int position) { return true; }
 		public virtual void RegisterDataSetObserver(DataSetObserver observer) { _observers.Add(observer); }
 		public virtual void UnregisterDataSetObserver(DataSetObserver observer) { _observers.Remove(observer); }
@@ -50,7 +45,6 @@ namespace Android.Widget
 	public abstract partial class BaseAdapter<T> : BaseAdapter
 	{
 		public abstract T this[int position] { get; }
-		public override Java.Lang.Object GetItem(int position) { return this[position] as Java.Lang.Object; }
 	}
 
 	public partial class ArrayAdapter : BaseAdapter
@@ -60,10 +54,7 @@ namespace Android.Widget
 		internal readonly List<object> Objects;
 
 		internal ArrayAdapter(Context context, int resource, List<object> objects) { _context = context; _resource = resource; Objects = objects; }
-
-		public Context Context { get { return _context; } }
 		public override int Count { get { return Objects.Count; } }
-		public override Java.Lang.Object GetItem(int position) { return Objects[position] as Java.Lang.Object; }
 		public override long GetItemId(int position) { return position; }
 
 		/// <summary>A row of the platform's simple layouts (a TextView or CheckedTextView) or of an
@@ -102,7 +93,6 @@ namespace Android.Widget
 	public partial class ArrayAdapter<T> : ArrayAdapter
 	{
 		public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects) : base(context, textViewResourceId, objects.Cast<object>().ToList()) { }
-		public T this[int position] { get { return (T)Objects[position]; } }
 	}
 
 	public abstract partial class AdapterView : ViewGroup
@@ -133,7 +123,6 @@ namespace Android.Widget
 
 		internal abstract IAdapter RawAdapter { get; }
 		public int Count { get { return RawAdapter?.Count ?? 0; } }
-		public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter?.GetItem(position); }
 		public long GetItemIdAtPosition(int position) { return RawAdapter?.GetItemId(position) ?? -1; }
 
 		public virtual bool PerformItemClick(View view, int position, long id)
@@ -164,7 +153,6 @@ namespace Android.Widget
 			readonly AbsListView _list;
 			public Observer(AbsListView list) { _list = list; }
 			public override void OnChanged() { _list._rowsStale = true; _list.RequestLayout(); }
-			public override void OnInvalidated() { OnChanged(); }
 		}
 
 		readonly Observer _observer;
@@ -303,7 +291,7 @@ namespace Android.Widget
 			for (int i = 0; i < Children.Count; i++)
 			{
 				var c = Children[i];
-				if (c.Visibility == ViewStates.Visible && e.GetY() + ScrollY >= c.Top && e.GetY() + ScrollY < c.Bottom) row = i;
+				if (c.Visibility == ViewStates.Visible && e.GetY() >= c.Top && e.GetY() < c.Bottom) row = i;
 			}
 			switch (e.ActionMasked)
 			{
@@ -334,7 +322,6 @@ namespace Android.Database
 	public abstract partial class DataSetObserver : Java.Lang.Object
 	{
 		public virtual void OnChanged() { }
-		public virtual void OnInvalidated() { }
 	}
 }
 
@@ -350,7 +337,5 @@ namespace Android.Util
 		public void Put(int key, bool value) { _map[key] = value; }
 		public void Delete(int key) { _map.Remove(key); }
 		public void Clear() { _map.Clear(); }
-		public int KeyAt(int index) { return _map.Keys[index]; }
-		public bool ValueAt(int index) { return _map.Values[index]; }
 	}
 }

@@ -42,7 +42,7 @@ namespace Android.Widget
 		public event EventHandler<TabChangeEventArgs> TabChanged;
 
 		public TabWidget TabWidget { get { return _tabWidget; } }
-		public string CurrentTabTag { get { return _current >= 0 ? _tabs[_current].Tag : null; } set { SetCurrentTabByTag(value); } }
+		public string CurrentTabTag { get { return _current >= 0 ? _tabs[_current].Tag : null; } }
 
 		public void Setup()
 		{

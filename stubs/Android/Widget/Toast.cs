@@ -30,18 +30,6 @@ namespace Android.Widget
 			return new Toast(context) { View = layout, Duration = duration };
 		}
 
-		public static Toast MakeText(Context context, int resId, ToastLength duration)
-		{
-			return MakeText(context, context.GetString(resId), duration);
-		}
-
-		public void SetText(string s)
-		{
-			var t = View?.FindViewById(Android.Resource.Id.Message) as TextView;
-			if (t == null) throw new InvalidOperationException("This Toast was not created with Toast.makeText()");
-			t.Text = s;
-		}
-
 		public void SetGravity(GravityFlags gravity, int xOffset, int yOffset) { Gravity = gravity; XOffset = xOffset; YOffset = yOffset; }
 
 		public void Show()
@@ -49,8 +37,6 @@ namespace Android.Widget
 			if (View == null) throw new InvalidOperationException("setView must have been called");
 			lock (_shown) _shown.Add(this);
 		}
-
-		public void Cancel() { }
 
 		/// <summary>The toasts shown since the last call (the host's print).</summary>
 		internal static List<Toast> TakeShown()

@@ -2,7 +2,6 @@
 // TextView, EditText, Button, CheckBox, CheckedTextView, ImageView, ImageButton, ProgressBar,
 // NumberPicker, DatePicker, TimePicker. Text is measured at a fixed advance per character.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -12,14 +11,12 @@ namespace Android.Widget
 	{
 		public TextView(Context context) : base(context) { }
 
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+		public enum BufferType { Normal = 0 }
 
 		string _text = "";
 		float _textSize = 14;
 		public virtual string Text { get { return _text; } set { _text = value ?? ""; RequestLayout(); } }
 		public void SetText(string text, BufferType type) { Text = text; }
-		public void SetText(string text) { Text = text; }
-		public void Append(string text) { Text = _text + text; }
 		public string Hint { get; set; }
 		/// <summary>A password field (inputType textPassword): shown as dots.</summary>
 		internal bool Password;
@@ -108,12 +105,6 @@ namespace Android.Widget
 			public static readonly ScaleType Center = new ScaleType("center");
 			public static readonly ScaleType CenterCrop = new ScaleType("centerCrop");
 			public static readonly ScaleType CenterInside = new ScaleType("centerInside");
-			internal static ScaleType Parse(string s)
-			{
-				foreach (var t in new[] { Matrix, FitXy, FitStart, FitCenter, FitEnd, Center, CenterCrop, CenterInside })
-					if (t._name == s) return t;
-				return FitCenter;
-			}
 			public override string ToString() { return _name; }
 		}
 
@@ -185,8 +176,6 @@ namespace Android.Widget
 		/// <summary>The style given at creation (e.g. Android.Resource.Attribute.ProgressBarStyle).</summary>
 		public int Style { get; private set; }
 		public bool Indeterminate { get; set; }
-		public int Max { get; set; } = 100;
-		public int Progress { get; set; }
 
 		internal override void MeasureContent(int widthSpec, int heightSpec, out int w, out int h)
 		{

@@ -5,7 +5,7 @@ using Android.Util;
 
 namespace Android.Content.Res
 {
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2, Square = 3 }
+	public enum Orientation { Portrait = 1, Landscape = 2, Square = 3 }
 
 	public partial class Configuration : Java.Lang.Object
 	{
@@ -48,11 +48,6 @@ namespace Android.Content.Res
 		public int GetDimensionPixelSize(int id)
 		{
 			throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
-		}
-
-		public string GetString(int id)
-		{
-			throw new NotFoundException("String resource ID #0x" + id.ToString("x"));
 		}
 
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id)

@@ -95,8 +95,6 @@ namespace Android.Graphics.Drawables
 		public bool OneShot { get; set; }
 		public bool IsRunning { get { return _clock.IsRunning; } }
 		public int NumberOfFrames { get { return _frames.Count; } }
-		public Drawable GetFrame(int index) { return _frames[index].Item1; }
-		public int GetDuration(int i) { return _frames[i].Item2; }
 
 		public void AddFrame(Drawable frame, int duration)
 		{
@@ -104,7 +102,6 @@ namespace Android.Graphics.Drawables
 		}
 
 		public void Start() { _clock.Restart(); }
-		public void Stop() { _clock.Stop(); }
 
 		/// <summary>The frame shown now.</summary>
 		public Drawable Current

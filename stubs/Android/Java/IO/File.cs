@@ -9,8 +9,6 @@ namespace Java.IO
 		public File(File dir, string name) : this(System.IO.Path.Combine(dir.AbsolutePath, name)) { }
 
 		public string AbsolutePath { get; private set; }
-		public string Path { get { return AbsolutePath; } }
-		public string Name { get { return System.IO.Path.GetFileName(AbsolutePath); } }
 
 		public bool Exists() { return System.IO.File.Exists(AbsolutePath) || Directory.Exists(AbsolutePath); }
 

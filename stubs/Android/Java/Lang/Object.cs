@@ -5,8 +5,6 @@ namespace Java.Lang
 {
 	public partial class Object : IDisposable
 	{
-		public IntPtr Handle { get { return IntPtr.Zero; } }
-
 		public void Dispose()
 		{
 			Dispose(true);

@@ -9,24 +9,7 @@ namespace Java.Nio
 		protected int _position, _limit, _capacity;
 
 		public int Capacity() { return _capacity; }
-		public int Limit() { return _limit; }
-		public int Position() { return _position; }
 		public int Remaining() { return _limit - _position; }
-
-		public Buffer Limit(int newLimit)
-		{
-			if (newLimit < 0 || newLimit > _capacity) throw new ArgumentException("newLimit");
-			_limit = newLimit;
-			if (_position > newLimit) _position = newLimit;
-			return this;
-		}
-
-		public Buffer Position(int newPosition)
-		{
-			if (newPosition < 0 || newPosition > _limit) throw new ArgumentException("newPosition");
-			_position = newPosition;
-			return this;
-		}
 
 		public Buffer Clear() { _position = 0; _limit = _capacity; return this; }
 	}
@@ -45,16 +28,6 @@ namespace Java.Nio
 
 		public static ByteBuffer Allocate(int capacity) { return new ByteBuffer(new byte[capacity], 0, capacity); }
 		public static ByteBuffer Wrap(byte[] array) { return new ByteBuffer(array, 0, array.Length); }
-
-		public static ByteBuffer Wrap(byte[] array, int start, int byteCount)
-		{
-			var b = new ByteBuffer(array, 0, array.Length);
-			b._position = start;
-			b._limit = start + byteCount;
-			return b;
-		}
-
-		public ByteBuffer Put(byte[] src) { return Put(src, 0, src.Length); }
 
 		public ByteBuffer Put(byte[] src, int off, int len)
 		{

@@ -19,7 +19,6 @@ namespace Android.Views.Animations
 		}
 
 		public long Duration { get; set; }
-		public bool FillAfter { get; set; }
 		public event EventHandler<AnimationEndEventArgs> AnimationEnd;
 		public event EventHandler<AnimationStartEventArgs> AnimationStart;
 	}
