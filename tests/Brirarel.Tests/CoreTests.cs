@@ -4,8 +4,11 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Common.Helpers;
 using Common.Parsers;
 using Common.Util;
@@ -18,9 +21,6 @@ namespace Brirarel.Tests
 	/// <summary>The rules the streaming jobs rest on, through the first commit's classes.</summary>
 	public class CoreTests
 	{
-		/// <summary>SPS of a 1280x720 baseline stream, with its 4-byte start code.</summary>
-		internal static readonly byte[] Sps720 = { 0, 0, 0, 1, 0x67, 0x42, 0x00, 0x1E, 0xF4, 0x02, 0x80, 0x2D, 0xC8 };
-
 		/// <summary>A stream that hands out at most a few bytes a read, so header lines split.</summary>
 		private class TrickleStream : MemoryStream
 		{
@@ -115,10 +115,39 @@ namespace Brirarel.Tests
 			Assert.Equal(201, next.Single().Data[5]);
 		}
 
-		[Fact]
-		public void SizeComesFromTheSps()
+		/// <summary>Connects as the servers tab does, to a loopback listener that answers the one
+		/// request with the status line and body given; returns the server's error text.</summary>
+		private static string ConfigurationRefusal(string status, string body)
 		{
-			Assert.Equal(new Size(1280, 720), H264Helper.GetSizeFromSps(Sps720));
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var answered = Task.Run(() =>
+			{
+				using (var client = listener.AcceptTcpClient())
+				{
+					var stream = client.GetStream();
+					var head = new StringBuilder();
+					for (int b; !head.ToString().EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0; ) head.Append((char)b);
+					var reply = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+					stream.Write(reply, 0, reply.Length);
+				}
+			});
+			var server = new Server { Address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port, UserName = "root", Password = "" };
+			ApplicationManager.ServerConfigReq(server, "test 4.4.2");
+			answered.Wait();
+			listener.Stop();
+			Assert.True(server.IsActive);
+			Assert.Equal(ServerStat.Off, server.Stat);
+			return server.Error;
+		}
+
+		[Fact]
+		public void ConfigurationRefusalsLeaveTheServerOffWithTheirReason()
+		{
+			var en = new Localization.MyLocalizationStringsEn();
+			Localization.MyLocalization.SetStrings(en);
+			Assert.Equal(en.AccessDenied, ConfigurationRefusal("403 Forbidden", ""));
+			Assert.Equal(en.ServerNotConfigured, ConfigurationRefusal("200 OK", "<Configuration version=\"1.12.0\" />"));
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace Brirarel.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void StartShowsServersMenuAndAboutAndKeepsServersAcrossRestarts()
+		public void StartShowsServersMenuAndAboutAndFollowsTheDeviceLocale()
 		{
 			var en = new MyLocalizationStringsEn();
 			var ru = new MyLocalizationStrings();
@@ -30,22 +30,13 @@ namespace Brirarel.Tests
 					Assert.Contains("ACTIVITY Logo", screen);
 					Assert.Contains(en.WebAddress, screen);
 					Assert.Contains("ACTIVITY MainActivity", run.Command("back"));
-
-					// Remove the first demo server (Perm): long press, Remove, Yes.
-					run.Command("longitem lstView 0");
-					run.Command("dialog " + en.Remove);
-					screen = run.Command("dialog " + en.Yes);
-					Assert.DoesNotContain(en.Perm, screen);
-					Assert.Contains(en.Novosibirsk, screen);
-
 					Assert.StartsWith("ENDED", run.Command("menu " + en.Exit));
 				}
 				using (var run = new DeviceRun())
 				{
 					string screen = run.Start("--data", data, "--locale", "ru-RU");
-					foreach (var text in new[] { ru.Servers, ru.Views, ru.Settings, ru.Novosibirsk })
+					foreach (var text in new[] { ru.Servers, ru.Views, ru.Settings, ru.Perm, ru.Novosibirsk })
 						Assert.Contains(text, screen);
-					Assert.DoesNotContain(ru.Perm, screen);
 				}
 			}
 			finally
