@@ -111,8 +111,9 @@ namespace Manager
 				}
 				server.SetVerserVersion(new Version(Attr(root, "version")));
 			}
-			catch (Exception ex) when (ex is FormatException || ex is ArgumentException || ex is OverflowException)
+			catch (Exception ex)
 			{
+				ApplicationManager.Log.LogError(ex, "7a28d63f-17f5-4a9b-9a13-6bac60e74c6a", "UploadConfiguration", true);
 				server.ClearServerSettings();
 				server.Error = MyLocalization.Strings.ServerNotConfigured;
 				return;
