@@ -69,6 +69,8 @@ namespace Brirarel.Tests
 		{
 			using (var run = OpenPtz())
 			{
+				// The button is enabled (and drawn green) once the presets have arrived.
+				GridTests.WaitUntil(run, s => s.Contains("ImageButton #ButtonPresets img=ICManualPtzPresetGreen"));
 				var screen = run.Command("tap ButtonPresets");
 				Assert.Contains("\"Gate\"", screen);
 				run.Command("tap Parking");
@@ -82,8 +84,7 @@ namespace Brirarel.Tests
 		{
 			using (var run = OpenPtz())
 			{
-				var end = DateTime.UtcNow.AddSeconds(10);
-				while (!Regex.IsMatch(run.Screen(), @"surface 1920x1080 frames [1-9]") && DateTime.UtcNow < end) Thread.Sleep(100);
+				GridTests.WaitUntil(run, s => Regex.IsMatch(s, @"surface 1920x1080 frames [1-9]"));
 				Assert.Contains(_session.En.MoveTo + _session.En.Activate, run.Command("tap ButtonMoveToMode"));
 
 				// The 16:9 picture is 480x270 from y 265: (120, 300) is a quarter across and 35 px
