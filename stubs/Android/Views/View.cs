@@ -210,7 +210,7 @@ namespace Android.Views
 		{
 			if (_click == null)
 				return false;
-			_click?.Invoke(this, EventArgs.Empty);
+			_click(this, EventArgs.Empty);
 			return true;
 		}
 

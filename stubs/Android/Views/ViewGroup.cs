@@ -192,7 +192,7 @@ namespace Android.Views
 						if (c.Visibility != ViewStates.Visible) continue;
 						float x = e.GetX() - c.Left, y = e.GetY() - c.Top;
 						if (x < 0 || y < 0 || x >= c.Width || y >= c.Height) continue;
-						if (c.DispatchTouchEvent(e.Offset(e.GetX() - x, e.GetY() - y)))
+						if (c.DispatchTouchEvent(e.Offset(c.Left, c.Top)))
 						{
 							_touchTarget = c;
 							return true;
