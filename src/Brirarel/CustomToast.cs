@@ -32,10 +32,11 @@ namespace Brirarel
 			if (_lastToastTime != DateTime.MinValue) {
 				var timeSpan = DateTime.UtcNow - _lastToastTime;
 				var milliseconds = timeSpan.TotalMilliseconds;
-				if (milliseconds < 2500) {
+				// A held message whose timer has not fired yet keeps later ones waiting too.
+				if (milliseconds < 2500 || _toastTimer.Enabled) {
 					// Waits out the rest of the gap. Example: 900 ms after the last toast, the
 					// timer fires in 1600 ms.
-					_toastTimer.Interval = 2500 - milliseconds;
+					_toastTimer.Interval = Math.Max(1, 2500 - milliseconds);
 					// A newer message within the gap replaces any earlier pending one.
 					_lastMessage = message;
 					if (!_toastTimer.Enabled)

@@ -85,11 +85,11 @@ namespace Brirarel
                     if (iFr > 10 || iFr < 1)
                     {
                         _dialogFps.Show();
-                        // The default becomes "4", but the next statement sets FpsMulti to 10.
+                        // The default becomes "4", and FpsMulti is set to that default.
                         preference.SetDefaultValue(new Java.Lang.String("4"));
                         lock (ApplicationManager.LockObj)
                         {
-                            ApplicationManager.FpsMulti = 10;
+                            ApplicationManager.FpsMulti = 4;
                         }
                         return false;
                     }

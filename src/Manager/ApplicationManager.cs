@@ -97,12 +97,13 @@ namespace Manager
 
                             var cp = GetConnectionParamsForChannel(id);
 
-                            if (cp == null) return;
+                            if (cp == null) continue;
 
                             var ptzManager = new PtzRequester(cp.Url, cp.User, cp.Password, id);
 
-                            if (!PtzRequesters.ContainsKey(id))
-                                PtzRequesters.Add(id, ptzManager);
+                            lock (LockObj)
+                                if (!PtzRequesters.ContainsKey(id))
+                                    PtzRequesters.Add(id, ptzManager);
 
                             Thread.Sleep(2000);
                         }

@@ -61,6 +61,43 @@ namespace Brirarel.Tests
 			Assert.Equal("end", Encoding.ASCII.GetString(parser.GetNextData()));
 			Assert.True(parser.EndArchive);
 			Assert.Null(parser.GetNextData());
+
+			var mixedCase = new MainParser(new MemoryStream(Bytes("--myboundary\r\nContent-Type: Text/HTML\r\nContent-Length: 3\r\n\r\nend")));
+			mixedCase.GetNextData();
+			Assert.True(mixedCase.EndArchive);
+		}
+
+		private static string U(int value, int bits)
+		{
+			return Convert.ToString(value, 2).PadLeft(bits, '0');
+		}
+
+		private static string Ue(int value)
+		{
+			var code = Convert.ToString(value + 1, 2);
+			return new string('0', code.Length - 1) + code;
+		}
+
+		/// <summary>A NAL unit with its 4-byte start code from its bits, with the stop bit and padding.</summary>
+		private static byte[] Nal(string bits)
+		{
+			bits += "1";
+			bits = bits.PadRight((bits.Length + 7) / 8 * 8, '0');
+			return new byte[] { 0, 0, 0, 1 }.Concat(Enumerable.Range(0, bits.Length / 8).Select(i => Convert.ToByte(bits.Substring(i * 8, 8), 2))).ToArray();
+		}
+
+		[Fact]
+		public void SpsSizeOfInterlacedAndHigh444Streams()
+		{
+			// Main profile 1080i: 34 map units of field pairs, cropped by 2 units of 4 lines.
+			var interlaced = Nal(U(0x67, 8) + U(77, 8) + U(0, 8) + U(40, 8) + Ue(0) + Ue(0) + Ue(0) + Ue(0) + Ue(1) + "0" +
+				Ue(119) + Ue(33) + "011" + "1" + Ue(0) + Ue(0) + Ue(0) + Ue(2) + "0");
+			Assert.Equal(new Size(1920, 1080), H264Helper.GetSizeFromSps(interlaced));
+
+			// High 4:4:4 Predictive 720p with a scaling matrix: twelve list flags.
+			var high444 = Nal(U(0x67, 8) + U(244, 8) + U(0, 8) + U(31, 8) + Ue(0) + Ue(3) + "0" + Ue(0) + Ue(0) + "0" + "1" +
+				new string('0', 12) + Ue(0) + Ue(0) + Ue(0) + Ue(1) + "0" + Ue(79) + Ue(44) + "1" + "1" + "0" + "0");
+			Assert.Equal(new Size(1280, 720), H264Helper.GetSizeFromSps(high444));
 		}
 
 		private static RawFrame Frame(string type, int n)
@@ -168,6 +205,9 @@ namespace Brirarel.Tests
 
 			var grid = new ChannelConnectionParams(server, id, new Size(320, 240), StreamType.Alternative, VideoStreamFormat.H264, VideoMode.MultiPictureRT, true, 4);
 			Assert.Equal("http://host:8080/video?channelid=" + id + "&login=root&password=pw&streamtype=alternative", grid.GetQueryString());
+
+			var special = new ChannelConnectionParams(new ConnectionParams("http://host:8080", "op er", "s&e #1+"), id, new Size(320, 240), StreamType.Main, VideoStreamFormat.H264, VideoMode.MultiPictureRT, false, 4);
+			Assert.Equal("http://host:8080/video?channelid=" + id + "&login=op%20er&password=s%26e%20%231%2B", special.GetQueryString());
 
 			var archive = new ArchiveChannelConnectionParams(server, id, new Size(320, 240), StreamType.Main, VideoStreamFormat.H264, VideoMode.Archive, true, 10, "25.12.2015 13:45:12", 0.5f, false);
 			Assert.Equal("http://host:8080/video?mode=archive&startTime=25.12.2015 13:45:12&speed=0.5&channelid=" + id + "&login=root&password=pw&resolutionX=320&resolutionY=240&fps=10&isForward=False", archive.GetQueryString());

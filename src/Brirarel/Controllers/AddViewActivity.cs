@@ -332,13 +332,13 @@ namespace Brirarel.Controllers
                     break;
             }
 
-            // When the grid shrinks, positions from the old capacity down to the new one are
-            // unticked. For 15 down to 4, positions 14..4 are cleared. Only list positions below
-            // the old capacity are touched; a ticked camera further down the list is not.
+            // When the grid shrinks, the first ticked cameras in list order that fit the new
+            // capacity stay ticked and the rest are unticked, wherever they are in the list.
             if (_maxChek > GridTypesHelper.TypeCapacity(_gView))
             {
-                for (int i = _maxChek - 1; i > GridTypesHelper.TypeCapacity(_gView) - 1; i--)
-                    _lv.SetItemChecked(i, false);
+                for (int i = 0, ticked = 0; i < _countCameras; i++)
+                    if (_lv.IsItemChecked(i) && ++ticked > GridTypesHelper.TypeCapacity(_gView))
+                        _lv.SetItemChecked(i, false);
             }
 
             // From here on, lv_ItemClick measures ticks against the new capacity.
@@ -384,12 +384,12 @@ namespace Brirarel.Controllers
             try
             {
                 // The checked positions can include rows whose state is false after being
-                // unticked, so each row is tested with Get rather than trusting Size alone.
+                // unticked, so each row is tested with Get rather than trusting Size.
                 var sp = _lv.CheckedItemPositions;
                 var name = FindViewById<EditText>(Resource.Id.etNewViewName).Text;
                 if (!string.IsNullOrEmpty(name))
                 {
-                    if (sp.Size() == 0)
+                    if (!Enumerable.Range(0, _lv.Count).Any(sp.Get))
                     {
                         Toast.MakeText(this, MyLocalization.Strings.NoCamerasAdd, ToastLength.Short).Show();
                         return;

@@ -912,12 +912,12 @@ namespace Brirarel.Controllers
         }
 
         /// <summary>
-        /// On holo-theme systems, picking a date applies it at once. Otherwise the date set event
-        /// is ignored.
+        /// Without the holo theme, picking a date applies it at once. On holo-theme systems the
+        /// dialog's own Done button applies it, so the date set event is ignored there.
         /// </summary>
         private void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)
         {
-            if (AndroidApplicationManager.AndroidOsHelper.IsSupportHoloTheme()) ChangeArchiveDateTime(CreateReqTime(e));
+            if (!AndroidApplicationManager.AndroidOsHelper.IsSupportHoloTheme()) ChangeArchiveDateTime(CreateReqTime(e));
         }
 
         private void OnTimeSet(object sender, TimePickerDialog.TimeSetEventArgs e)

@@ -187,7 +187,7 @@ namespace Brirarel.Controllers
             if (capabilities.AutoFocusSupports)
             {
                 items.Add(new OptionListItem(Localization.MyLocalization.Strings.Autofocus, Resource.Drawable.ICManualPtzFocusAutoGreen, 
-                    ListItemType.HomePosition, FocusAutoClick));
+                    ListItemType.FocusAuto, FocusAutoClick));
             }
             if (capabilities.ManualFocusSupports)
             {

@@ -30,6 +30,7 @@ namespace Brirarel.Models
         /// </summary>
         private volatile bool _noFramesToDrow;
         private volatile bool _terminated;
+        private volatile int _pumpGeneration;
 
         public MultiPictureModel(ApplicationSettings settings, RunOnUiThread runOnUiThread)
         {
@@ -67,9 +68,10 @@ namespace Brirarel.Models
                 // Reset before the thread starts; otherwise a preceding stop would make the new
                 // loop exit at once.
                 _terminated = false;
-                // Each call starts a new pump thread; a previous one exits only after
-                // StopUserCameras sets _terminated.
-                new Thread(GettingFrames, 1024 * 150) { Name = "GettingFramesStream", IsBackground = true }.Start();
+                // Each call starts a new pump thread; a previous one exits once StopUserCameras
+                // sets _terminated or a newer pump thread has started.
+                var generation = ++_pumpGeneration;
+                new Thread(() => GettingFrames(generation), 1024 * 150) { Name = "GettingFramesStream", IsBackground = true }.Start();
             }
             catch (Exception exception)
             {
@@ -140,9 +142,9 @@ namespace Brirarel.Models
             lock (ApplicationManager.LockObj)
             {
                 var userView = ApplicationManager.View;
-                // Cameras newly in the view but not yet streaming are started at the new size
-                // first.
-                foreach (Guid id in userView.Dict.Values.Where( id=> !toStop.Contains(id)))
+                // Cameras newly in the view but not yet streaming in this mode are started at the
+                // new size first.
+                foreach (Guid id in userView.Dict.Values.Where( id=> ApplicationManager.GetActiveCameraIfExist(id, VideoMode.MultiPictureRT) == null))
                     ApplicationManager.StartCamera(id, wantedSize, StreamType.Mobile, VideoMode.MultiPictureRT);
 
                 // Same snapped resolution: only streams no longer in the view are stopped.
@@ -231,7 +233,7 @@ namespace Brirarel.Models
             AndroidApplicationManager.ConfigStorage.PutViews();
         }
 
-        private void GettingFrames()
+        private void GettingFrames(int generation)
         {
             try
             {
@@ -239,7 +241,7 @@ namespace Brirarel.Models
                 // finally.
                 var signalQueue = new DataQueue<object>(16);
 
-                while (!_terminated)
+                while (!_terminated && generation == _pumpGeneration)
                 {
                     // At most two passes are queued at a time, so a slow UI thread is not flooded
                     // with posted work.

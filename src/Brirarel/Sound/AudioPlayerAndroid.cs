@@ -14,6 +14,7 @@ namespace Brirarel.Sound
   internal sealed class AudioPlayerAndroid: AudioPlayer
   {
     private AudioTrack _audioTrack;
+    private readonly bool _isMono;
 
     /// <summary>
     /// If the minimum buffer is larger than BytesInOneSecond, soundCountInOneSecond becomes 0. Then
@@ -22,8 +23,9 @@ namespace Brirarel.Sound
     public AudioPlayerAndroid(int sampleRateInHz = 8000, bool isMono = true)
     {
       // теоретическое количество байт в секунду
-      BytesInOneSecond = 16000;
+      BytesInOneSecond = sampleRateInHz * 2 * (isMono ? 1 : 2);
       SampleRateInHz = sampleRateInHz;
+      _isMono = isMono;
       // GetMinBufferSize falls back to the current BufferSizeInBytes, so the base value in effect
       // at this point is what gets used on failure.
       BufferSizeInBytes = GetMinBufferSize(sampleRateInHz, isMono);
@@ -50,8 +52,8 @@ namespace Brirarel.Sound
 
       try
       {
-        // The track is always mono, whatever isMono was when the buffer size was computed.
-        _audioTrack = new AudioTrack(Stream.Music, SampleRateInHz, ChannelConfiguration.Mono, Encoding.Pcm16bit, BufferSizeInBytes, AudioTrackMode.Stream);
+        // The track has the channels the buffer size was computed for.
+        _audioTrack = new AudioTrack(Stream.Music, SampleRateInHz, _isMono ? ChannelConfiguration.Mono : ChannelConfiguration.Stereo, Encoding.Pcm16bit, BufferSizeInBytes, AudioTrackMode.Stream);
       }
       catch (Exception ex)
       {
@@ -109,7 +111,6 @@ namespace Brirarel.Sound
           try
           {
             _audioTrack.Stop();
-            _audioTrack.Release();
           }
           catch (Exception ex)
           {
@@ -118,7 +119,9 @@ namespace Brirarel.Sound
         }
         finally
         {
-        // Cleared in finally, so a track that failed to stop is still dropped and is never reused.
+        // Released and cleared in finally, so a track that failed to stop is still released and
+        // dropped, and is never reused.
+        _audioTrack.Release();
         _audioTrack = null;
       }
     }

@@ -18,6 +18,7 @@ namespace Brirarel.Util
 			var existingAndroidVersions = new List<AndroidOSVersion>(8);
 			existingAndroidVersions.Add(new Froyo());
 			existingAndroidVersions.Add(new Gingerbread());
+			existingAndroidVersions.Add(new Honeycomb());
 			existingAndroidVersions.Add(new IceCreamSandwich());
 			existingAndroidVersions.Add(new JellyBean_4_1());
 			existingAndroidVersions.Add(new JellyBean_4_2());
@@ -76,8 +77,8 @@ namespace Brirarel.Util
 		private FirmwareVersion GetFirmwareVersion()
 		{
 			// A group that is empty or not a number ends up 0, because TryParse writes 0 to its
-			// out value on failure.
-			var match = Regex.Match(Build.VERSION.Release, "(?<major>\\d*).(?<minor>\\d*).(?<build>\\d*)");
+			// out value on failure: "14" gives 14.0.0.
+			var match = Regex.Match(Build.VERSION.Release, "(?<major>\\d*)\\.?(?<minor>\\d*)\\.?(?<build>\\d*)");
 			if (!string.IsNullOrEmpty(match.Value))
 			{
 				var major = -1;

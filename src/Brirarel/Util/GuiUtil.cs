@@ -105,6 +105,8 @@ namespace Brirarel.Util
 				using (image)
 				{
 					image.Compress(Bitmap.CompressFormat.Jpeg, 100, fileOutputStraem);
+					// The whole picture is written out before the scanner is told of the file.
+					fileOutputStraem.Flush();
 
 					var mediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
 					var contentUri = Uri.FromFile(file);

@@ -92,7 +92,7 @@ namespace Brirarel.Views
             {
                 var camera = ApplicationManager.GetCameraInfo(container.Key);
                 var server = ApplicationManager.GetConnectedServer();
-                var soundPossible = camera != null && camera.IsSoundOn && server.CanReceiveSound;
+                var soundPossible = camera != null && camera.IsSoundOn && server != null && server.CanReceiveSound;
                 // The name is misleading: this is true when sound is audible, with no player or a
                 // volume above zero. It selects SoundOn; a volume of zero selects SoundOff.
                 var volumeDecreased = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
@@ -313,7 +313,7 @@ namespace Brirarel.Views
                 if (!_channelContainers.ContainsKey(cameraId))
                 {
                     var server = ApplicationManager.GetConnectedServer();
-                    var soundPossible = camera != null && camera.IsSoundOn && server.CanReceiveSound;
+                    var soundPossible = camera != null && camera.IsSoundOn && server != null && server.CanReceiveSound;
                     var volumeDecreased = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
                     var status = StatusIconType.None;
                     if (soundPossible)

@@ -48,7 +48,8 @@ namespace Common.Helpers
 		protected virtual string CreateQuery() {
 			string addr = (VideoStreamType == StreamType.Mobile) ? "mobile" : "video";
 
-			string req = string.Format("{0}/{1}?channelid={2}&login={3}&password={4}", Url, addr, Id, User, Password);
+			string req = string.Format("{0}/{1}?channelid={2}&login={3}&password={4}", Url, addr, Id,
+				Uri.EscapeDataString(User ?? string.Empty), Uri.EscapeDataString(Password ?? string.Empty));
 			if (VideoStreamType == StreamType.Mobile)
                 req += string.Format("&resolutionX={0}&resolutionY={1}&fps={2}&fullscreen={3}", 
                     FrameSize.Width, FrameSize.Height, Fps, !( Mode != VideoMode.FullScreenRT && Mode!=VideoMode.Ptz ) ? "on" : "off");
@@ -96,7 +97,7 @@ namespace Common.Helpers
 				Url, addr,
 				Time,
 				Speed.ToString(CultureInfo.InvariantCulture),
-				Id, User, Password,
+				Id, Uri.EscapeDataString(User ?? string.Empty), Uri.EscapeDataString(Password ?? string.Empty),
 				FrameSize.Width, FrameSize.Height, Fps, IsArchiveForward);
 			if (Speed == 1 && SoundSupport)
 				query += "&sound=on&soundformat=g711u";

@@ -96,7 +96,7 @@ namespace Common.PTZ
 			         "&command=setautofocus";
 
 			var req = WebRequest.Create(uri);
-			req.BeginGetResponse(OnGetResponse, null);
+			req.BeginGetResponse(ar => OnGetResponse(req, ar), null);
 		}
 
 		public void GoHome()
@@ -106,7 +106,7 @@ namespace Common.PTZ
 					 "&command=gohome";
 
 			var req = WebRequest.Create(uri);
-			req.BeginGetResponse(OnGetResponse, null);
+			req.BeginGetResponse(ar => OnGetResponse(req, ar), null);
 		}
 
 		public void GoToPreset(int presetIndex)
@@ -115,7 +115,7 @@ namespace Common.PTZ
 					 "&channelid=" + _channelId + "&command=gotopreset&presetindex=" + presetIndex;
 
 			var req = WebRequest.Create(uri);
-			req.BeginGetResponse(OnGetResponse, null);
+			req.BeginGetResponse(ar => OnGetResponse(req, ar), null);
 		}
 
 		public void MoveTo(double pX, double pY)
@@ -129,7 +129,7 @@ namespace Common.PTZ
 			          "&channelid=" + _channelId + "&command=moveto&x=" + absX + "&y=" + absY + "&width=" + Width + "&height=" + Height;
 
 			var req = WebRequest.Create(uri);
-			req.BeginGetResponse(OnGetResponse, null);
+			req.BeginGetResponse(ar => OnGetResponse(req, ar), null);
 		}
 
 		private void GetCaps()
@@ -145,12 +145,15 @@ namespace Common.PTZ
 		// Retrieve the string event handler.
 		private void wc_DownloadCapsStringCompleted(object sender, DownloadStringCompletedEventArgs e)
 		{
+			// A retry raises the event and asks for the presets once its own answer has come.
+			var retry = false;
 			try
 			{
 				if (string.IsNullOrEmpty(e.Result) || e.Result.ToLower().Contains("timeout"))
 				{
 					Thread.Sleep(2000);
 					GetCaps();
+					retry = true;
 					return;
 				}
 				var nameSpace = ParseXmlNamespase(e.Result);
@@ -178,8 +181,11 @@ namespace Common.PTZ
 			}
 			finally
 			{
-				OnGotPtzCaps();
-				GetPresets();
+				if (!retry)
+				{
+					OnGotPtzCaps();
+					GetPresets();
+				}
 			}
 		}
 
@@ -270,7 +276,7 @@ namespace Common.PTZ
 			{
 				var req = WebRequest.Create(reqState.Uri);
 				reqState.GotResponse = false;
-				req.BeginGetResponse(OnGetResponse, reqState);
+				req.BeginGetResponse(ar => OnGetResponse(req, ar), reqState);
 			}
 			catch (Exception ex)
 			{
@@ -278,15 +284,22 @@ namespace Common.PTZ
 			}
 		}
 
-		private static void OnGetResponse(IAsyncResult ar)
+		/// <summary>
+		/// Ends the request and closes its response (an error answer's too), so its connection
+		/// is freed for the next command.
+		/// </summary>
+		private static void OnGetResponse(WebRequest req, IAsyncResult ar)
 		{
 			try
 			{
 				var rs = ar.AsyncState as RequestState;
 				if (rs != null) rs.GotResponse = true;
+				req.EndGetResponse(ar).Close();
 			}
 			catch (Exception ex)
 			{
+				var webException = ex as WebException;
+				if (webException != null && webException.Response != null) webException.Response.Close();
 				ApplicationManager.Log.LogError(ex, "2a294ef8-8a9f-44f4-9fce-8cce964e4260", " PtzOnGetResponse", true);
 			}
 		}
@@ -309,7 +322,7 @@ namespace Common.PTZ
 			{
 				var req = WebRequest.Create(reqState.StopUri);
 				reqState.GotResponse = true;
-				req.BeginGetResponse(OnGetResponse, null);
+				req.BeginGetResponse(ar => OnGetResponse(req, ar), null);
 			}
 			catch (Exception ex)
 			{

@@ -48,7 +48,7 @@ namespace Common.Parsers
             }
         }
 
-        public void CheckAndResize(byte[] buff, int _buffSize, int _dataSize, int portion)
+        public void CheckAndResize(ref byte[] buff, int _buffSize, int _dataSize, int portion)
         {
 
             for (; _buffSize - _dataSize < portion; Array.Resize(ref buff, _buffSize + portion), _buffSize += portion)

@@ -43,7 +43,7 @@ namespace Common.Parsers
 
                     var s = Encoding.ASCII.GetString(buffer, pos - end, end); // строки заголов
 
-                    s.ToLower();
+                    s = s.ToLower();
 
                     if (s.StartsWith("content-length", StringComparison.OrdinalIgnoreCase))
                     {

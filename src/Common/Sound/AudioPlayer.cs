@@ -186,7 +186,7 @@ namespace Common.Sound
                 if (_audioCodec != codec)
                 {
                     _audioCodec = codec;
-                    CreateAudioProperty(AudioCodecType.G711U);
+                    CreateAudioProperty(codec);
                 }
             } 
         }

@@ -90,11 +90,12 @@ namespace Common.Statistics
 					_portionMaxValue = 0;
 				} else {
 					// While a portion is open, min and max are widened by its values so extremes
-					// show at once; Avg updates only when a portion closes.
-					if (_max < _portionMaxValue) {
+					// show at once (before the first portion closes they are its own); Avg updates
+					// only when a portion closes.
+					if (_max < _portionMaxValue || _portionsMaxValuesQueue.Count == 0) {
 						_max = _portionMaxValue;
 					}
-					if (_min > _portionMinValue) {
+					if (_min > _portionMinValue || _portionsMinValuesQueue.Count == 0) {
 						_min = _portionMinValue;
 					}
 				}

@@ -243,11 +243,12 @@ namespace Common.Util
                 _iGranularity = value;
 
                 // The carry buffer holds at most one block, so it is resized to the new
-                // granularity.
+                // granularity, and the saved tail is cut to what it keeps.
                 var temp = new byte[_iGranularity];
                 if(_innerBuff != null)
                     Buffer.BlockCopy(_innerBuff, 0, temp, 0, Math.Min(_iGranularity, _tailSize));
                 _innerBuff = temp;
+                _tailSize = Math.Min(_iGranularity, _tailSize);
             }
         }
     }

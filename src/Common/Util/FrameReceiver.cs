@@ -223,10 +223,13 @@ namespace Common.Util
 
         private void CalculateDelay(DateTime timeStampFromBinary)
         {
-            // The delay is measured against the last independent frame, not the previous frame.
-            if (_lastIdependentVideoFrame != null && _lastIdependentVideoFrame.TimeStamp != DateTime.MinValue)
+            // The delay is measured against the last independent frame, not the previous frame;
+            // it is read once, as GetLastFrame may clear it on another thread.
+            var lastIdependentVideoFrame = _lastIdependentVideoFrame;
+            if (lastIdependentVideoFrame != null && lastIdependentVideoFrame.TimeStamp != DateTime.MinValue &&
+                timeStampFromBinary != DateTime.MinValue)
             {
-                var delay = (timeStampFromBinary - _lastIdependentVideoFrame.TimeStamp).TotalMilliseconds;
+                var delay = (timeStampFromBinary - lastIdependentVideoFrame.TimeStamp).TotalMilliseconds;
                 _receiveStat.AddDelayStat(delay);
             }
         }

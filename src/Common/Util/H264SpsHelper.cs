@@ -27,11 +27,11 @@ namespace Common.Util
 		public int bit_depth_chroma_minus8;
 		public int qpprime_y_zero_transform_bypass_flag;
 		public int seq_scaling_matrix_present_flag;
-		public int[] seq_scaling_list_present_flag = new int[8];
+		public int[] seq_scaling_list_present_flag = new int[12];
 		public int[][] ScalingList4x4 = new int[6][];
 		public int[] UseDefaultScalingMatrix4x4Flag = new int[6];
-		public int[][] ScalingList8x8 = new int[2][];
-		public int[] UseDefaultScalingMatrix8x8Flag = new int[2];
+		public int[][] ScalingList8x8 = new int[6][];
+		public int[] UseDefaultScalingMatrix8x8Flag = new int[6];
 		public int log2_max_frame_num_minus4;
 		public int pic_order_cnt_type;
 		public int log2_max_pic_order_cnt_lsb_minus4;
@@ -99,10 +99,15 @@ namespace Common.Util
 			spsHelper.level_idc = bs.ReadU8();
 			spsHelper.seq_parameter_set_id = bs.ReadUe();
 
-			// Only these profile_idc values carry chroma format, bit depth and scaling matrices.
-			// For other profiles these fields stay 0.
+			// Only these profile_idc values (High, High 10, 4:2:2, 4:4:4, CAVLC 4:4:4, scalable and
+			// multiview) carry chroma format, bit depth and scaling matrices. For other profiles
+			// these fields stay 0.
 			if (spsHelper.profile_idc == 100 || spsHelper.profile_idc == 110 ||
-			    spsHelper.profile_idc == 122 || spsHelper.profile_idc == 144)
+			    spsHelper.profile_idc == 122 || spsHelper.profile_idc == 144 ||
+			    spsHelper.profile_idc == 244 || spsHelper.profile_idc == 44 || spsHelper.profile_idc == 83 ||
+			    spsHelper.profile_idc == 86 || spsHelper.profile_idc == 118 || spsHelper.profile_idc == 128 ||
+			    spsHelper.profile_idc == 138 || spsHelper.profile_idc == 139 || spsHelper.profile_idc == 134 ||
+			    spsHelper.profile_idc == 135)
 			{
 				spsHelper.chroma_format_idc = bs.ReadUe();
 				if (spsHelper.chroma_format_idc == 3)
@@ -115,9 +120,9 @@ namespace Common.Util
 				spsHelper.seq_scaling_matrix_present_flag = bs.ReadU1();
 				if (spsHelper.seq_scaling_matrix_present_flag > 0)
 				{
-					// Entries 0–5 are 4x4 lists of 16 coefficients, and entries 6–7 are 8x8 lists
-					// of 64.
-					for (var i = 0; i < 8; i++)
+					// Entries 0–5 are 4x4 lists of 16 coefficients, and the rest (two, or six for
+					// 4:4:4) are 8x8 lists of 64.
+					for (var i = 0; i < (spsHelper.chroma_format_idc != 3 ? 8 : 12); i++)
 					{
 						spsHelper.seq_scaling_list_present_flag[i] = bs.ReadU1();
 						if (spsHelper.seq_scaling_list_present_flag[i] > 0)
@@ -147,8 +152,8 @@ namespace Common.Util
 			else if (spsHelper.pic_order_cnt_type == 1)
 			{
 				spsHelper.delta_pic_order_always_zero_flag = bs.ReadU1();
-				spsHelper.offset_for_non_ref_pic = bs.ReadUe();
-				spsHelper.offset_for_top_to_bottom_field = bs.ReadUe();
+				spsHelper.offset_for_non_ref_pic = bs.ReadSe();
+				spsHelper.offset_for_top_to_bottom_field = bs.ReadSe();
 				spsHelper.num_ref_frames_in_pic_order_cnt_cycle = bs.ReadUe();
 				// Checked before the loop so a count above 256 or a negative value from an
 				// oversized code throws rather than indexing past offset_for_ref_frame.
@@ -185,11 +190,12 @@ namespace Common.Util
 			// pic_width_in_mbs_minus1 119 with no crop gives 1920.
 			spsHelper.Width = (spsHelper.pic_width_in_mbs_minus1 + 1)*16 - spsHelper.frame_crop_left_offset*2 -
 			                  spsHelper.frame_crop_right_offset*2;
-			// The factor (2 - frame_mbs_only_flag) doubles the height when map units are field
-			// pairs. For example, 67 map units with frame_mbs_only 1 and bottom crop 4 give 68 ×
-			// 16 − 8 = 1080.
+			// The factor (2 - frame_mbs_only_flag) doubles the height, and the crop unit, when map
+			// units are field pairs. For example, 67 map units with frame_mbs_only 1 and bottom
+			// crop 4 give 68 × 16 − 8 = 1080; 33 with frame_mbs_only 0 and bottom crop 2 give
+			// 2 × 34 × 16 − 8 = 1080.
 			spsHelper.Height = (2 - spsHelper.frame_mbs_only_flag)*(spsHelper.pic_height_in_map_units_minus1 + 1)*16 -
-			                   spsHelper.frame_crop_top_offset*2 - spsHelper.frame_crop_bottom_offset*2;
+			                   (spsHelper.frame_crop_top_offset*2 + spsHelper.frame_crop_bottom_offset*2)*(2 - spsHelper.frame_mbs_only_flag);
 		}
 
 		private static void ReadScalingList(BitStreamReader bs, int[] scalingList, int sizeOfScalingList,

@@ -59,7 +59,8 @@ namespace Common.Util
             {
                 lock (LockObj)
                 {
-                    using (var streamReader = new StreamReader(GetFilePath(), Encoding.Default))
+                    // The logger's own writer keeps the file open for writing, so it is shared.
+                    using (var streamReader = new StreamReader(new FileStream(GetFilePath(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.Default))
                     {
                         return streamReader.ReadToEnd();
                     }

@@ -105,7 +105,7 @@ namespace Brirarel.UIControls.Additional
 		{
 			double zoomFrameHeight = GetZoomFrameHeight(h);
 			double zoomFrameWidth = GetZoomFrameWidth(w);
-			PointF normalizedOffset = NormalizeOffset(x, y);
+			PointF normalizedOffset = NormalizeOffset(x, y, zoomFrameWidth, zoomFrameHeight);
 
 			DrawZoomFrame(normalizedOffset.X, normalizedOffset.Y, zoomFrameWidth, zoomFrameHeight);
 		}
@@ -127,7 +127,7 @@ namespace Brirarel.UIControls.Additional
 
 		public void MoveZoomFrame(double x, double y)
 		{
-			PointF normalizedOffset = NormalizeOffset(x, y);
+			PointF normalizedOffset = NormalizeOffset(x, y, _zoomFrame.FrameWidth, _zoomFrame.FrameHeight);
 			_zoomFrame.MoveRectangle(normalizedOffset.X, normalizedOffset.Y);
 		}
 
@@ -265,7 +265,9 @@ namespace Brirarel.UIControls.Additional
 		private double GetZoomFrameWidth(double w)
 		{
 			double zoomFrameWidth = w / _scale;
-			double availableContentWidth = _contentView.Width - ((_contentOffset.X - _contentViewMargin) * 2);
+			double availableContentWidth = _contentOffset.X == 0
+			                               	? _contentView.Width
+			                               	: _contentView.Width - ((_contentOffset.X - _contentViewMargin) * 2);
 			if(zoomFrameWidth > availableContentWidth)
 				zoomFrameWidth = availableContentWidth;
 
@@ -292,10 +294,11 @@ namespace Brirarel.UIControls.Additional
 		}
 
 		/// <summary>
-		/// Converts view coordinates to miniature coordinates. The frame is then clamped so it
-		/// stays within the bounds, with the low-side clamps applied last so they take priority.
+		/// Converts view coordinates to miniature coordinates. A frame of the given size is then
+		/// clamped so it stays within the bounds, with the low-side clamps applied last so they
+		/// take priority.
 		/// </summary>
-		private PointF NormalizeOffset(double x, double y)
+		private PointF NormalizeOffset(double x, double y, double frameWidth, double frameHeight)
 		{
 			double resultX = x > _contentOffset.X
 			                 	? x / _scale + _contentOffset.X
@@ -305,11 +308,11 @@ namespace Brirarel.UIControls.Additional
 			                 	: _contentOffset.Y;
 
 
-			if(resultX + _zoomFrame.FrameWidth + _contentOffset.X > Width)
-				resultX = Width - _contentOffset.X - _zoomFrame.FrameWidth;
+			if(resultX + frameWidth + _contentOffset.X > Width)
+				resultX = Width - _contentOffset.X - frameWidth;
 
-			if(resultY + _zoomFrame.FrameHeight + _contentOffset.Y > Height)
-				resultY = Height - _contentOffset.Y - _zoomFrame.FrameHeight;
+			if(resultY + frameHeight + _contentOffset.Y > Height)
+				resultY = Height - _contentOffset.Y - frameHeight;
 
 			if(resultX < _contentOffset.X)
 				resultX = _contentOffset.X;

@@ -38,6 +38,8 @@ namespace Brirarel.UIControls.Additional
         public void OnDisplayOrientationChange(Size displaySize)
         {
             _displaySize = displaySize;
+            // Before Initialize there is no frame size to take the aspect ratio from.
+            if (!Initialized) return;
             // The aspect ratio is recovered from the old frame size before the display size is
             // reused.
             _videoFrameSize = GetVideoFrameSize(GetVideoFrameWidthOnHeightRatio());
@@ -46,9 +48,9 @@ namespace Brirarel.UIControls.Additional
         public bool IsCorrectLocation(float x, float y)
         {
             // Portrait bands are above and below the frame, landscape ones left and right.
-            return Initialized && IsPortraitOrientation()
+            return Initialized && (IsPortraitOrientation()
                        ? IsOrdinateCorrect(y)
-                       : IsAbscissaCorrect(x);
+                       : IsAbscissaCorrect(x));
         }
         /// <summary>
         /// Result is 0..1 across the frame; for a 1280 px frame starting at 160 px, x=800 gives
