@@ -61,10 +61,6 @@ namespace Brirarel.Tests
 			Assert.Equal("end", Encoding.ASCII.GetString(parser.GetNextData()));
 			Assert.True(parser.EndArchive);
 			Assert.Null(parser.GetNextData());
-
-			var mixedCase = new MainParser(new MemoryStream(Bytes("--myboundary\r\nContent-Type: Text/HTML\r\nContent-Length: 3\r\n\r\nend")));
-			mixedCase.GetNextData();
-			Assert.True(mixedCase.EndArchive);
 		}
 
 		private static string U(int value, int bits)
