@@ -279,12 +279,12 @@ namespace Common.Util
 			if (nalHRDParamsPresent > 0)
 				vuiParams.nalHRDParams = readHRDParameters(bs);
 
-			var vclHRDParamsPresentavcP = bs.ReadU1();
-			if (vclHRDParamsPresentavcP > 0)
+			var vclHRDParamsPresent = bs.ReadU1();
+			if (vclHRDParamsPresent > 0)
 				vuiParams.vclHRDParams = readHRDParameters(bs);
 
 			// low_delay_hrd_flag is present only when at least one HRD set was sent.
-			if (nalHRDParamsPresent > 0 || vclHRDParamsPresentavcP > 0)
+			if (nalHRDParamsPresent > 0 || vclHRDParamsPresent > 0)
 			{
 				vuiParams.low_delay_hrd_flag = bs.ReadU1();
 			}
