@@ -463,13 +463,13 @@ namespace Common.Util
 		/// </summary>
 		public int ReadSe()
 		{
-			int leadingZerosCount = ReadUe();
+			int codeNum = ReadUe();
 			//Fast pow(-1, x)
-			int pow = ((leadingZerosCount & 1) << 1) - 1;
+			int pow = ((codeNum & 1) << 1) - 1;
 
-			leadingZerosCount = (leadingZerosCount >> 1) + (leadingZerosCount & 1);
-			leadingZerosCount *= pow;
-			return leadingZerosCount; // (-1) ^ (k + 1) * Ceil(k / 2)
+			codeNum = (codeNum >> 1) + (codeNum & 1);
+			codeNum *= pow;
+			return codeNum; // (-1) ^ (k + 1) * Ceil(k / 2)
 		}
 	}
 }
