@@ -49,13 +49,13 @@ namespace Common.Util
 		/// <summary>
 		///     Method for obtaining the type NAL unit in the incoming byte.
 		/// </summary>
-		/// <param name="byteСontainingTypeOfNalUnit">Byte of contained type NAL unit.</param>
+		/// <param name="byteContainingTypeOfNalUnit">Byte of contained type NAL unit.</param>
 		/// <returns>Type NAL unit.</returns>
-		public static NalUnitType GetNalUnitType(byte byteСontainingTypeOfNalUnit)
+		public static NalUnitType GetNalUnitType(byte byteContainingTypeOfNalUnit)
 		{
 			// The low five bits of the NAL header byte are nal_unit_type. 1 (non-IDR slice) and 5
 			// (IDR slice) both map to Frame, and 6 (SEI) maps to Text.
-			switch (byteСontainingTypeOfNalUnit & 0x1F)
+			switch (byteContainingTypeOfNalUnit & 0x1F)
 			{
 				case 1:
 				case 5:
