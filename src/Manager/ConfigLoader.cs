@@ -90,7 +90,7 @@ namespace Manager
 				{
 					var id = Guid.Parse(Attr(e, "id"));
 					server.AddNoteToServersNameDict(id, Attr(e, "name"));
-					server.AddNoteToServersArrdessDict(id, Attr(e, "address"));
+					server.AddNoteToServersAddressDict(id, Attr(e, "address"));
 				}
 				foreach (var e in root.Elements("Camera"))
 				{

@@ -53,7 +53,7 @@ namespace Manager
 			get { return _serversArrdessDict ?? (_serversArrdessDict = new Dictionary<Guid, string>()); }
 		}
 
-		public void AddNoteToServersArrdessDict(Guid serverId, string url)
+		public void AddNoteToServersAddressDict(Guid serverId, string url)
 		{
 			// Writes the field directly, so it throws if the field is null and ServersAddressDict
 			// has not been read yet; duplicate ids also throw.
