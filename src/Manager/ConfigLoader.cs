@@ -109,7 +109,7 @@ namespace Manager
 						AlternativeStreamRotationMode = (RotationMode)Enum.Parse(typeof(RotationMode), Attr(e, "alternativeRotation"))
 					});
 				}
-				server.SetVerserVersion(new Version(Attr(root, "version")));
+				server.SetServerVersion(new Version(Attr(root, "version")));
 			}
 			catch (Exception ex)
 			{

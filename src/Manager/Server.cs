@@ -60,7 +60,7 @@ namespace Manager
 			_serversArrdessDict.Add(serverId, url);
 		}
 
-		public void SetVerserVersion(Version ver)
+		public void SetServerVersion(Version ver)
 		{
 			VersionOfServer = ver;
 		}
