@@ -87,7 +87,7 @@ namespace Common.Sound
         /// <summary>
         /// The slicer takes BufferSizeInBytes as its portion size when it is created, so later
         /// changes to BufferSizeInBytes only apply to a new slicer. This must run before
-        /// EnqeueueAudioData, which uses SoundSlicer without a null check.
+        /// EnqueueAudioData, which uses SoundSlicer without a null check.
         /// </summary>
         protected virtual void CreateSoundSlicer(int maxQueueSize)
         {
@@ -96,7 +96,7 @@ namespace Common.Sound
 
         public abstract void SetVolume(float value);
 
-        public void EnqeueueAudioData(RawFrame data, AudioCodecType codec)
+        public void EnqueueAudioData(RawFrame data, AudioCodecType codec)
         {
             // Codec parameters are settled before any data is queued. Trimming comes before
             // SendSound, so the portions about to be added are never among those dropped.
@@ -118,7 +118,7 @@ namespace Common.Sound
                 // With NeedData true, playback waits again until CountBuffersAfterCanStartPlaying
                 // portions are queued.
                 NeedData = true;
-                // Resetting to None makes the next EnqeueueAudioData see a codec change and call
+                // Resetting to None makes the next EnqueueAudioData see a codec change and call
                 // CreateAudioProperty again.
                 _audioCodec = AudioCodecType.None;
                 if (SoundSlicer != null)

@@ -181,7 +181,7 @@ namespace Common.Util
             {
                 var rawAudioFrame = _audioFrameQueue.Dequeue();
                 if(rawAudioFrame != null)
-                    ApplicationManager.Player.EnqeueueAudioData(rawAudioFrame, AudioCodecType.G711U);
+                    ApplicationManager.Player.EnqueueAudioData(rawAudioFrame, AudioCodecType.G711U);
                 else
                     Thread.Sleep(5);
                 // When the player falls behind and the queue fills up, all queued audio is dropped
