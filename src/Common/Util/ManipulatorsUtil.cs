@@ -11,14 +11,14 @@ namespace Common.Util
     public class ManipulatorsUtil
     {
         private readonly bool _stepParams;
-        private readonly bool _supportDiaronal;
+        private readonly bool _supportDiagonal;
         private readonly ManipulatorType _manipulatorType;
 
         public ManipulatorsUtil(ManipulatorType type, bool stepParams, bool supportDiagonal)
         {
             _manipulatorType = type;
             _stepParams = stepParams;
-            _supportDiaronal = supportDiagonal;
+            _supportDiagonal = supportDiagonal;
         }
 
         public bool IsStepParams()
@@ -58,14 +58,14 @@ namespace Common.Util
             var angle = Math.Atan(offset.Y / offset.X);
             // With diagonals the circle splits into eight 45-degree sectors; without them, into
             // four 90-degree ones.
-            double fromCenterToCornerAngle = _supportDiaronal ? Math.PI * 3 / 8 : Math.PI / 4;
+            double fromCenterToCornerAngle = _supportDiagonal ? Math.PI * 3 / 8 : Math.PI / 4;
 
             if (fromCenterToCornerAngle < Math.Abs(angle))
             {
                 offset.X = 0;
                 offset.Y = 50 * Math.Sign(offset.Y);
             }
-            else if (Math.PI / 8 < Math.Abs(angle) && _supportDiaronal)
+            else if (Math.PI / 8 < Math.Abs(angle) && _supportDiagonal)
             {
                 offset.X = 50 * Math.Sign(offset.X);
                 // In screen coordinates Y grows downward, so the sign of the angle gives the
@@ -87,7 +87,7 @@ namespace Common.Util
             offset.X = Interpolation(offset.X, maxOffset);
             offset.Y = Interpolation(offset.Y, maxOffset);
 
-            if (!_supportDiaronal)
+            if (!_supportDiagonal)
             {
                 // Without diagonal support only the larger axis is kept; on a tie the X value is
                 // dropped.
