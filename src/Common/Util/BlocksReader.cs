@@ -188,13 +188,13 @@ namespace Common.Util
 
                     // Bytes the input must supply to finish the block that started with the tail;
                     // with tail 3 and granularity 4 this is 1.
-                    int tbz = _iGranularity - _tailSize;
+                    int fillSize = _iGranularity - _tailSize;
 
-                    Buffer.BlockCopy(buffer, offset, _finalBuff, _tailSize, tbz);
+                    Buffer.BlockCopy(buffer, offset, _finalBuff, _tailSize, fillSize);
 
                     _tailSize = 0;
 
-                    offset += tbz;
+                    offset += fillSize;
 
                     result[i] = new ByteDataChunk(_finalBuff, 0, _iGranularity);
                 }
