@@ -156,7 +156,7 @@ namespace Common.Util
 			{
 				// deltaK = (L - age) / L. Young frames give a positive value and slow release;
 				// frames older than L give a negative value and speed it up.
-				var deltaK = ((double)_bufferLengthMs - pendingTime) / (double)_bufferLengthMs; // -1 (F < 0; reset) .. 1 (F = _bufferLengthMs)
+				var deltaK = (_bufferLengthMs - pendingTime) / _bufferLengthMs; // -1 (F < 0; reset) .. 1 (F = _bufferLengthMs)
 				// Lagging is weighted harder than leading. E.g. L = 1000, age 1500: deltaK = -0.5
 				// * 2 = -1, factor clamps to 0.3; age 500: 0.5 * 0.7 = 0.35, factor 1.35.
 				deltaK *= (deltaK > 0 ? 0.7 : 2); // увеличиваем штраф за -F и уменьшаем за +F
