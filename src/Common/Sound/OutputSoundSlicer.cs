@@ -31,8 +31,7 @@ namespace Common.Sound
         {
             byte[] decoded;
             g711audio.MuLawDecoder.MuLawDecode(inputAudioData, out decoded);
-            var leftChannel = new ByteDataChunk(decoded);
-            return leftChannel;
+            return new ByteDataChunk(decoded);
         }
 
         public void SendSound(RawFrame frame, bool preDecodeData)
