@@ -21,7 +21,7 @@ namespace Common.Util
         {
             // The type byte follows the 4-byte start marker, so units shorter than 5 bytes get the
             // type Unknow.
-            var nalType = buffer != null && len >= 5 ? H264Helper.GetNalUnitType(buffer[off + 4]) : NalUnitType.Unknow;
+            var nalType = buffer != null && len >= 5 ? H264Helper.GetNalUnitType(buffer[off + _markerSize]) : NalUnitType.Unknow;
             NalUnits.Add(new H264NalUnit(nalType, new ByteDataChunk(buffer, off, len), TimeStamp));
         }
     }
