@@ -278,7 +278,7 @@ namespace Common.Util
             _frameDelayStatictics.Add(delay);
         }
 
-        public double GetAvgFrameSizeBytes()
+        public double GetAvgFrameSizeMegabits()
         {
             return _frameSizeStatictics.IsStatisticsActual(5000) ? _frameSizeStatictics.Avg : 0;
         }
@@ -291,7 +291,7 @@ namespace Common.Util
                 stat += "Network(ms) " + _frameReceiveStatictics.Min.ToString("00") +
                         " /" + _frameReceiveStatictics.Avg.ToString("000") +
                         " /" + _frameReceiveStatictics.Max.ToString("000") + Environment.NewLine;
-                var frameSize = GetAvgFrameSizeBytes();
+                var frameSize = GetAvgFrameSizeMegabits();
                 if (frameSize > 0)
                     stat += "Bitrate(Mb/s) " + (frameSize*(1000.0/_frameReceiveStatictics.Avg)).ToString("0.0");
             }
