@@ -34,7 +34,7 @@ namespace Manager
 		public List<Camera> ActiveChannels = new List<Camera>();
 		public List<UserView> Views = new List<UserView>();
 		public Dictionary<Guid, string> ServersDict = new Dictionary<Guid, string>();
-		Dictionary<Guid, string> _serversArrdessDict = new Dictionary<Guid, string>();
+		Dictionary<Guid, string> _serversAddressDict = new Dictionary<Guid, string>();
 		public Resolution LowResolution = new Resolution(120, 90);
 		public Resolution MiddleResolution = new Resolution(240, 180);
 		public Resolution HighResolution = new Resolution(1280, 720);
@@ -50,14 +50,14 @@ namespace Manager
 		public Dictionary<Guid, string> ServersAddressDict
 		{
 			// Recreated lazily because a deserialized instance can leave this field null.
-			get { return _serversArrdessDict ?? (_serversArrdessDict = new Dictionary<Guid, string>()); }
+			get { return _serversAddressDict ?? (_serversAddressDict = new Dictionary<Guid, string>()); }
 		}
 
 		public void AddNoteToServersAddressDict(Guid serverId, string url)
 		{
 			// Writes the field directly, so it throws if the field is null and ServersAddressDict
 			// has not been read yet; duplicate ids also throw.
-			_serversArrdessDict.Add(serverId, url);
+			_serversAddressDict.Add(serverId, url);
 		}
 
 		public void SetServerVersion(Version ver)
