@@ -71,13 +71,13 @@ namespace Brirarel.Util
 			{
 				// In mjpeg mode the limit is the shorter side divided by 1.33, e.g. 720 px gives
 				// about 541, later checked against a minimum of 80.
-				_zoomLimeter = width > height ? height / (double)1.33 : width / (double)1.33;
+				_zoomLimeter = width > height ? height / 1.33 : width / 1.33;
 				return;
 			}
 
 			// Otherwise the limit is the longer side divided by 10000, e.g. 1920 gives 0.192, the
 			// smallest coefficient allowed.
-			_zoomLimeter = width > height ? width / (double)10000 : height / (double)10000;
+			_zoomLimeter = width > height ? width / 10000d : height / 10000d;
 		}
 
 		public double GetZoomKf()

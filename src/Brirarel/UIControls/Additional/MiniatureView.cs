@@ -147,7 +147,7 @@ namespace Brirarel.UIControls.Additional
 			float x = parentWidth > parentHeight ? parentWidth / 4f : parentHeight / 4f;
 			float y = parentHeight > parentWidth ? parentWidth / 4f : parentHeight / 4f;
 
-			_miniatureSize = new SizeF((float)x, (float)y);
+			_miniatureSize = new SizeF(x, y);
 			_scale = parentWidth / x;
 		}
 
