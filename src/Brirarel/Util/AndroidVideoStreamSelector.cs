@@ -184,22 +184,22 @@ namespace Brirarel.Util
 		/// <summary>
 		/// Build is ignored by equality and by the comparison operators: 4.1.0 equals 4.1.5.
 		/// </summary>
-		public static bool IsEquals(FirmwareVersion ver1, FirmwareVersion ver2)
+		public static bool IsEquals(FirmwareVersion left, FirmwareVersion right)
 		{
-			return ver1.Major == ver2.Major && ver1.Minor == ver2.Minor;
+			return left.Major == right.Major && left.Minor == right.Minor;
 		}
 
 
-		public static bool operator >(FirmwareVersion ver1, FirmwareVersion ver2)
+		public static bool operator >(FirmwareVersion left, FirmwareVersion right)
 		{
 			// Compares by major version first, then by minor version. For example, 4.4 > 4.1 and
 			// 3.9 < 4.0.
-			return ver1.Major == ver2.Major ? ver1.Minor > ver2.Minor : ver1.Major > ver2.Major;
+			return left.Major == right.Major ? left.Minor > right.Minor : left.Major > right.Major;
 		}
 
-		public static bool operator <(FirmwareVersion ver1, FirmwareVersion ver2)
+		public static bool operator <(FirmwareVersion left, FirmwareVersion right)
 		{
-			return ver1.Major == ver2.Major ? ver1.Minor < ver2.Minor : ver1.Major < ver2.Major;
+			return left.Major == right.Major ? left.Minor < right.Minor : left.Major < right.Major;
 		}
 
 	}
