@@ -158,15 +158,15 @@ namespace Brirarel.UIControls.Additional
             // Uses the miniature's zoom factor, which DrawScalingFrameOnMiniature must update
             // first.
             var koef = _miniature.ZoomKf;
-            var visWeight = (int) (_visualizerHeight*koef);
+            var visHeight = (int) (_visualizerHeight*koef);
             var visWidth = (int) (_visualizerWidth*koef);
             var frameLocation = _miniature.GetFrameLocation();
             // When wider than the screen, the miniature frame position sets the offset; otherwise
             // it is centred.
             var leftMagrin = visWidth > Width ? -(int) (frameLocation.X * koef) : (int) ((Width - visWidth)/2d);
-            var topMargin = visWeight > Height ? -(int) (frameLocation.Y * koef) : (int) ((Height - visWeight)/2d);
+            var topMargin = visHeight > Height ? -(int) (frameLocation.Y * koef) : (int) ((Height - visHeight)/2d);
             _layoutParameters.Width = visWidth;
-            _layoutParameters.Height = visWeight;
+            _layoutParameters.Height = visHeight;
             var offset = NormalizeOffset(leftMagrin, topMargin);
             _layoutParameters.LeftMargin = offset.X;
             _layoutParameters.TopMargin = offset.Y;
