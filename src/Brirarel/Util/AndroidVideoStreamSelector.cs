@@ -30,8 +30,8 @@ namespace Brirarel.Util
 		{
 			try
 			{
-				int mci = MediaCodecList.CodecCount;
-				for(int i = 0; i < mci; i++)
+				int codecCount = MediaCodecList.CodecCount;
+				for(int i = 0; i < codecCount; i++)
 				{
 					MediaCodecInfo mc = MediaCodecList.GetCodecInfoAt(i);
 					if(mc.IsEncoder)
