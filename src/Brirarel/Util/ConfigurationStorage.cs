@@ -132,7 +132,7 @@ namespace Brirarel.Util
 
                         lock (Manager.ApplicationManager.LockObj)
                         {
-                            var server = Manager.ApplicationManager.Servers.Find(serv1 => serv1.FindServ == servId);
+                            var server = Manager.ApplicationManager.Servers.Find(s => s.FindServ == servId);
                             if (server != null)
                             {
                                 server.Views.Clear();
