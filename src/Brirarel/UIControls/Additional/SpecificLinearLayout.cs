@@ -16,11 +16,11 @@ namespace Brirarel.UIControls.Additional
             switch (parentOrientatin)
             {
                 case Orientation.Horizontal:
-                    height = -1;
+                    height = LayoutParams.MatchParent;
                     width = 0;
                     break;
                 case Orientation.Vertical:
-                    width = -1;
+                    width = LayoutParams.MatchParent;
                     height = 0;
                     break;
             }

@@ -13,7 +13,7 @@ namespace Brirarel.UIControls.Additional
         public StatusIcon(Context context, StatusIconType icon, bool miniGrid) : base(context)
         {
             _bigIcon = Resources.DisplayMetrics.WidthPixels + Resources.DisplayMetrics.HeightPixels > 1500 && miniGrid;
-            LayoutParameters = new FrameLayout.LayoutParams(-2, -2, GravityFlags.Bottom | GravityFlags.Left);
+            LayoutParameters = new FrameLayout.LayoutParams(FrameLayout.LayoutParams.WrapContent, FrameLayout.LayoutParams.WrapContent, GravityFlags.Bottom | GravityFlags.Left);
 
             int icoImageResource = GetIconImageResource(icon);
             SetImageResource(icoImageResource);

@@ -32,10 +32,10 @@ namespace Brirarel.UIControls.Containers
         {
             _grids = grids;
             _context = context;
-            LayoutParameters = new ViewGroup.LayoutParams(-1, -2);
+            LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             SetBackgroundResource(Resource.Drawable.color_base);
 
-            _buttonsLayout = new LinearLayout(_context) { LayoutParameters = new ViewGroup.LayoutParams(-1, -1), Orientation = Orientation.Horizontal };
+            _buttonsLayout = new LinearLayout(_context) { LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent), Orientation = Orientation.Horizontal };
 
             AddView(CreateBackBtn(onBackPressed));
             AddView(_buttonsLayout);
@@ -97,13 +97,13 @@ namespace Brirarel.UIControls.Containers
         {
             var panelBtnLayout = new LinearLayout(_context)
             {
-                LayoutParameters = new LayoutParams(-1, -1, 1)
+                LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent, 1)
             };
             panelBtnLayout.SetGravity(GravityFlags.CenterVertical | GravityFlags.CenterHorizontal);
 
             var panelButton = new ImageButton(_context)
             {
-                LayoutParameters = new ViewGroup.LayoutParams(-1, -1)
+                LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent)
             };
 
             panelButton.SetBackgroundResource(Resource.Drawable.btnpanel);

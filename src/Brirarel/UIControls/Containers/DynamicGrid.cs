@@ -53,7 +53,7 @@ namespace Brirarel.UIControls.Containers
         {
             RemoveAllViews();
             Orientation = isPortrOrient ? Orientation.Vertical : Orientation.Horizontal;
-            LayoutParameters = new LayoutParams(-1, -1);
+            LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
 
             Cells = new SpecificLinearLayout[GridTypesHelper.TypeCapacity(gridType)];
             

@@ -37,7 +37,7 @@ namespace Brirarel.UIControls.Containers
         public MultiPictureChannelContainer(Context c, String camName, Tuple<bool, bool> borders, bool isEmpty, VideoViewCreationOptions options) : base(c)
         {
             Orientation = Orientation.Vertical;
-            LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
             CreateBorder(borders);
             TextView title = CreateTitle(c, camName);
@@ -131,7 +131,7 @@ namespace Brirarel.UIControls.Containers
                 TextSize = 12,
                 Text = camName,
                 Gravity = GravityFlags.Center,
-                LayoutParameters = new ViewGroup.LayoutParams(-1, -2)
+                LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
             };
             title.SetTextColor(Color.White);
             title.SetMaxLines(1);

@@ -201,7 +201,7 @@ namespace Brirarel.UIControls.Containers
 
         private void SetContainersParams()
         {
-            LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             SetBackgroundColor(Android.Graphics.Color.Black);
         }
 

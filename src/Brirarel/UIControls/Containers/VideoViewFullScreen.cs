@@ -20,7 +20,7 @@ namespace Brirarel.UIControls.Containers
         {
             var zoomControls = new ZoomControls(c)
                                    {
-                                       LayoutParameters = new LayoutParams(-2, -2, GravityFlags.Right | GravityFlags.Bottom)
+                                       LayoutParameters = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent, GravityFlags.Right | GravityFlags.Bottom)
                                                               {
                                                                   BottomMargin = (int) 
                                                                                  TypedValue.ApplyDimension(ComplexUnitType.Dip, 40, 
