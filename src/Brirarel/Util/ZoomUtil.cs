@@ -136,9 +136,8 @@ namespace Brirarel.Util
 				return null;
 
 			CalcStepZoomInKoef();
-			Bitmap zoomBmp = GetScalingBitmap(sourceBitmap);
 
-			return zoomBmp;
+			return GetScalingBitmap(sourceBitmap);
 		}
 
 		public Bitmap PictureZoomOut(Bitmap sourceBitmap)
@@ -151,8 +150,7 @@ namespace Brirarel.Util
 			// Returns null at full zoom so the caller can show the original frame.
 			if (_zoomKf != 1)
 			{
-				Bitmap zoomBmp = GetScalingBitmap(sourceBitmap);
-				return zoomBmp;
+				return GetScalingBitmap(sourceBitmap);
 			}
 			return null;
 		}

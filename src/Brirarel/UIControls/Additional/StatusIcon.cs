@@ -15,14 +15,12 @@ namespace Brirarel.UIControls.Additional
             _bigIcon = Resources.DisplayMetrics.WidthPixels + Resources.DisplayMetrics.HeightPixels > 1500 && miniGrid;
             LayoutParameters = new FrameLayout.LayoutParams(FrameLayout.LayoutParams.WrapContent, FrameLayout.LayoutParams.WrapContent, GravityFlags.Bottom | GravityFlags.Left);
 
-            int icoImageResource = GetIconImageResource(icon);
-            SetImageResource(icoImageResource);
+            SetImageResource(GetIconImageResource(icon));
         }
 
         public void UpdateStatusIcon(StatusIconType icon)
         {
-            int icoImageResource = GetIconImageResource(icon);
-            SetImageResource(icoImageResource);
+            SetImageResource(GetIconImageResource(icon));
         }
 
         private int GetIconImageResource(StatusIconType icon)

@@ -18,7 +18,7 @@ namespace Brirarel.UIControls.Containers
         public VideoViewFullScreen(Context c, RunOnUiThread runOnUiThread, bool isPortraitOrient, bool debugMode)
             : base(c, new VideoViewCreationOptions(false, runOnUiThread, SaveProportionsMode.Save, debugMode, isPortraitOrient, true))
         {
-            var zoomControls = new ZoomControls(c)
+            _zoomControls = new ZoomControls(c)
                                    {
                                        LayoutParameters = new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent, GravityFlags.Right | GravityFlags.Bottom)
                                                               {
@@ -28,7 +28,6 @@ namespace Brirarel.UIControls.Containers
                                                               },
                                        Visibility = ViewStates.Invisible
                                    };
-            _zoomControls = zoomControls;
         }
 
         public override void Initialize()

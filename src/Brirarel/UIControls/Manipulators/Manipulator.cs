@@ -56,10 +56,9 @@ namespace Brirarel.UIControls.Manipulators
         public void Clear()
         {
             var tempTrackPointModel = _trackPoint.Model;
-            var tempModelInstance = Model;
-            tempTrackPointModel.StartMoving -= (tempModelInstance).OnTouchBegan;
-            tempTrackPointModel.Move -= (tempModelInstance).OnTouchMoved;
-            tempTrackPointModel.Stop -= (tempModelInstance).OnTouchEnded;
+            tempTrackPointModel.StartMoving -= Model.OnTouchBegan;
+            tempTrackPointModel.Move -= Model.OnTouchMoved;
+            tempTrackPointModel.Stop -= Model.OnTouchEnded;
         }
 
         /// <summary>
