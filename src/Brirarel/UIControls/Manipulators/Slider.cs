@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Android.Content;
 using Android.Views;
-using JGraphics = Java.Lang.Enum;
 using Android.Widget;
 using Brirarel.UIControls;
 

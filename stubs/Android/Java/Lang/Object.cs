@@ -32,9 +32,4 @@ namespace Java.Lang
 		public bool BooleanValue { get; private set; }
 		public override string ToString() { return BooleanValue ? "true" : "false"; }
 	}
-
-	/// <summary>java.lang.Enum: the app only names it (an alias).</summary>
-	public abstract partial class Enum : Object
-	{
-	}
 }
