@@ -284,7 +284,7 @@ namespace Brirarel.Controllers
         private void InitializeDateTimeButton()
         {
             var dateButton = FindViewById<ImageButton>(Resource.Id.calendarButton);
-            dateButton.SetImageResource(2130837677);
+            dateButton.SetImageResource(Resource.Drawable.time);
             dateButton.Click += (sender, args) => dateTime_Click();
         }
 
@@ -720,7 +720,7 @@ namespace Brirarel.Controllers
             if (cam.IsSoundOn && connectedServer.CanReceiveSound && _archiveSpeedValue == ArchiveSpeedValue.Speed1 && _isArchiveForward)
             {
                 string soundOptionText = ApplicationManager.Player.Volume < 1 ? Localization.MyLocalization.Strings.SoundOn : Localization.MyLocalization.Strings.SoundOff;
-                int icon = ApplicationManager.Player.Volume < 1 ? 2130837654 : Resource.Drawable.icon_mute;
+                int icon = ApplicationManager.Player.Volume < 1 ? Resource.Drawable.sound : Resource.Drawable.icon_mute;
                 // Index 3 puts the sound item right after the speed item.
                 items.Insert(3, new ListItem( soundOptionText, icon, ListItemType.Sound));
             } 
@@ -1075,7 +1075,7 @@ namespace Brirarel.Controllers
         /// </summary>
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
-            menu.Add(0, 0, 0, Localization.MyLocalization.Strings.SelectionDateTime).SetIcon(2130837679);
+            menu.Add(0, 0, 0, Localization.MyLocalization.Strings.SelectionDateTime).SetIcon(Resource.Drawable.timeMenu);
             menu.Add(0, 1, 1, Localization.MyLocalization.Strings.SelectionSpeed).SetIcon(Resource.Drawable.speed_1);
             if (_streamSelector.GetSelectedStreamFormat() != VideoStreamFormat.H264) menu.Add(0, 2, 2, Localization.MyLocalization.Strings.Screenshot).SetIcon(Resource.Drawable.PhotoIcon);
             menu.Add(0, 3, 3, Localization.MyLocalization.Strings.Zoom).SetIcon(Resource.Drawable.LOUPE);
