@@ -429,7 +429,7 @@ namespace Brirarel.Controllers
         {
             var prefLight = PreferenceManager.GetDefaultSharedPreferences(this.ApplicationContext);
             if (prefLight.GetBoolean("full", false)) Window.SetFlags(WindowManagerFlags.Fullscreen, WindowManagerFlags.Fullscreen);
-            if (AndroidApplicationManager.AndroidOsHelper.IsSupportHoloTheme()) SetTheme(16973937);
+            if (AndroidApplicationManager.AndroidOsHelper.IsSupportHoloTheme()) SetTheme(Android.Resource.Style.ThemeHoloDialogNoActionBar);
         }
 
         /// <summary>

@@ -451,8 +451,7 @@ namespace Brirarel.Controllers
             {
                 try
                 {
-                    // 16973913 is passed through as a raw theme resource id for the dialog.
-                    var builder = new AlertDialog.Builder(new ContextThemeWrapper(this, 16973913));
+                    var builder = new AlertDialog.Builder(new ContextThemeWrapper(this, Android.Resource.Style.ThemePanel));
                     builder
                             .SetCancelable(true)
                             .SetTitle(name)
@@ -1068,8 +1067,8 @@ namespace Brirarel.Controllers
             {
                 try
                 {
-                    // Same raw theme resource id as the server options dialog.
-                    var builder = new AlertDialog.Builder(new ContextThemeWrapper(this, 16973913));
+                    // Same theme as the server options dialog.
+                    var builder = new AlertDialog.Builder(new ContextThemeWrapper(this, Android.Resource.Style.ThemePanel));
                     builder
                            .SetCancelable(true) //можно выходить по кнопке Back
                            .SetTitle(name)

@@ -22,7 +22,7 @@ namespace Brirarel.Controllers
     [Activity(Theme = "@android:style/Theme.Black.NoTitleBar", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class MultiPictureController : Activity
     {
-        private const int HoloThemeStyleId = 16973937;
+        private const int HoloThemeStyleId = Android.Resource.Style.ThemeHoloDialogNoActionBar;
 
         private MultiPictureView _view;
         private MultiPictureModel _model;

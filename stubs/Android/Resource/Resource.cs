@@ -26,6 +26,12 @@ namespace Android
 			public const int ProgressBarStyle = 16842871;
 		}
 
+		public sealed partial class Style
+		{
+			public const int ThemePanel = 16973913;
+			public const int ThemeHoloDialogNoActionBar = 16973937;
+		}
+
 		public sealed partial class Layout
 		{
 			public const int SimpleListItemMultipleChoice = 17367059;
