@@ -24,7 +24,7 @@ namespace Brirarel
             base.OnCreate(savedInstanceState);
             _mjpegDisplay = new ImageView(this)
             {
-                LayoutParameters = new ViewGroup.LayoutParams(-1, -1)
+                LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent)
             };
 
             _mjpegDisplay.SetScaleType(ImageView.ScaleType.FitCenter);

@@ -17,7 +17,7 @@ namespace Brirarel
 		public ScalableImageView(Context c, SaveProportionsMode proportionsMode) : base(c)
 		{
 			_proportionsMode = proportionsMode;
-			LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+			LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 			if (proportionsMode == SaveProportionsMode.NotSave)
 				SetScaleType(ScaleType.FitXy);
 			if (proportionsMode == SaveProportionsMode.Save)
