@@ -140,7 +140,7 @@ namespace Brirarel.Controllers
             builder.SetIcon(Resource.Drawable.dialog_error_ico);
             builder.SetMessage(MyLocalization.Strings.InputIncorrect + ": " + fieldName);
             builder.SetCancelable(true);
-            builder.SetNeutralButton(MyLocalization.Strings.Ok, (param0, param1) => { });
+            builder.SetNeutralButton(MyLocalization.Strings.Ok, (s, e) => { });
             builder.Create().Show();
         }
 
@@ -172,8 +172,8 @@ namespace Brirarel.Controllers
                 builder.SetIcon(Resource.Drawable.err);
                 builder.SetMessage(message);
                 builder.SetCancelable(false);
-                builder.SetPositiveButton(MyLocalization.Strings.Yes, (param0, param1) => KeepServer(server));
-                builder.SetNegativeButton(MyLocalization.Strings.No, (param0, param1) =>
+                builder.SetPositiveButton(MyLocalization.Strings.Yes, (s, e) => KeepServer(server));
+                builder.SetNegativeButton(MyLocalization.Strings.No, (s, e) =>
                 {
                     server.Address = oldValues[0];
                     server.ServerName = oldValues[1];

@@ -837,13 +837,13 @@ namespace Brirarel.Controllers
             var datePickerDialog = new DatePickerDialog(this, OnDateSet, current.Year, current.Month - 1, current.Day);
             if (AndroidApplicationManager.AndroidOsHelper.IsSupportHoloTheme())
             {
-                datePickerDialog.SetButton2(Localization.MyLocalization.Strings.Time, (param0, param1) =>
+                datePickerDialog.SetButton2(Localization.MyLocalization.Strings.Time, (s, e) =>
                                                                           {
                                                                               _tmpDate = CreateReqTime(datePickerDialog.DatePicker);
                                                                               datePickerDialog.Hide();
                                                                               ShowTimeDialog();
                                                                           });
-                datePickerDialog.SetButton(Localization.MyLocalization.Strings.Done, (param0, param1) => ChangeArchiveDateTime(CreateReqTime(datePickerDialog.DatePicker)));
+                datePickerDialog.SetButton(Localization.MyLocalization.Strings.Done, (s, e) => ChangeArchiveDateTime(CreateReqTime(datePickerDialog.DatePicker)));
             }
             datePickerDialog.SetCustomTitle(CreateCustomTitle(Localization.MyLocalization.Strings.SelectionDate));
             datePickerDialog.Show();
@@ -876,7 +876,7 @@ namespace Brirarel.Controllers
             var builder = new AlertDialog.Builder(this);
             AlertDialog timePickerDialog = null;
             builder.SetView(view);
-            builder.SetNegativeButton(Localization.MyLocalization.Strings.Date, (param0, param1) =>
+            builder.SetNegativeButton(Localization.MyLocalization.Strings.Date, (s, e) =>
                                                                    {
                                                                        _tmpDate = CreateReqTime(numberPicker, numberPicker1, numberPicker2);
                                                                        // timePickerDialog is assigned after this lambda is

@@ -421,7 +421,7 @@ namespace Brirarel.Controllers
       builder.SetMessage(message);
       builder.SetCancelable(true);
 
-      builder.SetNeutralButton(MyLocalization.Strings.Ok, (param0, param1) => { });
+      builder.SetNeutralButton(MyLocalization.Strings.Ok, (s, e) => { });
       var alert = builder.Create();
       alert.Show();
     }

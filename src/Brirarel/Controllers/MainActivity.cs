@@ -575,7 +575,7 @@ namespace Brirarel.Controllers
                         }
                         UpdateList();
                     });
-                    builderDelete.SetNegativeButton(MyLocalization.Strings.No, (param0, param1) => { });
+                    builderDelete.SetNegativeButton(MyLocalization.Strings.No, (s, e) => { });
 
                     var dialogDelete = builderDelete.Create();
                     dialogDelete.Show();
@@ -737,7 +737,7 @@ namespace Brirarel.Controllers
 
                     builder.SetCancelable(true);
 
-                    builder.SetNeutralButton(MyLocalization.Strings.Ok, (param0, param1) =>{});
+                    builder.SetNeutralButton(MyLocalization.Strings.Ok, (s, args) =>{});
                     var dialog = builder.Create();
 
                     dialog.Show();
@@ -969,7 +969,7 @@ namespace Brirarel.Controllers
                         intentAddView.PutExtra("selectView", _selectItemGuid.ToString());
                         StartActivity(intentAddView);
                     });
-                    builder.SetNegativeButton(MyLocalization.Strings.No, (param0, param1) => { });
+                    builder.SetNegativeButton(MyLocalization.Strings.No, (s, e) => { });
                     var dialog = builder.Create();
                     dialog.Show();
                 }
@@ -1052,7 +1052,7 @@ namespace Brirarel.Controllers
                         UpdateList();
                         _listAdapter.NotifyDataSetChanged();
                     });
-                    builderDelete.SetNegativeButton(MyLocalization.Strings.No, (param0, param1) => { });
+                    builderDelete.SetNegativeButton(MyLocalization.Strings.No, (s, e) => { });
 
                     var dialogDelete = builderDelete.Create();
                     dialogDelete.Show();
