@@ -858,33 +858,33 @@ namespace Brirarel.Controllers
         {
             LayoutInflater inflater = (LayoutInflater) GetSystemService(Context.LayoutInflaterService);
             View view = inflater.Inflate(Resource.Layout.time_picker, null);
-            var numberPicker = view.FindViewById<NumberPicker>(Resource.Id.numberPicker);
-            numberPicker.MaxValue = 23;
-            numberPicker.MinValue = 0;
-            numberPicker.Value = _lastFrameTime.ToLocalTime().Hour;
+            var hourPicker = view.FindViewById<NumberPicker>(Resource.Id.numberPicker);
+            hourPicker.MaxValue = 23;
+            hourPicker.MinValue = 0;
+            hourPicker.Value = _lastFrameTime.ToLocalTime().Hour;
 
-            var numberPicker1 = view.FindViewById<NumberPicker>(Resource.Id.numberPicker1);
-            numberPicker1.MaxValue = 59;
-            numberPicker1.MinValue = 0;
-            numberPicker1.Value = _lastFrameTime.ToLocalTime().Minute;
+            var minutePicker = view.FindViewById<NumberPicker>(Resource.Id.numberPicker1);
+            minutePicker.MaxValue = 59;
+            minutePicker.MinValue = 0;
+            minutePicker.Value = _lastFrameTime.ToLocalTime().Minute;
 
-            var numberPicker2 = view.FindViewById<NumberPicker>(Resource.Id.numberPicker2);
-            numberPicker2.MaxValue = 59;
-            numberPicker2.MinValue = 0;
-            numberPicker2.Value = _lastFrameTime.ToLocalTime().Second;
+            var secondPicker = view.FindViewById<NumberPicker>(Resource.Id.numberPicker2);
+            secondPicker.MaxValue = 59;
+            secondPicker.MinValue = 0;
+            secondPicker.Value = _lastFrameTime.ToLocalTime().Second;
             
             var builder = new AlertDialog.Builder(this);
             AlertDialog timePickerDialog = null;
             builder.SetView(view);
             builder.SetNegativeButton(Localization.MyLocalization.Strings.Date, (s, e) =>
                                                                    {
-                                                                       _tmpDate = CreateReqTime(numberPicker, numberPicker1, numberPicker2);
+                                                                       _tmpDate = CreateReqTime(hourPicker, minutePicker, secondPicker);
                                                                        // timePickerDialog is assigned after this lambda is
                                                                        // created, so it is null-checked here.
                                                                        if (timePickerDialog != null) timePickerDialog.Hide();
                                                                        ShowDateDialog();
                                                                    });
-            builder.SetPositiveButton(Localization.MyLocalization.Strings.Done, (sender, args) => OnTimeSetByMyPicker(numberPicker, numberPicker1, numberPicker2));
+            builder.SetPositiveButton(Localization.MyLocalization.Strings.Done, (sender, args) => OnTimeSetByMyPicker(hourPicker, minutePicker, secondPicker));
             timePickerDialog = builder.Create();
             timePickerDialog.Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
             timePickerDialog.SetCustomTitle(CreateCustomTitle(Localization.MyLocalization.Strings.SelectionTime));
@@ -925,9 +925,9 @@ namespace Brirarel.Controllers
             ChangeArchiveDateTime(CreateReqTime(e));
         }
 
-        private void OnTimeSetByMyPicker(NumberPicker picker1, NumberPicker picker2, NumberPicker picker3)
+        private void OnTimeSetByMyPicker(NumberPicker hourPicker, NumberPicker minutePicker, NumberPicker secondPicker)
         {
-            ChangeArchiveDateTime(CreateReqTime(picker1, picker2, picker3));
+            ChangeArchiveDateTime(CreateReqTime(hourPicker, minutePicker, secondPicker));
         }
 
         /// <summary>
@@ -991,12 +991,12 @@ namespace Brirarel.Controllers
         /// date, with the picked hour, minute and second. Invalid values fall back to
         /// _lastFrameTime.
         /// </summary>
-        private DateTime CreateReqTime(NumberPicker picker1, NumberPicker picker2, NumberPicker picker3)
+        private DateTime CreateReqTime(NumberPicker hourPicker, NumberPicker minutePicker, NumberPicker secondPicker)
         {
             try
             {
                 DateTime current = _tmpDate == DateTime.MinValue ? _lastFrameTime.ToLocalTime() : _tmpDate.ToLocalTime();
-                DateTime reqDataTime = new DateTime(current.Year, current.Month, current.Day, picker1.Value, picker2.Value, picker3.Value, DateTimeKind.Local);
+                DateTime reqDataTime = new DateTime(current.Year, current.Month, current.Day, hourPicker.Value, minutePicker.Value, secondPicker.Value, DateTimeKind.Local);
                 return reqDataTime.ToUniversalTime();
             }
             catch (Exception exception)
