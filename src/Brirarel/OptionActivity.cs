@@ -178,9 +178,8 @@ namespace Brirarel
             {
                 string lastLanguage = Localization.MyLocalization.Strings.Language;
                 Localization.MyLocalization.SetStrings(newValue.ToString() == Localization.MyLocalization.Strings.Russian
-                                                            ? new Localization.MyLocalizationStrings() as Localization.MyLocalizationStrings
-                                                            : new Localization.MyLocalizationStringsEn() as
-                                                              Localization.MyLocalizationStringsEn);
+                                                            ? new Localization.MyLocalizationStrings()
+                                                            : new Localization.MyLocalizationStringsEn());
                 // Only a real language change leads to the jump to the first tab, which reloads
                 // the screens with the new strings.
                 if (lastLanguage != Localization.MyLocalization.Strings.Language)

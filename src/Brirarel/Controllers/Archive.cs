@@ -113,7 +113,7 @@ namespace Brirarel.Controllers
             _videoView.Initialize();
             
             var frameLayout = FindViewById<FrameLayout>(Resource.Id.frameLayout);
-            ((ViewGroup)frameLayout).AddView(_videoView, 0);
+            frameLayout.AddView(_videoView, 0);
             // записываем первый кадр, чтобы в случае новых подключений была картинка
             RawFrame lastArchiveFrame = AndroidApplicationManager.LastArchiveFrame;
             // This shows the frame saved by StopArchiveCamera, so a recreated screen has a picture
