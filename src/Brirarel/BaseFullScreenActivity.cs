@@ -94,8 +94,7 @@ namespace Brirarel
         protected void SetPreferences()
         {
             ISharedPreferences myPrefs = PreferenceManager.GetDefaultSharedPreferences(ApplicationContext);
-            var fs = myPrefs.GetBoolean("full", false);
-            if (fs)
+            if (myPrefs.GetBoolean("full", false))
                 Window.SetFlags(WindowManagerFlags.Fullscreen, WindowManagerFlags.Fullscreen);
         }
 

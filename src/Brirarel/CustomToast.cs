@@ -30,8 +30,7 @@ namespace Brirarel
 		public void Show(string message)
 		{
 			if (_lastToastTime != DateTime.MinValue) {
-				var timeSpan = DateTime.UtcNow - _lastToastTime;
-				var milliseconds = timeSpan.TotalMilliseconds;
+				var milliseconds = (DateTime.UtcNow - _lastToastTime).TotalMilliseconds;
 				// A held message whose timer has not fired yet keeps later ones waiting too.
 				if (milliseconds < 2500 || _toastTimer.Enabled) {
 					// Waits out the rest of the gap. Example: 900 ms after the last toast, the

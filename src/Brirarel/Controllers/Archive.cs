@@ -95,8 +95,7 @@ namespace Brirarel.Controllers
                                 if (! _isStreamTypeToastShown)
                                 {
                                     string codec = _streamSelector.GetSelectedStreamFormat() == VideoStreamFormat.H264 ? "H.264" : "Mjpeg";
-                                    const string fmt = "{0} {1} x {2}";
-                                    Toast.MakeText(this, string.Format(fmt, codec, frameInfo.FrameSize.Width, frameInfo.FrameSize.Height), ToastLength.Short).Show();
+                                    Toast.MakeText(this, string.Format("{0} {1} x {2}", codec, frameInfo.FrameSize.Width, frameInfo.FrameSize.Height), ToastLength.Short).Show();
                                     _isStreamTypeToastShown = true;
                                 }
                             });

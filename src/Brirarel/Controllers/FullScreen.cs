@@ -482,8 +482,7 @@ namespace Brirarel.Controllers
       var title = soundMute ? MyLocalization.Strings.SoundOn : MyLocalization.Strings.SoundOff;
       var imageResource = soundMute ? Resource.Drawable.SoundOn : Resource.Drawable.SoundOff;
 
-      var soundItem = new OptionListItem(title, imageResource, ListItemType.Sound, SoundButtonClick);
-      return soundItem;
+      return new OptionListItem(title, imageResource, ListItemType.Sound, SoundButtonClick);
     }
 
     private bool IsSoundSupport()

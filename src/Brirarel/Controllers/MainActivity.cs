@@ -927,8 +927,7 @@ namespace Brirarel.Controllers
                 {
                     var toast = new Toast(this);
                     toast.SetGravity(GravityFlags.Bottom, 0, 60);
-                    LayoutInflater li = LayoutInflater;
-                    View view2  =li.Inflate(Resource.Layout.checkedtext, (ViewGroup)FindViewById(Resource.Id.llToast));
+                    View view2  =LayoutInflater.Inflate(Resource.Layout.checkedtext, (ViewGroup)FindViewById(Resource.Id.llToast));
                     view2.FindViewById<TextView>(Resource.Id.TextToast).Text = MyLocalization.Strings.Toast1;
                     view2.FindViewById<ImageView>(Resource.Id.main_image).SetImageResource(Resource.Drawable.test);
 

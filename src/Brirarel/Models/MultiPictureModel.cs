@@ -197,8 +197,7 @@ namespace Brirarel.Models
         public int GetCurrentGridIndex()
         {
             Server currentServer = ApplicationManager.GetConnectedServer();
-            int currentGridIndex = currentServer.Views.IndexOf(ApplicationManager.View);
-            return currentGridIndex;
+            return currentServer.Views.IndexOf(ApplicationManager.View);
         }
 
         public Greed[] GetAllGrids()
