@@ -927,11 +927,11 @@ namespace Brirarel.Controllers
                 {
                     var toast = new Toast(this);
                     toast.SetGravity(GravityFlags.Bottom, 0, 60);
-                    View view2  =LayoutInflater.Inflate(Resource.Layout.checkedtext, (ViewGroup)FindViewById(Resource.Id.llToast));
-                    view2.FindViewById<TextView>(Resource.Id.TextToast).Text = MyLocalization.Strings.Toast1;
-                    view2.FindViewById<ImageView>(Resource.Id.main_image).SetImageResource(Resource.Drawable.test);
+                    View toastView  =LayoutInflater.Inflate(Resource.Layout.checkedtext, (ViewGroup)FindViewById(Resource.Id.llToast));
+                    toastView.FindViewById<TextView>(Resource.Id.TextToast).Text = MyLocalization.Strings.Toast1;
+                    toastView.FindViewById<ImageView>(Resource.Id.main_image).SetImageResource(Resource.Drawable.test);
 
-                    toast.View = view2;
+                    toast.View = toastView;
                     toast.Show();
 
                     // The chosen view is published under the shared lock before the player
@@ -1184,29 +1184,29 @@ namespace Brirarel.Controllers
                     case 0:
                         //Проверим, сушествует ли хоть один подключенный сервер.
 
-                        bool toast = false;
+                        bool anyServerOn = false;
                         // Adding a view is allowed when any server is On, not only the one
                         // GetConnectedServer returns.
                         lock (ApplicationManager.LockObj)
                         {
                             foreach (Server server in ApplicationManager.Servers)
-                                if (server.Stat == ServerStat.On) { toast = true; }
+                                if (server.Stat == ServerStat.On) { anyServerOn = true; }
                         }
-                        if (toast)
+                        if (anyServerOn)
                             StartActivity(typeof(AddViewActivity));
                         else
                         {
                             //Создаем и настраиваем toast
-                            Toast toast1 = Toast.MakeText(this, MyLocalization.Strings.ConnectToServer,
+                            Toast toast = Toast.MakeText(this, MyLocalization.Strings.ConnectToServer,
                                                           ToastLength.Short);
-                            toast1.SetGravity(GravityFlags.CenterHorizontal, 0, 0);
-                            // Casting toast1.View to LinearLayout relies on the platform's default
+                            toast.SetGravity(GravityFlags.CenterHorizontal, 0, 0);
+                            // Casting toast.View to LinearLayout relies on the platform's default
                             // toast layout; a different root view type throws here.
-                            var toastLayout = (LinearLayout)toast1.View;
+                            var toastLayout = (LinearLayout)toast.View;
                             var toastImageView = new ImageView(this);
                             toastImageView.SetImageResource(Resource.Drawable.test);
                             toastLayout.AddView(toastImageView, 0);
-                            toast1.Show();
+                            toast.Show();
                         }
                         break;
                     case 1:
