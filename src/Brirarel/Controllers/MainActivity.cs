@@ -441,7 +441,7 @@ namespace Brirarel.Controllers
                 }
                 else
                 {
-                    Connect1();
+                    ConnectOrOpenViews();
                 }
             }
             /// <summary>
@@ -630,7 +630,7 @@ namespace Brirarel.Controllers
             /// <summary>
             /// Запрос на соединение к серверу по id
             /// </summary>
-            private void Connect1()
+            private void ConnectOrOpenViews()
             {
                 var server = ApplicationManager.GetServer(_selectItemGuid);
                 try
