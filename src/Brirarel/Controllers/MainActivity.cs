@@ -273,7 +273,7 @@ namespace Brirarel.Controllers
                 _dialog.SetTitle(MyLocalization.Strings.ConnectingServer);
                 _dialog.SetMessage(MyLocalization.Strings.Toast);
                 _doubleBackToExitPressedOnce = false;
-                Guid guid1, guid2;
+                Guid demoServerId, vestaDemoServerId;
                 lock (ApplicationManager.LockObj)
                 {
                     // After a preference reset the preset demo servers are created again; which
@@ -283,45 +283,45 @@ namespace Brirarel.Controllers
                     {
                         if (MyLocalization.Strings.Language != "Callevel")
                         {
-                            guid1 = Guid.NewGuid();
-                            guid2 = Guid.NewGuid();
+                            demoServerId = Guid.NewGuid();
+                            vestaDemoServerId = Guid.NewGuid();
                             var demoserver = new Server
                             {
                                 Address = "http://demo.videoserver.example:8080",
                                 UserName = "root",
                                 Password = string.Empty,
-                                FindServ = guid1,
+                                FindServ = demoServerId,
                                 IsDemo = true
                             };
                             // The id is registered in ConfigStorage.ServersId as well as the
                             // server being added to ApplicationManager.Servers, and both happen
                             // before SaveServerChange, so the saved list and the in-memory list
                             // stay in step.
-                            AndroidApplicationManager.ConfigStorage.ServersId.Add(guid1);
+                            AndroidApplicationManager.ConfigStorage.ServersId.Add(demoServerId);
                             ApplicationManager.Servers.Add(demoserver);
                             var vestademoserver = new Server
                             {
                                 Address = "http://203.0.113.10:8080",
                                 UserName = "root",
                                 Password = string.Empty,
-                                FindServ = guid2,
+                                FindServ = vestaDemoServerId,
                                 IsVestaDemo = true
                             };
-                            AndroidApplicationManager.ConfigStorage.ServersId.Add(guid2);
+                            AndroidApplicationManager.ConfigStorage.ServersId.Add(vestaDemoServerId);
                             ApplicationManager.Servers.Add(vestademoserver);
                         }
                         else
                         {
-                            guid1 = Guid.NewGuid();
+                            demoServerId = Guid.NewGuid();
                             var demoserver = new Server
                                                 {
                                                     Address = "http://203.0.113.20:8080",
                                                     UserName = "root",
                                                     Password = string.Empty,
-                                                    FindServ = guid1,
+                                                    FindServ = demoServerId,
                                                     IsDemo = true
                                                 };
-                            AndroidApplicationManager.ConfigStorage.ServersId.Add(guid1);
+                            AndroidApplicationManager.ConfigStorage.ServersId.Add(demoServerId);
                             ApplicationManager.Servers.Add(demoserver);
 
                         }

@@ -62,42 +62,42 @@ namespace Brirarel.Controllers
                 {
                     if (MyLocalization.Strings.Language != "Callevel")
                     {
-                        Guid id1 = Guid.NewGuid();
-                        Guid id2 = Guid.NewGuid();
-                        var server1 = new Server
+                        Guid demoServerId = Guid.NewGuid();
+                        Guid vestaDemoServerId = Guid.NewGuid();
+                        var demoServer = new Server
                         {
                             Address = "http://demo.videoserver.example:8080",
                             UserName = "root",
                             Password = string.Empty,
-                            FindServ = id1,
+                            FindServ = demoServerId,
                             IsDemo = true
                         };
-                        AndroidApplicationManager.ConfigStorage.ServersId.Add(id1);
-                        ApplicationManager.Servers.Add(server1);
-                        Server server2 = new Server()
+                        AndroidApplicationManager.ConfigStorage.ServersId.Add(demoServerId);
+                        ApplicationManager.Servers.Add(demoServer);
+                        Server vestaDemoServer = new Server()
                         {
                             Address = "http://203.0.113.10:8080",
                             UserName = "root",
                             Password = string.Empty,
-                            FindServ = id2,
+                            FindServ = vestaDemoServerId,
                             IsVestaDemo = true
                         };
-                        AndroidApplicationManager.ConfigStorage.ServersId.Add(id2);
-                        ApplicationManager.Servers.Add(server2);
+                        AndroidApplicationManager.ConfigStorage.ServersId.Add(vestaDemoServerId);
+                        ApplicationManager.Servers.Add(vestaDemoServer);
                     }
                     else 
                     {
-                        Guid id1 = Guid.NewGuid();
-                        var server1 = new Server
+                        Guid demoServerId = Guid.NewGuid();
+                        var demoServer = new Server
                         {
                             Address = "http://203.0.113.11:8080",
                             UserName = "root",
                             Password = string.Empty,
-                            FindServ = id1,
+                            FindServ = demoServerId,
                             IsDemo = true
                         };
-                        AndroidApplicationManager.ConfigStorage.ServersId.Add(id1);
-                        ApplicationManager.Servers.Add(server1);
+                        AndroidApplicationManager.ConfigStorage.ServersId.Add(demoServerId);
+                        ApplicationManager.Servers.Add(demoServer);
                     }
                     AndroidApplicationManager.ConfigStorage.SaveServerChange();
                 }
