@@ -39,8 +39,8 @@ namespace Brirarel.Controllers
                 // With no stored preference, the device locale's country code is used. Only "RU"
                 // or the stored Russian name select Russian; everything else falls back to
                 // English.
-                var temp = preferences.GetString("language", Resources.Configuration.Locale.Country);
-                if (temp == "RU" || temp == "Русский")
+                var language = preferences.GetString("language", Resources.Configuration.Locale.Country);
+                if (language == "RU" || language == "Русский")
                     MyLocalization.SetStrings(new MyLocalizationStrings());
                 else
                     MyLocalization.SetStrings(new MyLocalizationStringsEn());
