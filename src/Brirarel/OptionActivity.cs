@@ -454,13 +454,13 @@ namespace Brirarel
         {
             // Entries and values are the same localized strings, so the saved value depends on the
             // language in use.
-            string[] colors ={ Localization.MyLocalization.Strings.Auto, Localization.MyLocalization.Strings.NotSave, Localization.MyLocalization.Strings.Save };
+            string[] entries ={ Localization.MyLocalization.Strings.Auto, Localization.MyLocalization.Strings.NotSave, Localization.MyLocalization.Strings.Save };
             var pp = (ListPreference)FindPreference("proportion");
             pp.Title = Localization.MyLocalization.Strings.Proportion;
             pp.Summary = Localization.MyLocalization.Strings.SetProportionMode;
             pp.DialogTitle = Localization.MyLocalization.Strings.FrameProportion;
-            pp.SetEntries(colors);
-            pp.SetEntryValues(colors);
+            pp.SetEntries(entries);
+            pp.SetEntryValues(entries);
             // The fallback is the Automatic string, but index 0 of the list holds Auto, so the two
             // must read the same for the default to be chosen.
             string proportion = sp.GetString("proportion", Localization.MyLocalization.Strings.Automatic);
@@ -490,12 +490,12 @@ namespace Brirarel
 
         private void CreateOrientationPreference(ISharedPreferences sp)
         {
-            string[] colors ={ Localization.MyLocalization.Strings.Automatic, Localization.MyLocalization.Strings.Portrait, Localization.MyLocalization.Strings.Landscape};
+            string[] entries ={ Localization.MyLocalization.Strings.Automatic, Localization.MyLocalization.Strings.Portrait, Localization.MyLocalization.Strings.Landscape};
             var op = (ListPreference)FindPreference("orient");
             op.Title = Localization.MyLocalization.Strings.Orientation;
             op.Summary = Localization.MyLocalization.Strings.SetInterfaceOrientation;
-            op.SetEntries(colors);
-            op.SetEntryValues(colors);
+            op.SetEntries(entries);
+            op.SetEntryValues(entries);
             string Otient = sp.GetString("orient", Localization.MyLocalization.Strings.Automatic);
             int index = 0;
             if (Otient == Localization.MyLocalization.Strings.Automatic) index = 0;
@@ -519,9 +519,9 @@ namespace Brirarel
                     lp.WidgetLayoutResource = Resource.Layout.IconFoward;
                     lp.SetDialogIcon(Resource.Drawable.ic_action_globe);
                     lp.Summary = Localization.MyLocalization.Strings.LanguageSummary;
-                    string[] colors ={ Localization.MyLocalization.Strings.Russian ,Localization.MyLocalization.Strings.English };
-                    lp.SetEntries(colors);
-                    lp.SetEntryValues(colors);
+                    string[] entries ={ Localization.MyLocalization.Strings.Russian ,Localization.MyLocalization.Strings.English };
+                    lp.SetEntries(entries);
+                    lp.SetEntryValues(entries);
                     // With nothing saved, the device's locale country is used; "RU" selects
                     // Russian and everything else selects English.
                     string language = sp.GetString("language", Resources.Configuration.Locale.Country);
