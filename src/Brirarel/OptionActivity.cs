@@ -496,11 +496,11 @@ namespace Brirarel
             op.Summary = Localization.MyLocalization.Strings.SetInterfaceOrientation;
             op.SetEntries(entries);
             op.SetEntryValues(entries);
-            string Otient = sp.GetString("orient", Localization.MyLocalization.Strings.Automatic);
+            string orientation = sp.GetString("orient", Localization.MyLocalization.Strings.Automatic);
             int index = 0;
-            if (Otient == Localization.MyLocalization.Strings.Automatic) index = 0;
-            if (Otient == Localization.MyLocalization.Strings.Portrait) index = 1;
-            if (Otient == Localization.MyLocalization.Strings.Landscape) index = 2;
+            if (orientation == Localization.MyLocalization.Strings.Automatic) index = 0;
+            if (orientation == Localization.MyLocalization.Strings.Portrait) index = 1;
+            if (orientation == Localization.MyLocalization.Strings.Landscape) index = 2;
             op.SetValueIndex(index);
             op.DialogTitle = Localization.MyLocalization.Strings.SetOrientation;
             op.OnPreferenceChangeListener = new PreferenceChangeListener();
