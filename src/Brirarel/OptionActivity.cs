@@ -30,12 +30,12 @@ namespace Brirarel
             /// <returns>True to update the state of the Preference with the new value.</returns>
             public bool OnPreferenceChange(Preference preference, Object newValue)
             {
-                int iFr;
-                if (int.TryParse(newValue.ToString(), out iFr))
+                int fps;
+                if (int.TryParse(newValue.ToString(), out fps))
                 {
                     // Out of range: the error dialog is shown, Fps is set to 10, and false keeps
                     // the edit from being saved.
-                    if (iFr > 30 || iFr < 1)
+                    if (fps > 30 || fps < 1)
                     {
                         _dialogFps.Show();
                         // This changes only the default value, not the text already saved for the
@@ -49,7 +49,7 @@ namespace Brirarel
                     }
                     lock (ApplicationManager.LockObj)
                     {
-                        ApplicationManager.Fps = iFr;
+                        ApplicationManager.Fps = fps;
                     }
                     return true;
                 }
@@ -79,10 +79,10 @@ namespace Brirarel
             /// <returns>True to update the state of the Preference with the new value.</returns>
             public bool OnPreferenceChange(Preference preference, Object newValue)
             {
-                int iFr;
-                if (int.TryParse(newValue.ToString(), out iFr))
+                int fps;
+                if (int.TryParse(newValue.ToString(), out fps))
                 {
-                    if (iFr > 10 || iFr < 1)
+                    if (fps > 10 || fps < 1)
                     {
                         _dialogFps.Show();
                         // The default becomes "4", and FpsMulti is set to that default.
@@ -95,7 +95,7 @@ namespace Brirarel
                     }
                     lock (ApplicationManager.LockObj)
                     {
-                        ApplicationManager.FpsMulti = iFr;
+                        ApplicationManager.FpsMulti = fps;
                     }
                     return true;
                 }
