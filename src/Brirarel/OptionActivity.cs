@@ -219,8 +219,8 @@ namespace Brirarel
             /// <summary>
             /// The Preference has been clicked by the user.
             /// </summary>
-            /// <param name="agr"/>
-            public bool OnPreferenceClick(Preference agr)
+            /// <param name="preference"/>
+            public bool OnPreferenceClick(Preference preference)
             {
                 // False means the click is not treated as handled; the confirmation dialog
                 // performs the reset.
