@@ -110,7 +110,7 @@ namespace Brirarel
         /// <summary>
         /// Applies the chosen orientation at once by matching the localized text of the list entry.
         /// </summary>
-        private class PreferenceChangeListener : Object, Preference.IOnPreferenceChangeListener
+        private class PreferenceChangeListenerOrientation : Object, Preference.IOnPreferenceChangeListener
         {
             #region Public methods
 
@@ -503,7 +503,7 @@ namespace Brirarel
             if (orientation == Localization.MyLocalization.Strings.Landscape) index = 2;
             op.SetValueIndex(index);
             op.DialogTitle = Localization.MyLocalization.Strings.SetOrientation;
-            op.OnPreferenceChangeListener = new PreferenceChangeListener();
+            op.OnPreferenceChangeListener = new PreferenceChangeListenerOrientation();
         }
 
         private void CreateLocalizationPreferences(ISharedPreferences sp)
