@@ -298,11 +298,11 @@ namespace Brirarel
             base.OnPause();
             // Handlers are added again in every OnResume, so they are removed here to avoid firing
             // twice.
-            FindPreference("link").PreferenceClick -= new System.EventHandler<Preference.PreferenceClickEventArgs>(link_PreferenceClick);
+            FindPreference("link").PreferenceClick -= link_PreferenceClick;
             // In the "Callevel" language the email entry has been removed, so FindPreference would
             // return null.
             if (Localization.MyLocalization.Strings.Language != "Callevel")
-                FindPreference("email").PreferenceClick -= new System.EventHandler<Preference.PreferenceClickEventArgs>(SendEmail);
+                FindPreference("email").PreferenceClick -= SendEmail;
         }
 
         #endregion
