@@ -228,10 +228,8 @@ namespace Brirarel.Controllers
 
     private void InitializeVideoView()
     {
-      // The value is true in portrait, even though the variable is named landscape, and it is
-      // passed on as is.
-      var landscape = SettingsHelper.IsPortraitOrientation(WindowManager.DefaultDisplay);
-      VideoView = new VideoViewFullScreen(this, RunOnUiThread, landscape, AndroidApplicationManager.Debug);
+      var isPortraitOrientation = SettingsHelper.IsPortraitOrientation(WindowManager.DefaultDisplay);
+      VideoView = new VideoViewFullScreen(this, RunOnUiThread, isPortraitOrientation, AndroidApplicationManager.Debug);
       VideoView.Initialize();
 
       // Добавим созданное видеоокно в закладку
