@@ -93,12 +93,12 @@ namespace Brirarel.Views
                 var camera = ApplicationManager.GetCameraInfo(container.Key);
                 var server = ApplicationManager.GetConnectedServer();
                 var soundPossible = camera != null && camera.IsSoundOn && server != null && server.CanReceiveSound;
-                // The name is misleading: this is true when sound is audible, with no player or a
-                // volume above zero. It selects SoundOn; a volume of zero selects SoundOff.
-                var volumeDecreased = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
+                // True when sound is audible, with no player or a volume above zero. It selects
+                // SoundOn; a volume of zero selects SoundOff.
+                var soundAudible = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
                 var status = StatusIconType.None;
                 if (soundPossible)
-                    status = volumeDecreased ? StatusIconType.SoundOn : StatusIconType.SoundOff;
+                    status = soundAudible ? StatusIconType.SoundOn : StatusIconType.SoundOff;
                 container.Value.SetStatusIcon(status);
             }
         }
@@ -314,10 +314,10 @@ namespace Brirarel.Views
                 {
                     var server = ApplicationManager.GetConnectedServer();
                     var soundPossible = camera != null && camera.IsSoundOn && server != null && server.CanReceiveSound;
-                    var volumeDecreased = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
+                    var soundAudible = ApplicationManager.Player == null || ApplicationManager.Player.Volume > 0;
                     var status = StatusIconType.None;
                     if (soundPossible)
-                        status = volumeDecreased ? StatusIconType.SoundOn : StatusIconType.SoundOff;
+                        status = soundAudible ? StatusIconType.SoundOn : StatusIconType.SoundOff;
                     var text = camera != null ? camera.Name : Localization.MyLocalization.Strings.CameraNotSelected;
                     var options = new VideoViewCreationOptions(camera == null, VideoStreamFormat.MJPEG, _runOnUiThread, proportionsMode, debugMode, status,
                         grid == Greed.Two || grid == Greed.Four,
