@@ -399,14 +399,14 @@ namespace Brirarel.Controllers
                     var viewCamdict = new Dictionary<int, Guid>();
                     // Keys are dense slot numbers 0, 1, 2... in list order, not list positions.
                     // Ticking rows 1, 4 and 6 gives slots 0, 1 and 2.
-                    int kKey = 0;
+                    int slot = 0;
                     for (int i = 0; i < _lv.Count; i++)
                     {
                         if (!sp.Get(i)) continue;
                         // List row i maps to ActiveChannels[i], because OnCreate built the list
                         // from ActiveChannels in the same order.
-                        viewCamdict.Add(kKey, server.ActiveChannels[i].Id);
-                        kKey++;
+                        viewCamdict.Add(slot, server.ActiveChannels[i].Id);
+                        slot++;
                     }
                     // The view list is changed and saved under the shared lock so that code using
                     // the same lock sees either the old view or the finished one.
