@@ -417,16 +417,17 @@ namespace Localization
 		}
 
 		/// <summary>
-		/// Same hint as Toast1, but Environment.NewLine splits it into two lines. Use Toast where
-		/// the two-line layout is wanted and Toast1 where the text must stay on one line.
+		/// Same hint as LongPressHintOneLine, but Environment.NewLine splits it into two lines. Use
+		/// LongPressHint where the two-line layout is wanted and LongPressHintOneLine where the text
+		/// must stay on one line.
 		/// </summary>
-		public virtual string	Toast{
+		public virtual string	LongPressHint{
 			get {
 				return "Подсказка:" + Environment.NewLine + "Для редактирования серверов и видов используйте долгое нажатие";
 			}
 		}
 
-		public virtual string	Toast1{
+		public virtual string	LongPressHintOneLine{
 			get {
 				return "Подсказка: Для редактирования серверов и видов используйте долгое нажатие";
 			}

@@ -135,12 +135,12 @@ namespace Localization
         public override string InputUserPassword { get { return "Enter password"; } }
         public override string ConnectingServer { get { return "Connecting to the server"; } }
         /// <summary>
-        /// Toast and Toast1 carry the same help text. Toast breaks after "Help:" with
-        /// Environment.NewLine, and Toast1 keeps it on one line. Wording changes should be made in
-        /// both.
+        /// LongPressHint and LongPressHintOneLine carry the same help text. LongPressHint breaks
+        /// after "Help:" with Environment.NewLine, and LongPressHintOneLine keeps it on one line.
+        /// Wording changes should be made in both.
         /// </summary>
-        public override string Toast { get { return "Help:" + Environment.NewLine + " use long press to configure the Servers and views"; } }
-        public override string Toast1 { get { return "Help: use long press to configure the Servers and views"; } }
+        public override string LongPressHint { get { return "Help:" + Environment.NewLine + " use long press to configure the Servers and views"; } }
+        public override string LongPressHintOneLine { get { return "Help: use long press to configure the Servers and views"; } }
         /// <summary>
         /// This text starts with a line break, so it can be appended under an existing message as a
         /// new line. If it is shown alone, it begins with an empty line.

@@ -199,7 +199,7 @@ namespace Brirarel.Controllers
                 SetContentView(Resource.Layout.listview);
                 _dialog = new ProgressDialog(this);
                 _dialog.SetTitle(MyLocalization.Strings.ConnectingServer);
-                _dialog.SetMessage(MyLocalization.Strings.Toast);
+                _dialog.SetMessage(MyLocalization.Strings.LongPressHint);
                 _dialog.DismissEvent += dialog_DismissEvent;
                 _dialog.SetCancelable(false);
 
@@ -271,7 +271,7 @@ namespace Brirarel.Controllers
             protected override void OnResume()
             {
                 _dialog.SetTitle(MyLocalization.Strings.ConnectingServer);
-                _dialog.SetMessage(MyLocalization.Strings.Toast);
+                _dialog.SetMessage(MyLocalization.Strings.LongPressHint);
                 _doubleBackToExitPressedOnce = false;
                 Guid demoServerId, vestaDemoServerId;
                 lock (ApplicationManager.LockObj)
@@ -928,7 +928,7 @@ namespace Brirarel.Controllers
                     var toast = new Toast(this);
                     toast.SetGravity(GravityFlags.Bottom, 0, 60);
                     View toastView  =LayoutInflater.Inflate(Resource.Layout.checkedtext, (ViewGroup)FindViewById(Resource.Id.llToast));
-                    toastView.FindViewById<TextView>(Resource.Id.TextToast).Text = MyLocalization.Strings.Toast1;
+                    toastView.FindViewById<TextView>(Resource.Id.TextToast).Text = MyLocalization.Strings.LongPressHintOneLine;
                     toastView.FindViewById<ImageView>(Resource.Id.main_image).SetImageResource(Resource.Drawable.test);
 
                     toast.View = toastView;
