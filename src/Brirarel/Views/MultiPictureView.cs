@@ -584,9 +584,9 @@ namespace Brirarel.Views
         /// Custom grids use a fixed table keyed by slot index; slot 2 and slots above 5 fall to the
         /// default with no flags set.
         /// </summary>
-        private Tuple<bool, bool> GetBorders(Greed grid, int count, bool orient)
+        private Tuple<bool, bool> GetBorders(Greed grid, int index, bool orient)
         {
-            switch (count)
+            switch (index)
             {
                 case 0:
                     return new Tuple<bool, bool>(true, true);
