@@ -16,6 +16,11 @@ namespace Common.Helpers
 			User = user;
 			Password = password;
 		}
+
+		internal static string EscapeQueryValue(string value)
+		{
+			return string.IsNullOrEmpty(value) ? value : Uri.EscapeDataString(value);
+		}
 	}
 
 	public class ChannelConnectionParams : ConnectionParams
@@ -49,7 +54,7 @@ namespace Common.Helpers
 			string addr = (VideoStreamType == StreamType.Mobile) ? "mobile" : "video";
 
 			string req = string.Format("{0}/{1}?channelid={2}&login={3}&password={4}", Url, addr, Id,
-				Uri.EscapeDataString(User ?? string.Empty), Uri.EscapeDataString(Password ?? string.Empty));
+				EscapeQueryValue(User), EscapeQueryValue(Password));
 			if (VideoStreamType == StreamType.Mobile)
                 req += string.Format("&resolutionX={0}&resolutionY={1}&fps={2}&fullscreen={3}", 
                     FrameSize.Width, FrameSize.Height, Fps, !( Mode != VideoMode.FullScreenRT && Mode!=VideoMode.Ptz ) ? "on" : "off");
@@ -97,7 +102,7 @@ namespace Common.Helpers
 				Url, addr,
 				Time,
 				Speed.ToString(CultureInfo.InvariantCulture),
-				Id, Uri.EscapeDataString(User ?? string.Empty), Uri.EscapeDataString(Password ?? string.Empty),
+				Id, EscapeQueryValue(User), EscapeQueryValue(Password),
 				FrameSize.Width, FrameSize.Height, Fps, IsArchiveForward);
 			if (Speed == 1 && SoundSupport)
 				query += "&sound=on&soundformat=g711u";

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.IO;
 using System.Xml;
+using Common.Helpers;
 using Manager;
 
 namespace Common.PTZ
@@ -42,14 +43,9 @@ namespace Common.PTZ
 		{
 			_channelId = channelId;
 			_serverUri = serverUri;
-			_login = EscapeQueryValue(login);
-			_password = EscapeQueryValue(password);
+			_login = ConnectionParams.EscapeQueryValue(login);
+			_password = ConnectionParams.EscapeQueryValue(password);
 			GetCaps();
-		}
-
-		private static string EscapeQueryValue(string value)
-		{
-			return string.IsNullOrEmpty(value) ? value : Uri.EscapeDataString(value);
 		}
 
 		public void StartMove(int pan, int tilt)
